@@ -311,8 +311,8 @@ namespace FloatingTabs {
             
             // The last row or column keeps its full extent. Other tiles give up GridLine.LineWidth
             // pixels so the separator line stays visible.
-            int wadjust = g.Y1 + g.Height == NRows ? r.Width : r.Width - GridLine.LineWidth;
-            int hadjust = g.X1+ g.Width == NCols ? r.Height : r.Height - GridLine.LineWidth;
+            int wadjust = g.X1 + g.W == NCols ? r.Width : r.Width - GridLine.LineWidth;
+            int hadjust = g.Y1 + g.H == NRows ? r.Height : r.Height - GridLine.LineWidth;
             g.SetBounds(r.X,r.Y,wadjust,hadjust);
 
             placed.Add(g);
