@@ -1,0 +1,10 @@
+using PerseusApi.Generic;
+
+namespace PerseusApi.Network{
+	/// <summary>Network data.</summary>
+	public interface INetworkData : IData{
+	}
+
+	public interface INetworkActivity : IActivity{
+	}
+}
