@@ -1097,7 +1097,7 @@ namespace PerseusLib.Forms
             }
             var tab1 = new CommandTabControl { Text = "MRI" };
             commander.AddTab(tab1);
-            var ua = activities.GetPluginsOfType<IUpload>();
+            IActivity[] ua = activities.GetPluginsOfType<IUpload>();
             AddActivities(ua, tab1, clickUpload, "Load", new Bitmap(Resources.import, 30, 30));
             AddActivitiesWithHeading(activities.GetPluginsOfType<IProcessing>(), tab1, clickProcessing, "Processing", new Bitmap(Resources.processing, 30, 30), $"perseus{Path.DirectorySeparatorChar}headingOrderMRIProcessing.txt");
             AddActivitiesWithHeading(activities.GetPluginsOfType<IFromMatrix>(), tab1, clickFromMatrix, "From matrix", new Bitmap(Resources.processing, 30, 30), $"perseus{Path.DirectorySeparatorChar}headingOrderMRIFromMatrix.txt");
@@ -1288,7 +1288,7 @@ namespace PerseusLib.Forms
                 SelectFromData(mc, mc.SelectedIndex);
             };
             var allActivities = FileUtils.GetPlugins<IActivity>(PerseusConstants.pluginNames, true);
-            var activities = allActivities.GetPluginsOfType<IMatrixActivity>();
+            IActivity[] activities = allActivities.GetPluginsOfType<IMatrixActivity>();
             AddStandardActivities(activities, commandControl1, "Matrix", sender => Upload(GetName(sender), DataType.matrix), sender => Processing(GetName(sender), DataType.matrix), sender => FromMatrix(GetName(sender), DataType.matrix), sender => ToMatrix(GetName(sender), DataType.matrix), sender => MergeWithMatrix(GetName(sender), DataType.matrix), sender => Analysis(GetName(sender), DataType.matrix), sender => MultiProcessing(GetName(sender), DataType.matrix), sender => Export(GetName(sender), DataType.matrix));
             activities = allActivities.GetPluginsOfType<INetworkActivity>();
             AddStandardActivities(activities, commandControl1, "Network", sender => Upload(GetName(sender), DataType.network), sender => Processing(GetName(sender), DataType.network), sender => FromMatrix(GetName(sender), DataType.network), sender => ToMatrix(GetName(sender), DataType.network), sender => MergeWithMatrix(GetName(sender), DataType.network), sender => Analysis(GetName(sender), DataType.network), sender => MultiProcessing(GetName(sender), DataType.network), sender => Export(GetName(sender), DataType.network));
