@@ -1,10 +1,6 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using ProteomicsLib;
-using ProteomicsLib.Annotation;
-using ProteomicsLib.Chemical;
-using ProteomicsLib.IO.Ngs;
 using BaseLibS.Num;
 using BaseLibS.Param;
 namespace Utils.Ngs.SiteGraph

@@ -1,11 +1,5 @@
-using BaseLibS.Mol;
 using BaseLibS.Num;
 using BaseLibS.Param;
-using ProteomicsLib;
-using ProteomicsLib.Annotation;
-using ProteomicsLib.Chemical;
-using ProteomicsLib.IO.Ngs;
-using Entry = ProteomicsLib.IO.Ngs.Entry;
 
 namespace Utils.Ngs.SiteGraph
 {

@@ -266,6 +266,13 @@ namespace Utils.Parsing.Bgzf
             RefIndexes = new List<ReferenceIndex>();
         }
 
+        // Reads an uncompressed bai or tabix index from the stream.
+        public IndexHandle(Stream readStream) : this()
+        {
+            _readStream = readStream;
+            BaiOrTabix();
+        }
+
         // Ensures that count entries of entrySize bytes each fit into the rest of the stream.
         private void CheckCount(int count, int entrySize)
         {

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
 using BaseLibS.Num;
-using BaseLibS.Num.Matrix;
 using BaseLibS.Num.Test;
 using BaseLibS.Num.Test.Univariate;
 using BaseLibS.Num.Test.Univariate.OneSample;
