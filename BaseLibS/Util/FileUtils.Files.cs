@@ -5,6 +5,14 @@ using System.IO;
 namespace BaseLibS.Util {
 	public static partial class FileUtils {
 		/// <summary>
+		/// The folder "conf" beside the program's assemblies, where it keeps the data files it
+		/// reads (annotations, ortholog tables, ...).
+		/// </summary>
+		public static string GetConfigPath() {
+			return Path.Combine(AppDomain.CurrentDomain.BaseDirectory, "conf");
+		}
+
+		/// <summary>
 		/// Paths of the files in folder (and its subfolders when recursive) whose names end with one
 		/// of the suffixes, compared without regard to case.
 		/// </summary>
