@@ -533,7 +533,7 @@ namespace Utils.Parsing.Bgzf
         /// </summary>
         public ulong LastOffset;
 
-        public ReferenceIndex() { }
+        public ReferenceIndex() { Bins = new Dictionary<uint, Bin>(); LinearIndex = new List<ulong>(); }
 
         // Returns a ReferenceIndex holding the same values as the given ReferenceIndexMaker.
         public ReferenceIndex(ReferenceIndexMaker temp)

@@ -55,7 +55,7 @@ namespace Utils.Num.Test.Univariate.TwoSamples {
 					z[i + j + 1] = z[i + j] - 1.0 / nb;
 					j++;
 				} else {
-					z[i + j + 1] = z[i + j];
+					z[i + j + 1] = z[i + j] + 1.0 / na - 1.0 / nb;
 					z[i + j + 2] = z[i + j + 1];
 					i++;
 					j++;
