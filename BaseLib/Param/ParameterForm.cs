@@ -20,8 +20,6 @@ namespace BaseLib.Param{
 			StartPosition = FormStartPosition.CenterParent;
 			ShowInTaskbar = false;
 			MinimizeBox = false;
-			Width = 700;
-			Height = 500;
 			TableLayoutPanel help = new TableLayoutPanel{
 				Dock = DockStyle.Top, AutoSize = true, AutoSizeMode = AutoSizeMode.GrowAndShrink, ColumnCount = 1,
 				Padding = new Padding(6)
@@ -57,6 +55,9 @@ namespace BaseLib.Param{
 			Controls.Add(help);
 			AcceptButton = okButton;
 			CancelButton = cancelButton;
+			// As tall as the content, up to most of the screen; the parameters scroll beyond that.
+			int height = help.PreferredSize.Height + parameterPanel.PreferredSize.Height + buttons.PreferredSize.Height + 8;
+			ClientSize = new Size(700, Math.Min(height, Screen.PrimaryScreen.WorkingArea.Height * 4 / 5));
 		}
 
 		private static void AddHelpLine(TableLayoutPanel help, string text){
