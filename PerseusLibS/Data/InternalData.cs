@@ -49,5 +49,24 @@ namespace PerseusLibS.Data{
 		public abstract IData MultiProcess(InternalData[] inputData, IMultiProcessing processing, Parameters param,
 			ref IData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo);
 		public abstract void Export(IExport export, Parameters param, ProcessInfo processInfo);
+
+		/// <summary>Fills this (new, empty) data from the matrix.</summary>
+		public virtual void FromMatrix(IData mdata, IFromMatrix fromMatrix, Parameters param, ref IData[] supplTables,
+			ref IDocumentData[] documents, ProcessInfo processInfo){
+			processInfo.ErrString = fromMatrix.Name + " cannot make data of type " + DataType + ".";
+		}
+
+		/// <summary>A matrix made from this data.</summary>
+		public virtual IData ToMatrix(IToMatrix toMatrix, Parameters param, ref IData[] supplTables,
+			ref IDocumentData[] documents, ProcessInfo processInfo){
+			processInfo.ErrString = toMatrix.Name + " cannot be applied to data of type " + DataType + ".";
+			return null;
+		}
+
+		/// <summary>Changes this data (a clone of the input) in place, merging the matrix into it.</summary>
+		public virtual void MergeWithMatrix(IData mdata, IMergeWithMatrix processing, Parameters param,
+			ref IData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo){
+			processInfo.ErrString = processing.Name + " cannot be applied to data of type " + DataType + ".";
+		}
 	}
 }
