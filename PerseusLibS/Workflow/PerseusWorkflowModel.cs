@@ -5,6 +5,7 @@ using System.IO;
 using System.Linq;
 using System.Runtime.Serialization.Formatters.Binary;
 using System.Threading;
+using System.Xml.Serialization;
 using BaseLibS.Param;
 using PerseusApi.Document;
 using PerseusApi.Generic;
@@ -260,16 +261,20 @@ namespace PerseusLibS.Workflow{
 					p = inputs[0].GetMergeWithMatrixParameters(inputs[1], (IMergeWithMatrix) an.Activity, ref err);
 					break;
 			}
+			an.parameters = ApplyStrings(p, err, an.parameterStrings);
+			return an.parameters;
+		}
+
+		private static Parameters ApplyStrings(Parameters p, string err, List<string[]> parameterStrings){
 			if (!string.IsNullOrEmpty(err)){
 				throw new InvalidOperationException(err);
 			}
-			foreach (string[] nameValue in an.parameterStrings ?? new List<string[]>()){
+			foreach (string[] nameValue in parameterStrings ?? new List<string[]>()){
 				Parameter param = p.GetParam(nameValue[0]);
 				if (param != null){
 					param.StringValue = nameValue[1];
 				}
 			}
-			an.parameters = p;
 			return p;
 		}
 
@@ -369,6 +374,11 @@ namespace PerseusLibS.Workflow{
 
 		private string Execute(VisualizationDataNode vn, InternalData[] inputs, Action<IData2> addNewData,
 			Action<string> setStatus, Action<int> setProgress){
+			if (vn.parameters == null){
+				string err = null;
+				Parameters p = vn.Visualization.GetParameters(inputs, ref err);
+				vn.parameters = ApplyStrings(p, err, vn.parameterStrings);
+			}
 			ProcessInfo pi = CreateProcessInfo(vn.Visualization, vn.parameters, setStatus, setProgress);
 			IData result = vn.Visualization.CreateVisualization(inputs, vn.parameters, pi);
 			if (!string.IsNullOrEmpty(pi.ErrString)){
@@ -736,6 +746,89 @@ namespace PerseusLibS.Workflow{
 			}
 			showMessage?.Invoke(path + " is not a session file.");
 			return null;
+		}
+
+		/// <summary>Writes the nodes, their parameters and the edges, without data, as XML.</summary>
+		public void WorkflowExport(string path){
+			WorkflowData data = new WorkflowData();
+			foreach (WorkflowNode n in nodes){
+				WorkflowNodeData nd = new WorkflowNodeData{Id = n.id, Name = n.Name};
+				Parameters p = null;
+				switch (n){
+					case ActivityNode an:
+						nd.NodeType = "Activity";
+						nd.DataType = an.DataType.ToString();
+						nd.ActivityType = an.TypeName;
+						p = an.parameters;
+						break;
+					case VisualizationDataNode vn:
+						nd.NodeType = "Visualization";
+						nd.DataType = vn.DataType.ToString();
+						nd.ActivityType = vn.visualizationName;
+						p = vn.parameters;
+						break;
+					case DataNode dn:
+						nd.NodeType = "Data";
+						nd.DataType = dn.DataType.ToString();
+						break;
+				}
+				if (p != null){
+					foreach (Parameter param in p.GetAllParameters()){
+						nd.Parameters.Add(new WorkflowParameterData{Name = param.Name, Value = param.StringValue});
+					}
+				}
+				data.Nodes.Add(nd);
+			}
+			foreach (Edge e in edges){
+				data.Edges.Add(new WorkflowEdgeData{Source = e.source.id, Target = e.target.id});
+			}
+			using (FileStream s = new FileStream(path, FileMode.Create)){
+				new XmlSerializer(typeof(WorkflowData)).Serialize(s, data);
+			}
+		}
+
+		/// <summary>
+		/// Replaces the workflow by the one read from XML. The nodes get new ids and no data; the
+		/// parameters of activities are made from their input when they run.
+		/// </summary>
+		public void SetData(WorkflowData data){
+			List<(DataType, int)> removedData = nodes.OfType<DataNode>().Where(n => dataRepository.ContainsKey(n.id))
+				.Select(n => (n.DataType, n.id)).ToList();
+			nodes.Clear();
+			edges.Clear();
+			selectedNodes.Clear();
+			dataRepository.Clear();
+			analysisResults.Clear();
+			foreach ((DataType, int) d in removedData){
+				DataRemoved?.Invoke(this, d);
+			}
+			Dictionary<int, WorkflowNode> byOldId = new Dictionary<int, WorkflowNode>();
+			foreach (WorkflowNodeData nd in data.Nodes){
+				DataType type = (DataType) Enum.Parse(typeof(DataType), nd.DataType);
+				List<string[]> strings = nd.Parameters.Select(p => new[]{p.Name, p.Value}).ToList();
+				WorkflowNode n;
+				switch (nd.NodeType){
+					case "Activity":
+						ActivityKind kind = (ActivityKind) Enum.Parse(typeof(ActivityKind), nd.ActivityType);
+						n = new ActivityNode(NextId(), ActivityNode.CreateActivity(kind, nd.Name, type), kind, null, type){
+							parameterStrings = strings
+						};
+						break;
+					case "Visualization":
+						IVisualization v = PerseusConstants.CreateVisualization(nd.ActivityType);
+						n = new VisualizationDataNode(this, NextId(), v, null, type){parameterStrings = strings};
+						break;
+					default:
+						n = new DataNode(this, NextId(), nd.Name, type);
+						break;
+				}
+				byOldId[nd.Id] = n;
+				nodes.Add(n);
+			}
+			foreach (WorkflowEdgeData e in data.Edges){
+				edges.Add(new Edge(byOldId[e.Source], byOldId[e.Target]));
+			}
+			Relayout();
 		}
 	}
 }

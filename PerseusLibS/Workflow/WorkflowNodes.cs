@@ -109,6 +109,8 @@ namespace PerseusLibS.Workflow{
 		public TimeSpan timeSpan;
 		[NonSerialized] internal IVisualization visualization;
 		internal string visualizationName;
+		/// <summary>Parameter values read from a workflow file, applied once the parameters exist.</summary>
+		public List<string[]> parameterStrings;
 
 		public VisualizationDataNode(PerseusWorkflowModel model, int id, IVisualization visualization,
 			Parameters parameters, DataType type) : base(model, id, visualization.Name, type){
