@@ -498,8 +498,8 @@ namespace PerseusLibS.Workflow{
 					if (remove.Contains(inNode)){
 						continue;
 					}
-					RemoveAnalysisResult(inNode, an.resultIndex);
 					removedAnalyses.Add((inNode.DataType, inNode.id, an.resultIndex));
+					RemoveAnalysisResult(inNode, an.resultIndex);
 				}
 				foreach (DataNode dn in remove.OfType<DataNode>()){
 					dataRepository.Remove(dn.id);
