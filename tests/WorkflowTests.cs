@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using BaseLibS.Drawing;
 using BaseLibS.Graph;
 using BaseLibS.Param;
 using BaseLibS.Util;
@@ -87,6 +88,34 @@ namespace Tests{
 	public class InactiveActivity : TinyActivity{
 		public override string Name => "Inactive";
 		public override bool IsActive => false;
+	}
+
+	public class HeadedActivity : TinyActivity{
+		private readonly string name;
+		private readonly string heading;
+		private readonly float rank;
+
+		public HeadedActivity() : this("", "", 0){
+		}
+
+		public HeadedActivity(string name, string heading, float rank){
+			this.name = name;
+			this.heading = heading;
+			this.rank = rank;
+		}
+
+		public override string Name => name;
+		public override string Heading => heading;
+		public override float DisplayRank => rank;
+	}
+
+	public class CanvasWindow : IMainWindow{
+		public bool UseAlternativeNames => false;
+		public PerseusWorkflowModel WorkflowModel{ get; set; }
+		public void EditParameters(float top, float left){
+		}
+		public void EditProperties(float top, float left){
+		}
 	}
 
 	public class WorkflowTests{
@@ -214,6 +243,35 @@ namespace Tests{
 			Assert.Contains(plugins, p => p is DoubleValues);
 			Assert.DoesNotContain(plugins, p => p is InactiveActivity);
 			Assert.Contains(FileUtils.GetPlugins<TinyActivity>(new[]{"Tests.dll"}, false), p => p is InactiveActivity);
+		}
+	
+		[Fact]
+		public void HeadingsAreAlphabeticalWithoutAFileAndActivitiesGoByRank(){
+			HeadedActivity[] a = {
+				new HeadedActivity("b", "Normalization", 2), new HeadedActivity("a", "Filter", 0),
+				new HeadedActivity("c", "Normalization", 1), new HeadedActivity("d", "", 0)
+			};
+			Assert.Equal(new[]{"Filter", "Normalization"}, PerseusConstants.GetAllHeadings(a, "perseus/none.txt"));
+			Assert.Equal(new[]{"c", "b"}, PerseusConstants.GetActivitiesByHeading("Normalization", a).Select(x => x.Name));
+			Assert.Equal(new[]{"d"}, PerseusConstants.GetActivitiesWithoutHeading(a).Select(x => x.Name));
+		}
+
+		[Fact]
+		public void ClickingTheCanvasSelectsNodesAndTheTabFollows(){
+			(PerseusWorkflowModel m, TinyData d) = ModelWithData();
+			m.AddProcessing(d, new DoubleValues(), new Parameters(), DataType.Matrix);
+			CanvasWindow w = new CanvasWindow{WorkflowModel = m};
+			WorkflowPanelModel canvas = new WorkflowPanelModel{MainWindow = w};
+			List<bool> updates = new List<bool>();
+			m.SelectionChanged += (updateTable, index) => updates.Add(updateTable);
+			DataNode dn = m.GetDataNode(d.Id, DataType.Matrix);
+			ActivityNode an = m.nodes.OfType<ActivityNode>().Single();
+			canvas.Click(new BasicMouseEventArgs((int) dn.X + 2, (int) dn.Y + 2, true, false, false, 500, 500));
+			canvas.Click(new BasicMouseEventArgs((int) an.X + 2, (int) an.Y + 2, true, true, false, 500, 500));
+			Assert.Equal(new WorkflowNode[]{dn, an}, m.selectedNodes);
+			Assert.Equal(new[]{true, true}, updates);
+			canvas.Click(new BasicMouseEventArgs(-5, -5, true, false, false, 500, 500));
+			Assert.Empty(m.selectedNodes);
 		}
 	}
 }
