@@ -20,10 +20,10 @@ namespace PerseusLibS{
 		public static readonly string[] pluginNames = {"Perseus*.dll", "Plugin*.dll"};
 
 		/// <summary>
-		/// How new empty data of each type is made. Types not entered here are looked up by their
-		/// class name among the loaded subclasses of InternalData.
+		/// How new empty data of each type is made, found once by the class name among the loaded
+		/// subclasses of InternalData.
 		/// </summary>
-		public static readonly Dictionary<DataType, Func<InternalData>> dataCreators =
+		private static readonly Dictionary<DataType, Func<InternalData>> dataCreators =
 			new Dictionary<DataType, Func<InternalData>>();
 
 		private static readonly Dictionary<DataType, string> dataClassNames = new Dictionary<DataType, string>{
