@@ -34,9 +34,15 @@ namespace PerseusPluginLib.Load{
 			}
 		}
 
-		/// <summary>Takes the file and the columns of its header (types from its "Type" row, if any).</summary>
+		/// <summary>
+		/// Takes the file and the columns of its header (types from its "Type" row, if any). A file
+		/// that does not exist is kept for the upload to report.
+		/// </summary>
 		public void Drop(string file){
 			File = file;
+			if (!System.IO.File.Exists(file)){
+				return;
+			}
 			string header = ReadHeaderText(file);
 			Dictionary<string, string[]> annotationRows = new Dictionary<string, string[]>();
 			string[] names = TabSep.GetColumnNames(new StringReader(header), 0, PerseusUtils.commentPrefix,
