@@ -99,6 +99,17 @@ namespace PerseusApi.Utils{
 			}
 		}
 
+		/// <summary>
+		/// A new, empty matrix of the template's kind holding the given main values and column names.
+		/// </summary>
+		public static IMatrixData CreateMatrixData(IMatrixData template, double[,] values, List<string> columnNames){
+			IMatrixData mdata = (IMatrixData) template.CreateNewInstance();
+			mdata.Values.Set(values);
+			mdata.ColumnNames = columnNames;
+			mdata.ColumnDescriptions = columnNames.Select(n => "").ToList();
+			return mdata;
+		}
+
 		private static Parameters[] GetFilter(IList<Parameters[]> filters, int category){
 			return filters != null && category < filters.Count ? filters[category] : null;
 		}

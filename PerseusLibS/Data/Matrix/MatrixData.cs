@@ -23,7 +23,7 @@ namespace PerseusLibS.Data.Matrix{
 		public bool QualityBiggerIsBetter{ get; set; }
 		public bool HasQuality => Quality != null && Quality.IsInitialized();
 
-		private List<string[][]> categoryColumns = new List<string[][]>();
+		public List<string[][]> CategoryColumns{ get; set; } = new List<string[][]>();
 		public List<string> CategoryColumnNames{ get; set; } = new List<string>();
 		public List<string> CategoryColumnDescriptions{ get; set; } = new List<string>();
 		public List<string> NumericColumnNames{ get; set; } = new List<string>();
@@ -51,45 +51,45 @@ namespace PerseusLibS.Data.Matrix{
 				if (StringColumns.Count > 0){
 					return StringColumns[0].Length;
 				}
-				if (categoryColumns.Count > 0){
-					return categoryColumns[0].Length;
+				if (CategoryColumns.Count > 0){
+					return CategoryColumns[0].Length;
 				}
 				return MultiNumericColumns.Count > 0 ? MultiNumericColumns[0].Length : Values?.RowCount ?? 0;
 			}
 		}
 
-		public int CategoryColumnCount => categoryColumns.Count;
+		public int CategoryColumnCount => CategoryColumns.Count;
 		public int NumericColumnCount => NumericColumns.Count;
 		public int StringColumnCount => StringColumns.Count;
 		public int MultiNumericColumnCount => MultiNumericColumns.Count;
 
 		public string[][] GetCategoryColumnAt(int index){
-			return categoryColumns[index];
+			return CategoryColumns[index];
 		}
 
 		public string[] GetCategoryColumnEntryAt(int index, int row){
-			return categoryColumns[index][row];
+			return CategoryColumns[index][row];
 		}
 
 		/// <summary>The distinct categories of the column, sorted.</summary>
 		public string[] GetCategoryColumnValuesAt(int index){
-			return categoryColumns[index].SelectMany(c => c).Distinct().OrderBy(c => c, StringComparer.Ordinal).ToArray();
+			return CategoryColumns[index].SelectMany(c => c).Distinct().OrderBy(c => c, StringComparer.Ordinal).ToArray();
 		}
 
 		public void SetCategoryColumnAt(string[][] values, int index){
-			categoryColumns[index] = values;
+			CategoryColumns[index] = values;
 		}
 
 		public void AddCategoryColumn(string name, string description, string[][] values){
 			CategoryColumnNames.Add(name);
 			CategoryColumnDescriptions.Add(description);
-			categoryColumns.Add(values);
+			CategoryColumns.Add(values);
 		}
 
 		public void RemoveCategoryColumnAt(int index){
 			CategoryColumnNames.RemoveAt(index);
 			CategoryColumnDescriptions.RemoveAt(index);
-			categoryColumns.RemoveAt(index);
+			CategoryColumns.RemoveAt(index);
 		}
 
 		public void AddNumericColumn(string name, string description, double[] values){
@@ -139,7 +139,7 @@ namespace PerseusLibS.Data.Matrix{
 			if (IsImputed != null && IsImputed.IsInitialized()){
 				IsImputed.ExtractRows(indices);
 			}
-			categoryColumns = categoryColumns.Select(c => indices.Select(i => c[i]).ToArray()).ToList();
+			CategoryColumns = CategoryColumns.Select(c => indices.Select(i => c[i]).ToArray()).ToList();
 			NumericColumns = NumericColumns.Select(c => indices.Select(i => c[i]).ToArray()).ToList();
 			StringColumns = StringColumns.Select(c => indices.Select(i => c[i]).ToArray()).ToList();
 			MultiNumericColumns = MultiNumericColumns.Select(c => indices.Select(i => c[i]).ToArray()).ToList();
@@ -168,7 +168,7 @@ namespace PerseusLibS.Data.Matrix{
 			Quality = new FloatMatrixIndexer();
 			IsImputed = new BoolMatrixIndexer();
 			ClearColumnsAndRows();
-			categoryColumns = new List<string[][]>();
+			CategoryColumns = new List<string[][]>();
 			CategoryColumnNames = new List<string>();
 			CategoryColumnDescriptions = new List<string>();
 			NumericColumns = new List<double[]>();
