@@ -1,0 +1,113 @@
+using System.Collections.Generic;
+using System.Linq;
+using BaseLib.Forms;
+using BaseLib.Forms.Base;
+using BaseLib.Forms.Table;
+using BaseLibS.Num.Matrix;
+using BaseLibS.Param;
+using BaseLibS.Table;
+using Moq;
+using PerseusApi.Generic;
+using PerseusApi.Matrix;
+using PerseusLib.Forms;
+using Xunit;
+
+namespace Tests{
+	public class TableTests{
+		/// <summary>A two-row matrix with one column of each kind; no MatrixData class exists yet.</summary>
+		private static IMatrixData SmallMatrix(){
+			var m = new Mock<IMatrixData>();
+			m.Setup(x => x.RowCount).Returns(2);
+			m.Setup(x => x.ColumnCount).Returns(1);
+			m.Setup(x => x.ColumnNames).Returns(new List<string>{"Intensity A"});
+			m.Setup(x => x.Values).Returns(new FloatMatrixIndexer(new[,]{{1.5f}, {2f}}));
+			m.Setup(x => x.NumericColumnCount).Returns(1);
+			m.Setup(x => x.NumericColumnNames).Returns(new List<string>{"Score"});
+			m.Setup(x => x.NumericColumns).Returns(new List<double[]>{new[]{7.0, 8.0}});
+			m.Setup(x => x.CategoryColumnCount).Returns(1);
+			m.Setup(x => x.CategoryColumnNames).Returns(new List<string>{"Site"});
+			m.Setup(x => x.GetCategoryColumnEntryAt(0, 0)).Returns(new[]{"a", "b"});
+			m.Setup(x => x.GetCategoryColumnEntryAt(0, 1)).Returns(new string[0]);
+			m.Setup(x => x.StringColumnCount).Returns(1);
+			m.Setup(x => x.StringColumnNames).Returns(new List<string>{"Gene"});
+			m.Setup(x => x.StringColumns).Returns(new List<string[]>{new[]{"G1", "G2"}});
+			m.Setup(x => x.MultiNumericColumnCount).Returns(1);
+			m.Setup(x => x.MultiNumericColumnNames).Returns(new List<string>{"Peaks"});
+			m.Setup(x => x.MultiNumericColumns).Returns(new List<double[][]>{new[]{new[]{1.0, 2.5}, new double[0]}});
+			return m.Object;
+		}
+
+		[Fact]
+		public void MatrixViewShowsEveryColumnKindRowByRow(){
+			DataControl control = DataControlFactory.Create(DataType.Matrix);
+			control.SetData(SmallMatrix());
+			ITableModel table = control.Controls.OfType<TableView>().Single().TableModel;
+			Assert.Equal(new[]{"Intensity A", "Score", "Site", "Gene", "Peaks"},
+				Enumerable.Range(0, table.ColumnCount).Select(table.GetColumnName));
+			Assert.Equal(2, table.RowCount);
+			Assert.Equal(new object[]{1.5, 7.0, "a;b", "G1", "1;2.5"}, Enumerable.Range(0, 5).Select(c => table.GetEntry(0, c)));
+			Assert.Equal(new object[]{2.0, 8.0, "", "G2", ""}, Enumerable.Range(0, 5).Select(c => table.GetEntry(1, c)));
+		}
+
+		[Fact]
+		public void SelectorKeepsEachItemInOneCategory(){
+			var selector = new MultiListSelectorControl();
+			string[] seen = null;
+			selector.Init(new[]{"A", "B", "C"}, new[]{"Main", "Text"}, new System.Func<string[], Parameters>[]{
+				s => { seen = s; return new Parameters(); }, null
+			});
+			selector.SetSelected(0, 2, true);
+			selector.SetSelected(0, 0, true);
+			selector.SetSelected(1, 2, true);
+			Assert.Equal(new[]{0}, selector.GetSelectedIndices(0));
+			Assert.Equal(new[]{2}, selector.GetSelectedIndices(1));
+			IList<Parameters[]> sub = selector.GetSubParameterValues();
+			Assert.Equal(new[]{"A"}, seen);
+			Assert.Single(sub[0]);
+			Assert.Null(sub[1]);
+			selector.SetSelected(0, 2, false);
+			Assert.Equal(new[]{2}, selector.GetSelectedIndices(1));
+			selector.SetSelected(1, 2, false);
+			Assert.Empty(selector.GetSelectedIndices(1));
+		}
+
+		[Fact]
+		public void SelectExactFollowsTypeCodesAndHeuristicFollowsNames(){
+			var selector = new MultiListSelectorControl();
+			string[] names = {"Intensity A", "Score", "Reverse", "Gene names", "Peaks", "Odd"};
+			selector.Init(names, new[]{"Main", "Numerical", "Categorical", "Text", "Multi-numerical"}, null);
+			FormUtil.SelectExact(names, new[]{"E", "N", "C", "T", "M", "X"}, selector);
+			Assert.Equal(new[]{new[]{0}, new[]{1}, new[]{2}, new[]{3}, new[]{4}},
+				Enumerable.Range(0, 5).Select(selector.GetSelectedIndices));
+			selector.Init(names);
+			FormUtil.SelectHeuristic(new[]{"LFQ intensity B", "Peptides", "Potential contaminant", "Gene names", "Ratio H/L", "x"}, selector);
+			Assert.Equal(new[]{new[]{0, 4}, new[]{1}, new[]{2}, new[]{3, 5}, new int[0]},
+				Enumerable.Range(0, 5).Select(selector.GetSelectedIndices));
+		}
+
+		[Fact]
+		public void DataTableRemovesRowsGivenInAnyOrder(){
+			var table = new DataTable2("Table", "");
+			table.AddColumn("x", 70, ColumnType.Double);
+			for (int i = 0; i < 5; i++){
+				DataRow2 row = table.NewRow();
+				row["x"] = i;
+				table.AddRow(row);
+			}
+			table.RemoveRows(new[]{3, 0, 3});
+			Assert.Equal(new[]{1.0, 2, 4}, table.GetValuesInColumn(0));
+		}
+
+		[Fact]
+		public void VirtualTableKeepsOnlyPersistentCellsItIsGiven(){
+			var table = new VirtualDataTable2("Table", "", 2);
+			table.AddColumn("Color", 60, ColumnType.Color, "", true);
+			table.AddColumn("Name", 70, ColumnType.String);
+			table.GetRowData = r => new object[]{"c" + r, "n" + r};
+			table.FillPersistentData();
+			table.SetEntry(1, 0, "red");
+			Assert.Equal(new object[]{"c0", "red", "n1"}, new[]{table.GetEntry(0, 0), table.GetEntry(1, "Color"), table.GetEntry(1, 1)});
+			Assert.Throws<System.InvalidOperationException>(() => table.SetEntry(0, 1, "x"));
+		}
+	}
+}
