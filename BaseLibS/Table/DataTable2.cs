@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace BaseLibS.Table{
 	/// <summary>A table that keeps all its rows in memory.</summary>
 	public class DataTable2 : TableModelBase{
-		public DataTable2(string name, string description) : base(name, description){
+		public DataTable2(string name, string description = "") : base(name, description){
 		}
 
 		public List<DataRow2> Rows{ get; } = new List<DataRow2>();
