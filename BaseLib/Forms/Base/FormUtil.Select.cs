@@ -2,10 +2,8 @@ using System;
 
 namespace BaseLib.Forms.Base{
 	public static partial class FormUtil{
-		/// <summary>
-		/// The category indices of a MultiListSelectorControl for a matrix: 0 main, 1 numerical, 2
-		/// categorical, 3 text, 4 multi-numerical.
-		/// </summary>
+		// The category indices of a MultiListSelectorControl for a matrix: 0 main, 1 numerical, 2
+		// categorical, 3 text, 4 multi-numerical.
 		private const int mainCategory = 0;
 		private const int numericalCategory = 1;
 		private const int categoricalCategory = 2;
