@@ -5,6 +5,7 @@ using System.Linq;
 using BaseLibS.Num.Matrix;
 using BaseLibS.Param;
 using BaseLibS.Parse;
+using BaseLibS.Util;
 using PerseusApi.Matrix;
 
 namespace PerseusApi.Utils{

@@ -1,7 +1,7 @@
 using System;
 using System.Globalization;
 
-namespace BaseLibS.Parse{
+namespace BaseLibS.Util{
 	/// <summary>
 	/// Numbers and dates as the program writes and reads them: always in the invariant culture, so
 	/// files travel between machines with other regional settings.
