@@ -492,7 +492,7 @@ namespace PerseusLib.Forms
         {
             if (parameters.Count > 0)
             {
-                var w = new ParameterForm(parameters, name, description, helpOutput, helpSupplTables, () => Process.Start(string.IsNullOrEmpty(url) ? "http://google.com" : url))
+                var w = new ParameterForm(parameters, name, description, helpOutput, helpSupplTables, () => Utils.Util.NetworkingUtils.TryOpenUrl(string.IsNullOrEmpty(url) ? "http://google.com" : url))
                 {Icon = Resources.Perseus1, Width = 1100, StartPosition = FormStartPosition.CenterParent};
                 w.FocusOkButton();
                 // A dropped file is handed to the first drop target among the parameters so the

@@ -288,7 +288,7 @@ namespace PerseusLib.Forms {
         }
 
         private static void LinkToPluginStore_OnClick(object sender, EventArgs e) {
-            Process.Start("https://plugins.example/perseus_plugins/");
+            Utils.Util.NetworkingUtils.TryOpenUrl("https://plugins.example/perseus_plugins/");
         }
 
         private void FullScreenButtonOnClick(object sender, EventArgs eventArgs) {

@@ -17,7 +17,7 @@ namespace PerseusLib.Forms{
 		}
 
 		public IParameterControl CreateControl(){
-			return new PasteMatrixParameterControl(this, new PerseusPasteMatrixControl(new string[0], text));
+			return new PasteMatrixParameterControl(this, new PerseusPasteMatrixControl(new string[0], text){Height = 400});
 		}
 
 		/// <summary>Writes the choice of a PerseusPasteMatrixControl into a paste parameter.</summary>

@@ -41,6 +41,10 @@ namespace BaseLib.Param{
 				}
 				IParameterControl pc = ParameterControls.Create(p);
 				controls.Add(pc);
+				if (pc.Control.Dock == DockStyle.None){
+					// Controls of their own height still take the row's whole width.
+					pc.Control.Anchor = AnchorStyles.Top | AnchorStyles.Left | AnchorStyles.Right;
+				}
 				table.Controls.Add(label, 0, i);
 				table.Controls.Add(pc.Control, 1, i);
 			}

@@ -23,8 +23,10 @@ namespace PerseusLibS.Workflow{
 		public static int serial;
 		/// <summary>The value of serial when the session was saved.</summary>
 		public int Serial{ get; set; }
-		public string fileName = "";
-		public string folderPath = "";
+		// The session's name and folder are those of the file it is read from, so a session file
+		// does not hold them.
+		[NonSerialized] public string fileName = "";
+		[NonSerialized] public string folderPath = "";
 		public List<WorkflowNode> nodes = new List<WorkflowNode>();
 		public List<Edge> edges = new List<Edge>();
 		public List<WorkflowNode> selectedNodes = new List<WorkflowNode>();

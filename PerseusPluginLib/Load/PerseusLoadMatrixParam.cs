@@ -92,7 +92,7 @@ namespace PerseusPluginLib.Load{
 			private readonly PerseusLoadMatrixParam param;
 			private readonly TextBox fileBox = new TextBox{Dock = DockStyle.Fill};
 			private readonly PerseusPasteMatrixControl matrixControl = new PerseusPasteMatrixControl{Dock = DockStyle.Fill};
-			private readonly TableLayoutPanel panel = new TableLayoutPanel{ColumnCount = 2, RowCount = 2, Height = 330};
+			private readonly TableLayoutPanel panel = new TableLayoutPanel{ColumnCount = 2, RowCount = 2, Height = 420};
 
 			public LoadMatrixParameterControl(PerseusLoadMatrixParam param){
 				this.param = param;
