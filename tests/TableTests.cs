@@ -6,35 +6,22 @@ using BaseLib.Forms.Table;
 using BaseLibS.Num.Matrix;
 using BaseLibS.Param;
 using BaseLibS.Table;
-using Moq;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PerseusLib.Forms;
+using PerseusLibS.Data.Matrix;
 using Xunit;
 
 namespace Tests{
 	public class TableTests{
-		/// <summary>A two-row matrix with one column of each kind; no MatrixData class exists yet.</summary>
+		/// <summary>A two-row matrix with one column of each kind.</summary>
 		private static IMatrixData SmallMatrix(){
-			var m = new Mock<IMatrixData>();
-			m.Setup(x => x.RowCount).Returns(2);
-			m.Setup(x => x.ColumnCount).Returns(1);
-			m.Setup(x => x.ColumnNames).Returns(new List<string>{"Intensity A"});
-			m.Setup(x => x.Values).Returns(new FloatMatrixIndexer(new[,]{{1.5f}, {2f}}));
-			m.Setup(x => x.NumericColumnCount).Returns(1);
-			m.Setup(x => x.NumericColumnNames).Returns(new List<string>{"Score"});
-			m.Setup(x => x.NumericColumns).Returns(new List<double[]>{new[]{7.0, 8.0}});
-			m.Setup(x => x.CategoryColumnCount).Returns(1);
-			m.Setup(x => x.CategoryColumnNames).Returns(new List<string>{"Site"});
-			m.Setup(x => x.GetCategoryColumnEntryAt(0, 0)).Returns(new[]{"a", "b"});
-			m.Setup(x => x.GetCategoryColumnEntryAt(0, 1)).Returns(new string[0]);
-			m.Setup(x => x.StringColumnCount).Returns(1);
-			m.Setup(x => x.StringColumnNames).Returns(new List<string>{"Gene"});
-			m.Setup(x => x.StringColumns).Returns(new List<string[]>{new[]{"G1", "G2"}});
-			m.Setup(x => x.MultiNumericColumnCount).Returns(1);
-			m.Setup(x => x.MultiNumericColumnNames).Returns(new List<string>{"Peaks"});
-			m.Setup(x => x.MultiNumericColumns).Returns(new List<double[][]>{new[]{new[]{1.0, 2.5}, new double[0]}});
-			return m.Object;
+			MatrixData m = new MatrixData{Values = new FloatMatrixIndexer(new[,]{{1.5f}, {2f}}), ColumnNames = new List<string>{"Intensity A"}};
+			m.AddNumericColumn("Score", "", new[]{7.0, 8.0});
+			m.AddCategoryColumn("Site", "", new[]{new[]{"a", "b"}, new string[0]});
+			m.AddStringColumn("Gene", "", new[]{"G1", "G2"});
+			m.AddMultiNumericColumn("Peaks", "", new[]{new[]{1.0, 2.5}, new double[0]});
+			return m;
 		}
 
 		[Fact]

@@ -12,6 +12,9 @@ namespace PerseusLib.Forms {
         private bool closed;
 
         public FullScreenForm() {
+            // The screen's size too, for desktops whose window manager does not maximise.
+            StartPosition = FormStartPosition.Manual;
+            Bounds = Screen.PrimaryScreen.WorkingArea;
             WindowState = FormWindowState.Maximized;
             KeyPreview = true;
             Controls.Add(panel1);
