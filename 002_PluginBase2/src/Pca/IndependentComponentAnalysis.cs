@@ -113,7 +113,7 @@ namespace PluginBase2.Pca {
             // transposed back before the enrichment step.
             var (result, vectors) = ICA.ICAProcessing(ICA.Transpose(expressionDataDouble), ncomp,
                 maxIterations,
-                ICA.ContrastFunction.Cosh,
+                (ICA.ContrastFunction) param.GetParam<int>("Contrast Function").Value,
                 delta);
 
             expressionDataDouble = ICA.Transpose(result);
@@ -213,8 +213,8 @@ namespace PluginBase2.Pca {
         }
 
         /// <summary>
-        /// Splits the values by whether the row carries term i. Each annot[j] must be sorted,
-        /// because BinarySearch is used on it. Each i writes only to its own slots, so parallel
+        /// Splits the values by whether the row carries term i. The terms of annot[j] need not be
+        /// sorted, as a category column is read in file order. Each i writes only to its own slots, so parallel
         /// calls do not overlap.
         /// </summary>
         private static void Calc1(int i, IList<double> values, IList<string[]> annot, IList<string> allTerms,
@@ -222,7 +222,7 @@ namespace PluginBase2.Pca {
             List<double> l0 = new List<double>();
             List<double> l1 = new List<double>();
             for (int j = 0; j < values.Count; j++) {
-                int ind = System.Array.BinarySearch(annot[j], allTerms[i]);
+                int ind = System.Array.IndexOf(annot[j], allTerms[i]);
                 bool b = ind >= 0;
                 if (b) {
                     l0.Add(values[j]);
@@ -293,7 +293,7 @@ namespace PluginBase2.Pca {
                 set.UnionWith(strings);
             }
             var allTerms = set.ToArray();
-            // The result is sorted because Calc1 binary-searches these terms. Removing "" keeps
+            // The terms are sorted for a stable order. Removing "" keeps
             // empty annotations from being tested as a term.
             Array.Sort(allTerms);
             allTerms = ArrayUtils.Remove(allTerms, "");

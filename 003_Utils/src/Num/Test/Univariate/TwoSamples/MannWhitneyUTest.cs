@@ -129,7 +129,7 @@ namespace Utils.Num.Test.Univariate.TwoSamples {
 		/// The pooled values are heap-sorted together with codes (0 for x, 1 for y), so each rank
 		/// can be traced back to its sample.
 		/// </summary>
-		private static void CalcU(IList<double> x, IList<double> y, out double u, out double mu, out double sigma) {
+		internal static void CalcU(IList<double> x, IList<double> y, out double u, out double mu, out double sigma) {
 			var n1 = x.Count;
 			var n2 = y.Count;
 			var i = n1 + n2;
