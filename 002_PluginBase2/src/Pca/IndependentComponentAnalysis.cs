@@ -214,8 +214,8 @@ namespace PluginBase2.Pca {
 
         /// <summary>
         /// Splits the values by whether the row carries term i. The terms of annot[j] need not be
-        /// sorted, as a category column is read in file order. Each i writes only to its own slots, so parallel
-        /// calls do not overlap.
+        /// sorted, as a category column keeps the file's order. Each i writes only to its own
+        /// slots, so parallel calls do not overlap.
         /// </summary>
         private static void Calc1(int i, IList<double> values, IList<string[]> annot, IList<string> allTerms,
             double[] allPvals, double[] allDiffs, IList<int> allSize) {
