@@ -43,7 +43,7 @@ namespace PluginTimeSeries {
         /// <summary>
         /// Covariance of the columns of x, with n - 1 in the denominator (n rows).
         /// </summary>
-        public static double[,] Covariance(double[,] x) {
+        private static double[,] Covariance(double[,] x) {
             int n = x.GetLength(0);
             int m = x.GetLength(1);
             double[] means = new double[m];
@@ -72,7 +72,7 @@ namespace PluginTimeSeries {
         /// by cyclic Jacobi rotations. Each vector is turned so that its entry of largest magnitude
         /// is positive.
         /// </summary>
-        public static void SymmetricEigen(double[,] a, out double[] values, out double[,] vectors) {
+        private static void SymmetricEigen(double[,] a, out double[] values, out double[,] vectors) {
             int m = a.GetLength(0);
             double[,] b = (double[,]) a.Clone();
             double[,] v = new double[m, m];
