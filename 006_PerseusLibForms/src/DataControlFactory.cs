@@ -5,6 +5,7 @@ using BaseLibS.Table;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
+using PerseusApi.Network;
 
 namespace PerseusLib.Forms {
     /// <summary>
@@ -25,6 +26,8 @@ namespace PerseusLib.Forms {
                     return new MatrixDataControl();
                 case DataType.Document:
                     return new DocumentDataControl();
+                case DataType.Network:
+                    return new NetworkDataControl();
                 default:
                     return new NoViewDataControl(type);
             }
@@ -94,6 +97,70 @@ namespace PerseusLib.Forms {
 
         private static string Describe(IList<string> descriptions, int index) {
             return descriptions != null && index < descriptions.Count ? descriptions[index] : "";
+        }
+    }
+
+    /// <summary>
+    /// Shows each network of the data as two tabs, its node table and its edge table.
+    /// </summary>
+    public class NetworkDataControl : DataControl {
+        private readonly TabControl tabControl;
+
+        public NetworkDataControl() {
+            tabControl = new TabControl {Dock = DockStyle.Fill};
+            Controls.Add(tabControl);
+        }
+
+        public override void SetData(IData data) {
+            tabControl.TabPages.Clear();
+            foreach (var network in ((INetworkData) data).Networks) {
+                AddTable(network.Name + ": nodes", network.NodeTable);
+                AddTable(network.Name + ": edges", network.EdgeTable);
+            }
+        }
+
+        private void AddTable(string title, IDataWithAnnotationColumns table) {
+            var page = new TabPage(title);
+            page.Controls.Add(new TableView {Dock = DockStyle.Fill, MultiSelect = true, TableModel = CreateTableModel(table)});
+            tabControl.TabPages.Add(page);
+        }
+
+        /// <summary>
+        /// The text, numerical, categorical and multi-numerical columns, each group in the table's
+        /// order; categorical and multi-numerical entries joined by ';'.
+        /// </summary>
+        public static ITableModel CreateTableModel(IDataWithAnnotationColumns data) {
+            var table = new DataTable2(data.Name ?? "", data.Description ?? "");
+            foreach (var name in data.StringColumnNames) {
+                table.AddColumn(name, 100, ColumnType.Text);
+            }
+            foreach (var name in data.NumericColumnNames) {
+                table.AddColumn(name, 80, ColumnType.Numeric);
+            }
+            foreach (var name in data.CategoryColumnNames) {
+                table.AddColumn(name, 100, ColumnType.Text);
+            }
+            foreach (var name in data.MultiNumericColumnNames) {
+                table.AddColumn(name, 100, ColumnType.Text);
+            }
+            for (var row = 0; row < data.RowCount; row++) {
+                var r = table.NewRow();
+                var k = 0;
+                foreach (var column in data.StringColumns) {
+                    r[k++] = column[row];
+                }
+                foreach (var column in data.NumericColumns) {
+                    r[k++] = column[row];
+                }
+                for (var i = 0; i < data.CategoryColumnCount; i++) {
+                    r[k++] = string.Join(";", data.GetCategoryColumnEntryAt(i, row) ?? new string[0]);
+                }
+                foreach (var column in data.MultiNumericColumns) {
+                    r[k++] = string.Join(";", column[row] ?? new double[0]);
+                }
+                table.AddRow(r);
+            }
+            return table;
         }
     }
 

@@ -6,7 +6,6 @@ using BaseLibS.Graph;
 using BaseLibS.Param;
 using BaseLibS.Num;
 using BaseLibS.Num.Matrix;
-using BaseLibS.Num.Vector;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;

@@ -16,6 +16,9 @@ namespace BaseLibS.Drawing{
 		public byte G => (byte) (argb >> 8);
 		public byte B => (byte) argb;
 
+		/// <summary>The ARGB value as one number, e.g. to key colours in a dictionary.</summary>
+		public int Value => ToArgb();
+
 		public int ToArgb(){
 			return (int) argb;
 		}

@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using BaseLibS.Num;
 using BaseLibS.Num.Matrix;
-using BaseLibS.Num.Vector;
 using PerseusApi.Matrix;
 using Utils.Num.Corr;
 using Utils.Num.Test;
@@ -23,7 +22,7 @@ namespace PluginMultiVolcano.Models{
     /// Changing either range marks the results dirty. The constructor assigns both, so the first
     /// CalculateAsync always computes.
     /// </summary>
-    public (double Low, double High) ClassA{
+    public (double s0, double fdr) ClassA{
       get => _classA;
       set{
         _classA = value;
@@ -31,7 +30,7 @@ namespace PluginMultiVolcano.Models{
       }
     }
 
-    public (double Low , double High)ClassB{
+    public (double s0, double fdr) ClassB{
       get => _classB;
       set{
         _classB = value;
@@ -52,7 +51,7 @@ namespace PluginMultiVolcano.Models{
       
       Correlations = new double[groups.Length,groups.Length];
 
-      // These buffers are shared by all pairs and passed by ref to CalcIntersect.
+      // These buffers receive the valid pairs of each pair of groups from CalcIntersect.
       double[] xseq = null;
       double[] yseq = null;
       for (int i = 0; i < groups.Length; i++){
@@ -61,14 +60,12 @@ namespace PluginMultiVolcano.Models{
         // median over those columns. The matrix is symmetric with 1 on the diagonal, so each pair
         // is computed once.
         var idxgroup1 = groups[i].Item3.Item1;
-        var group1Columns = mdata.Values.ExtractColumns(idxgroup1);
-        var group1 = Enumerable.Range(0, group1Columns.RowCount).Select(row => ArrayUtils.Median(group1Columns.GetRow(row).Unpack())).ToArray();
+        var group1 = Enumerable.Range(0, mdata.RowCount).Select(row => ArrayUtils.Median(idxgroup1.Select(col => mdata.Values[row, col]).ToArray())).ToArray();
         
         for (int j = i+1; j < groups.Length; j++){
           var idxgroup2 = groups[j].Item3.Item1;
-          var group2Columns = mdata.Values.ExtractColumns(idxgroup2);
-          var group2 = Enumerable.Range(0, group2Columns.RowCount).Select(row => ArrayUtils.Median(group2Columns.GetRow(row).Unpack())).ToArray();
-          CorrelationFormula.CalcIntersect(group1, group2, ref xseq, ref yseq);
+          var group2 = Enumerable.Range(0, mdata.RowCount).Select(row => ArrayUtils.Median(idxgroup2.Select(col => mdata.Values[row, col]).ToArray())).ToArray();
+          CorrelationFormula.CalcIntersect(group1, group2, out xseq, out yseq);
           var result = correlationFormula.Calculate(group1, group2, xseq, yseq, false);
 
           Correlations[i, j] = result;
@@ -86,11 +83,11 @@ namespace PluginMultiVolcano.Models{
       if (IsDirty){
         IsDirty = false;
         return System.Threading.Tasks.Task.Run(() =>{
-          System.Threading.Tasks.Parallel.For(0, Count, (async i=>{
+          System.Threading.Tasks.Parallel.For(0, Count, (i=>{
             var result = this[i];
             var p = progress[i];
             var callback = callbacks[i];
-            await result.CalculateAsync(ClassA,ClassB,cancellation,p);
+            result.CalculateAsync(ClassA,ClassB,cancellation,p).Wait();
             callback(result);
           }));
         },cancellation);

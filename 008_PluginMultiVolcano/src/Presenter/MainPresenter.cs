@@ -192,7 +192,7 @@ namespace PluginMultiVolcano.Presenter
             // is ignored.
             if (_mainView.TryGetCreateNetworkParameters(out var withDifference, out var singleGraph, out var pvalueCutoff))
             {
-                var network = Utils.CreateNetwork(_mdata, Results, _geneColumn, withDifference, singleGraph, pvalueCutoff);
+                var network = Lib.Utils.CreateNetwork(_mdata, Results, _geneColumn, withDifference, singleGraph, pvalueCutoff);
                 _newData(network);
             }
         }

@@ -1,7 +1,6 @@
 using System;
 using BaseLib.Forms.Table;
 using BaseLibS.Drawing;
-using BaseLibS.Num.Vector;
 using BaseLibS.Table;
 using PluginMultiVolcano.Models;
 
