@@ -10,8 +10,13 @@ namespace PluginMultiVolcano{
   /// Creates the program's data classes at run time, through the program's own data factory.
   /// </summary>
   public static class PerseusFactoryRunTimeVolcano{
+    /// <summary>
+    /// New network data, named so that its node in the workflow has a name.
+    /// </summary>
     public static INetworkData CreateNetworkData(){
-      return (INetworkData) PerseusConstants.Create(DataType.Network);
+      var data = (INetworkData) PerseusConstants.Create(DataType.Network);
+      data.Name = "Hawaii network";
+      return data;
     }
 
     /// <summary>
