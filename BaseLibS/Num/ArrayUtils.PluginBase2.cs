@@ -27,17 +27,6 @@ namespace BaseLibS.Num {
 		/// <summary>
 		/// The items of x at the given indices, in the order of the indices.
 		/// </summary>
-		public static T[] SubArray<T>(IList<T> x, IList<int> indices) {
-			var result = new T[indices.Count];
-			for (int i = 0; i < result.Length; i++) {
-				result[i] = x[indices[i]];
-			}
-			return result;
-		}
-
-		/// <summary>
-		/// The items of x at the given indices, in the order of the indices.
-		/// </summary>
 		public static List<T> SubList<T>(IList<T> x, IList<int> indices) {
 			var result = new List<T>(indices.Count);
 			foreach (int i in indices) {
