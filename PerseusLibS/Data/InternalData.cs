@@ -28,45 +28,99 @@ namespace PerseusLibS.Data{
 		public abstract void Clear();
 		public abstract object Clone();
 
-		public abstract Parameters GetUploadParameters(IUpload upload, ref string errorString);
-		public abstract Parameters GetProcessingParameters(IProcessing processing, ref string errorString);
-		public abstract Parameters GetAnalysisParameters(IAnalysis analysis, ref string errorString);
-		public abstract Parameters GetMultiProcessingParameters(InternalData[] inputData, IMultiProcessing processing,
-			ref string errorString);
-		public abstract Parameters GetExportParameters(IExport export, ref string errorString);
-		public abstract Parameters GetFromMatrixParameters(IData mdata, IFromMatrix fromMatrix, ref string errorString);
-		public abstract Parameters GetToMatrixParameters(IToMatrix toMatrix, ref string errorString);
-		public abstract Parameters GetMergeWithMatrixParameters(IData mdata, IMergeWithMatrix processing,
-			ref string errorString);
+		/// <summary>The error of an activity that does not work on this type of data.</summary>
+		protected string NotServed(IActivity activity){
+			return "The activity " + activity?.Name + " does not work on data of type " + DataType + ".";
+		}
+
+		// Each hook hands the generic activity on to its typed interface; a type of data that an
+		// activity does not serve answers with an error string, which these defaults give.
+		public virtual Parameters GetUploadParameters(IUpload upload, ref string errorString){
+			errorString = NotServed(upload);
+			return null;
+		}
+
+		public virtual Parameters GetProcessingParameters(IProcessing processing, ref string errorString){
+			errorString = NotServed(processing);
+			return null;
+		}
+
+		public virtual Parameters GetAnalysisParameters(IAnalysis analysis, ref string errorString){
+			errorString = NotServed(analysis);
+			return null;
+		}
+
+		public virtual Parameters GetMultiProcessingParameters(InternalData[] inputData, IMultiProcessing processing,
+			ref string errorString){
+			errorString = NotServed(processing);
+			return null;
+		}
+
+		public virtual Parameters GetExportParameters(IExport export, ref string errorString){
+			errorString = NotServed(export);
+			return null;
+		}
+
+		public virtual Parameters GetFromMatrixParameters(IData mdata, IFromMatrix fromMatrix, ref string errorString){
+			errorString = NotServed(fromMatrix);
+			return null;
+		}
+
+		public virtual Parameters GetToMatrixParameters(IToMatrix toMatrix, ref string errorString){
+			errorString = NotServed(toMatrix);
+			return null;
+		}
+
+		public virtual Parameters GetMergeWithMatrixParameters(IData mdata, IMergeWithMatrix processing,
+			ref string errorString){
+			errorString = NotServed(processing);
+			return null;
+		}
 
 		/// <summary>Fills this (new, empty) data from the upload.</summary>
-		public abstract void Upload(IUpload upload, Parameters param, ref IData[] supplTables,
-			ref IDocumentData[] documents, ProcessInfo processInfo);
+		public virtual void Upload(IUpload upload, Parameters param, ref IData[] supplTables,
+			ref IDocumentData[] documents, ProcessInfo processInfo){
+			processInfo.ErrString = NotServed(upload);
+		}
+
 		/// <summary>Changes this data (a clone of the input) in place.</summary>
-		public abstract void Process(IProcessing processing, Parameters param, ref IData[] supplTables,
-			ref IDocumentData[] documents, ProcessInfo processInfo);
-		public abstract IAnalysisResult Analyze(IAnalysis analysis, Parameters param, ProcessInfo processInfo);
-		public abstract IData MultiProcess(InternalData[] inputData, IMultiProcessing processing, Parameters param,
-			ref IData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo);
-		public abstract void Export(IExport export, Parameters param, ProcessInfo processInfo);
+		public virtual void Process(IProcessing processing, Parameters param, ref IData[] supplTables,
+			ref IDocumentData[] documents, ProcessInfo processInfo){
+			processInfo.ErrString = NotServed(processing);
+		}
+
+		public virtual IAnalysisResult Analyze(IAnalysis analysis, Parameters param, ProcessInfo processInfo){
+			processInfo.ErrString = NotServed(analysis);
+			return null;
+		}
+
+		public virtual IData MultiProcess(InternalData[] inputData, IMultiProcessing processing, Parameters param,
+			ref IData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo){
+			processInfo.ErrString = NotServed(processing);
+			return null;
+		}
+
+		public virtual void Export(IExport export, Parameters param, ProcessInfo processInfo){
+			processInfo.ErrString = NotServed(export);
+		}
 
 		/// <summary>Fills this (new, empty) data from the matrix.</summary>
 		public virtual void FromMatrix(IData mdata, IFromMatrix fromMatrix, Parameters param, ref IData[] supplTables,
 			ref IDocumentData[] documents, ProcessInfo processInfo){
-			processInfo.ErrString = fromMatrix.Name + " cannot make data of type " + DataType + ".";
+			processInfo.ErrString = NotServed(fromMatrix);
 		}
 
 		/// <summary>A matrix made from this data.</summary>
 		public virtual IData ToMatrix(IToMatrix toMatrix, Parameters param, ref IData[] supplTables,
 			ref IDocumentData[] documents, ProcessInfo processInfo){
-			processInfo.ErrString = toMatrix.Name + " cannot be applied to data of type " + DataType + ".";
+			processInfo.ErrString = NotServed(toMatrix);
 			return null;
 		}
 
 		/// <summary>Changes this data (a clone of the input) in place, merging the matrix into it.</summary>
 		public virtual void MergeWithMatrix(IData mdata, IMergeWithMatrix processing, Parameters param,
 			ref IData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo){
-			processInfo.ErrString = processing.Name + " cannot be applied to data of type " + DataType + ".";
+			processInfo.ErrString = NotServed(processing);
 		}
 	}
 }

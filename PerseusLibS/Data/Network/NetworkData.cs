@@ -1,7 +1,5 @@
 using System;
 using System.Collections.Generic;
-using BaseLibS.Param;
-using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Network;
 
@@ -30,77 +28,6 @@ namespace PerseusLibS.Data.Network{
 		public override void Clear(){
 			Networks = new List<INetworkInfo>();
 			ClearColumnsAndRows();
-		}
-
-		private static string NotNetwork(IActivity activity){
-			return "The activity " + activity?.Name + " does not work on network data.";
-		}
-
-		public override Parameters GetUploadParameters(IUpload upload, ref string errorString){
-			errorString = NotNetwork(upload);
-			return null;
-		}
-
-		public override Parameters GetProcessingParameters(IProcessing processing, ref string errorString){
-			errorString = NotNetwork(processing);
-			return null;
-		}
-
-		public override Parameters GetAnalysisParameters(IAnalysis analysis, ref string errorString){
-			errorString = NotNetwork(analysis);
-			return null;
-		}
-
-		public override Parameters GetMultiProcessingParameters(InternalData[] inputData, IMultiProcessing processing,
-			ref string errorString){
-			errorString = NotNetwork(processing);
-			return null;
-		}
-
-		public override Parameters GetExportParameters(IExport export, ref string errorString){
-			errorString = NotNetwork(export);
-			return null;
-		}
-
-		public override Parameters GetFromMatrixParameters(IData mdata, IFromMatrix fromMatrix, ref string errorString){
-			errorString = NotNetwork(fromMatrix);
-			return null;
-		}
-
-		public override Parameters GetToMatrixParameters(IToMatrix toMatrix, ref string errorString){
-			errorString = NotNetwork(toMatrix);
-			return null;
-		}
-
-		public override Parameters GetMergeWithMatrixParameters(IData mdata, IMergeWithMatrix processing,
-			ref string errorString){
-			errorString = NotNetwork(processing);
-			return null;
-		}
-
-		public override void Upload(IUpload upload, Parameters param, ref IData[] supplTables,
-			ref IDocumentData[] documents, ProcessInfo processInfo){
-			processInfo.ErrString = NotNetwork(upload);
-		}
-
-		public override void Process(IProcessing processing, Parameters param, ref IData[] supplTables,
-			ref IDocumentData[] documents, ProcessInfo processInfo){
-			processInfo.ErrString = NotNetwork(processing);
-		}
-
-		public override IAnalysisResult Analyze(IAnalysis analysis, Parameters param, ProcessInfo processInfo){
-			processInfo.ErrString = NotNetwork(analysis);
-			return null;
-		}
-
-		public override IData MultiProcess(InternalData[] inputData, IMultiProcessing processing, Parameters param,
-			ref IData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo){
-			processInfo.ErrString = NotNetwork(processing);
-			return null;
-		}
-
-		public override void Export(IExport export, Parameters param, ProcessInfo processInfo){
-			processInfo.ErrString = NotNetwork(export);
 		}
 	}
 
