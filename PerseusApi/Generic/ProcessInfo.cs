@@ -17,7 +17,7 @@ namespace PerseusApi.Generic{
 		public Action<int> Progress{ get; }
 		public int NumThreads{ get; }
 		public string ErrString{ get; set; }
-		public List<object> threadDistributors = new List<object>();
+		public List<BaseLibS.Util.ThreadDistributor> threadDistributors = new List<BaseLibS.Util.ThreadDistributor>();
 
 		public ProcessInfo(Settings settings, Action<string> status, Action<int> progress, int numThreads){
 			Settings = settings;

@@ -1,18 +1,14 @@
 using System.Linq;
 using BaseLib.Graphic;
-using BaseLibS.Api.Generic;
 using BaseLibS.Graph;
 using BaseLibS.Param;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PluginBase.Properties;
-using Utils.Parsing.GenomeRange.CoordinateBased.Annotation;
-using Utils.Parsing.GenomeRange.CoordinateBased.Expression;
 using Utils.Parsing.GenomeRange.FeatureFormat;
 using Utils.Parsing.Ngs;
 using Utils.Parsing.Ngs.Sam;
-using Utils.Parsing.Ngs.Sam.BamCoverage;
 
 namespace PluginBase.NgsUpload {
     public class NgsUpload : IMatrixUpload {
@@ -26,10 +22,9 @@ namespace PluginBase.NgsUpload {
 
         /// <summary>
         /// Indexed by the "Strand specificity" choice, so this order must match its values: "Not
-        /// stranded" maps to ReverseStranded and "Stranded (antisense)" to Forwardstranded, as
-        /// written here.
+        /// stranded", "Stranded (sense)", "Stranded (antisense)".
         /// </summary>
-        private readonly StrandSpecificityEnum[] _strandL = new[] {StrandSpecificityEnum.ReverseStranded, StrandSpecificityEnum.NotStranded, StrandSpecificityEnum.Forwardstranded};
+        private readonly StrandSpecificityEnum[] _strandL = new[] {StrandSpecificityEnum.NotStranded, StrandSpecificityEnum.Forwardstranded, StrandSpecificityEnum.ReverseStranded};
         /// <summary>
         /// Indexed by the "Feature type name" choice; order must stay Exons then CDSs to match that
         /// list.

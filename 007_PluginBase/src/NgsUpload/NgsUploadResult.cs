@@ -1,15 +1,10 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BaseLib.Compression;
-using Utils.Parsing.GenomeRange.Bed.RangedBed;
-using Utils.Parsing.GenomeRange.CoordinateBased.Annotation;
-using Utils.Parsing.GenomeRange.CoordinateBased.Expression;
 using Utils.Parsing.GenomeRange.FeatureFormat;
 using Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes;
 using Utils.Parsing.GenomeRange.FeatureFormat.GenomeBioMap;
 using Utils.Parsing.Ngs.Sam;
-using Utils.Parsing.Ngs.Sam.BamCoverage;
 
 namespace PluginBase.NgsUpload {
     /// <summary>

@@ -1,5 +1,4 @@
 using BaseLibS.Util;
-using Perseus.DataModel;
 using PerseusApi.Document;
 using System;
 using System.Collections.Generic;

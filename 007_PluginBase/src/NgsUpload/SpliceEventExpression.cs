@@ -244,8 +244,8 @@ namespace PluginBase.NgsUpload
             {
                 var fastaBinary = new FastaBinary(b);
 
-                splicePeptideRecords = SplicePeptideRecords.Read(proteomicsFiles, fastaBinary, genomeGtfMap);
-                splicePeptideRecords = SplicePeptideRecords.Merge(splicePeptideRecords);
+                var splicePeptideRecordsPerFile = SplicePeptideRecords.Read(proteomicsFiles, fastaBinary, genomeGtfMap);
+                splicePeptideRecords = SplicePeptideRecords.Merge(splicePeptideRecordsPerFile);
             }
 
             processInfo.Status("Detecting Splicing Events.");
@@ -288,7 +288,7 @@ namespace PluginBase.NgsUpload
             foreach (var gene in genomeGtfMap.Genes.Values)
             {
                 // Only protein-coding genes that have a protein splice graph can yield events.
-                if (gene.BioType != EnsembleAttributes.BioTypeEnum.ProteinCoding || gene.ProteinSpliceGraph == null)
+                if (gene.BioType != Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.BioTypeEnum.ProteinCoding || gene.ProteinSpliceGraph == null)
                 {
                     continue;
                 }
@@ -451,11 +451,10 @@ namespace PluginBase.NgsUpload
             {
                 for (int j = 0; j < transcriptCounts.GetLength(1); j++)
                 {
-                    // Each pass overwrites the cell rather than adding to it. The result is the
-                    // score of the last edge found on the path, not the sum of all its edges.
+                    // The result is the sum of the scores of all edges found on the path.
                     for (int k = 0; k < edges[i].Count; k++)
                     {
-                        transcriptCounts[i, j] = edges[i][k].Score[j];
+                        transcriptCounts[i, j] += edges[i][k].Score[j];
                     }
                     
                 }

@@ -262,10 +262,10 @@ namespace PluginBase.NgsUpload
                         bool isKnown = true;
                         foreach (global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum tag in transcript.Tags)
                         {
-                            if (tag != global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum.CCDS &&
-                                tag != global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum.basic &&
-                                tag != global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum.alternative_5_UTR &&
-                                tag != global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum.alternative_3_UTR)
+                            if (tag == global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum.CCDS ||
+                                tag == global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum.basic ||
+                                tag == global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum.alternative_5_UTR ||
+                                tag == global::Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes.TagEnum.alternative_3_UTR)
                                 continue;
                             isKnown = false;
                             break;

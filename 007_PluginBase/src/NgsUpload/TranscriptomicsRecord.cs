@@ -3,7 +3,6 @@ using BaseLibS.Graph;
 using BaseLibS.Num;
 using BaseLibS.Param;
 using BaseLibS.Util;
-using Utils.Match;
 using Utils.MultiDimArrays;
 using Utils.Ngs.SiteGraph;
 using Utils.Parsing.FastA;
