@@ -1,7 +1,8 @@
 namespace Utils.Parsing.GenomeRange.FeatureFormat
 {
     /// <summary>
-    /// A coding segment, 1-based with Start and End both inclusive as in the GTF.
+    /// A coding segment [Start, End) in 1-based coordinates: End is the first base after it (the
+    /// GTF end plus one), as for the nodes of a splice graph.
     /// </summary>
     public class Cds
     {
@@ -17,6 +18,6 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat
         /// <summary>
         /// Number of bases.
         /// </summary>
-        public uint Length => End - Start + 1;
+        public uint Length => End - Start;
     }
 }

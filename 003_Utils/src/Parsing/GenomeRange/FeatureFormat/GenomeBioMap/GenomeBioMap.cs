@@ -80,7 +80,7 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat.GenomeBioMap
                 {
                     var protId = r.GetAttribute("protein_id") ?? trId;
                     if (!cdss.TryGetValue(protId, out var l)) cdss[protId] = l = new List<Cds>();
-                    l.Add(new Cds(r.Start, r.End));
+                    l.Add(new Cds(r.Start, r.End + 1));
                     if (!Proteins.ContainsKey(protId)) Proteins[protId] = new Protein {Id = protId, TranscriptId = trId};
                 }
             }
@@ -136,7 +136,7 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat.GenomeBioMap
                     TranscriptEnd = trs.Max(t => t.Exons[t.Exons.Length - 1].Item2),
                     Exons = Gene.Merge(trs.SelectMany(t => t.Exons)),
                 };
-                var trCds = trs.Select(t => t.ProteinIds.SelectMany(p => Proteins[p].Cdss).Select(c => Tuple.Create(c.Start, c.End)).ToArray()).ToArray();
+                var trCds = trs.Select(t => t.ProteinIds.SelectMany(p => Proteins[p].Cdss).Select(c => Tuple.Create(c.Start, c.End - 1)).ToArray()).ToArray();
                 gene.Cdss = Gene.Merge(trCds.SelectMany(c => c));
                 if (spliceGraphs)
                 {
