@@ -107,7 +107,6 @@ namespace Tests{
 				Assert.Equal(new[]{321u, 351u}, new[]{pair.Start, pair.SeqR.GetBlocks()[0].Item1});
 				Assert.True(pair.Orientation);
 				Record2 spliced = reads.Single(r => r.SeqL.ReadName == "b3");
-				Assert.Equal("20M80N20M", spliced.SeqL.CigarString);
 				Assert.Equal(new[]{Tuple.Create(101u, 121u), Tuple.Create(201u, 221u)}, spliced.SeqL.GetBlocks());
 			}
 			Assert.ThrowsAny<Exception>(() => new Bam(new BgzfStream(File.OpenRead(Path.Combine(dataDir, "genes.gtf")),

@@ -29,8 +29,6 @@ namespace Utils.Parsing.FastA
             }
         }
 
-        public string[] Names => _offsets.Keys.ToArray();
-
         /// <summary>
         /// The sequence of the named record; a name not in the file throws KeyNotFoundException.
         /// </summary>

@@ -8,10 +8,6 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat
     {
         public uint Start;
         public uint End;
-        /// <summary>
-        /// Reads covering the segment, one entry per sample.
-        /// </summary>
-        public int[] Score;
 
         public Node(uint start, uint end)
         {

@@ -87,11 +87,10 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat
         }
 
         /// <summary>
-        /// Gives every node and edge a zeroed score per channel (sample) and clears the coverage.
+        /// Gives every edge a zeroed score per channel (sample) and clears the coverage.
         /// </summary>
         public void InitScores(int nChannels)
         {
-            foreach (var n in Nodes) n.Score = new int[nChannels];
             foreach (var e in Edges) e.Score = new int[nChannels];
             _coverage = new int[nChannels];
         }
@@ -121,7 +120,7 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat
 
         /// <summary>
         /// Adds one read (a fragment: the aligned blocks of each of its mates, [start, end) 1-based,
-        /// ascending) to the channel: each node it overlaps, each edge it runs through (across the
+        /// ascending) to the channel: each edge it runs through (across the
         /// common border of two touching segments or over a skipped region from one segment's end
         /// to the next one's start), once per fragment, and the coverage. A read not compatible
         /// with the graph counts only when includeUncertain is set. Returns whether it was counted.
@@ -140,15 +139,11 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat
             }
             if (!overlaps || (!includeUncertain && !compatible))
                 return false;
-            var hitNodes = new HashSet<Node>();
             var hit = new HashSet<Edge>();
             foreach (var blocks in mates)
             {
                 foreach (var bl in blocks)
                 {
-                    foreach (var n in Nodes)
-                        if (bl.Item1 < n.End && n.Start < bl.Item2)
-                            hitNodes.Add(n);
                     foreach (var e in Edges)
                     {
                         var lo = Nodes[Math.Min(e.NodeFrom, e.NodeTo)];
@@ -163,8 +158,6 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat
                     if (e != null) hit.Add(e);
                 }
             }
-            foreach (var n in hitNodes)
-                System.Threading.Interlocked.Increment(ref n.Score[channel]);
             foreach (var e in hit)
                 System.Threading.Interlocked.Increment(ref e.Score[channel]);
             System.Threading.Interlocked.Increment(ref _coverage[channel]);

@@ -24,17 +24,6 @@ namespace Utils.Parsing.Ngs.Sam
         public bool IsFirstMate => (Flag & 0x40) != 0;
         public bool IsSecondaryOrSupplementary => (Flag & 0x900) != 0;
 
-        public string CigarString
-        {
-            get
-            {
-                var sb = new System.Text.StringBuilder();
-                foreach (var c in Cigar)
-                    sb.Append(c >> 4).Append("MIDNSHP=X"[(int) (c & 0xf)]);
-                return sb.ToString();
-            }
-        }
-
         /// <summary>
         /// The aligned blocks on the reference as [start, end) in 1-based coordinates, ascending;
         /// a skipped region (N) starts a new block, a deletion (D) stays within its block.

@@ -12,11 +12,7 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes
         protein_coding,
         ProteinCoding = protein_coding,
         lncRNA,
-        processed_transcript,
-        retained_intron,
-        nonsense_mediated_decay,
-        pseudogene,
-        processed_pseudogene
+        pseudogene
     }
 
     /// <summary>
@@ -60,12 +56,8 @@ namespace Utils.Parsing.GenomeRange.FeatureFormat.EnsembleAttributes
                 case BioTypeEnum.protein_coding:
                     return "protein_coding";
                 case BioTypeEnum.lncRNA:
-                case BioTypeEnum.processed_transcript:
-                case BioTypeEnum.retained_intron:
-                case BioTypeEnum.nonsense_mediated_decay:
                     return "long_noncoding";
                 case BioTypeEnum.pseudogene:
-                case BioTypeEnum.processed_pseudogene:
                     return "pseudogene";
                 default:
                     return "other";
