@@ -29,6 +29,7 @@ namespace Tests{
 			Directory.CreateDirectory(dir);
 			string file = Path.Combine(dir, name);
 			File.Copy(Path.Combine(dataDir, name), file, true);
+			File.Delete(file + ".bin");
 			return file;
 		}
 
