@@ -1,5 +1,3 @@
-using BaseLibS.Api;
-using BaseLibS.Api.Generic;
 using BaseLibS.Graph;
 using BaseLibS.Mol;
 using BaseLibS.Param;
@@ -8,10 +6,6 @@ using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PluginBase.Aaseq;
 using Utils;
-using IConfigurable = BaseLibS.Api.Generic.IConfigurable;
-using ListParam = PerseusApi.Parameters.ListParam;
-using MaxItemsParam = PerseusApi.Parameters.MaxItemsParam;
-using NumCategoriesParam = PerseusApi.Parameters.NumCategoriesParam;
 
 namespace PluginBase.Aaseq {
     /// <summary>

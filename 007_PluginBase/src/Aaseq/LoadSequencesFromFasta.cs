@@ -1,5 +1,3 @@
-using BaseLibS.Api;
-using BaseLibS.Api.Generic;
 using BaseLibS.Graph;
 using BaseLibS.Param;
 using BaseLibS.Util;
@@ -10,7 +8,6 @@ using PluginBase.Aaseq;
 using System.IO;
 using System.Linq;
 using Utils;
-using IConfigurable = BaseLibS.Api.Generic.IConfigurable;
 
 namespace PluginBase.Aaseq
 {

@@ -1,16 +1,10 @@
-using BaseLibS.Api;
-using BaseLibS.Api.Generic;
 using BaseLibS.Param;
-using BaseLibS.Sorting;
 using BaseLibS.Util;
-using BaseLibUtil;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PerseusApi.Utils;
 using PluginBase.Biclust;
 using BiclusterType = PluginBase.Biclust.BiclusterType;
-using IConfigurable = BaseLibS.Api.Generic.IConfigurable;
-using ListParam = PerseusApi.Parameters.ListParam;
 using NotCoveredPenalty = PluginBase.Biclust.NotCoveredPenalty;
 
 namespace PluginBase.Biclust {

@@ -1,11 +1,9 @@
 using System;
 using System.Collections.Generic;
 using System.Linq;
-using BaseLibS.Calc;
 using BaseLibS.Graph;
 using BaseLibS.Num;
 using BaseLibS.Num.Test;
-using BaseLibS.Num.Vector;
 using BaseLibS.Param;
 using PerseusApi.Document;
 using PerseusApi.Generic;

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 
 using BaseLib.Graphic;
-using BaseLibS.Api.Generic;
 using BaseLibS.Graph;
 using BaseLibS.Num;
 using BaseLibS.Param;

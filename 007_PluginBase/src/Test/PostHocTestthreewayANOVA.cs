@@ -4,7 +4,6 @@ using BaseLibS.Param;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
-using PerseusPluginLib.Misc;
 
 namespace PluginBase.Test{
 	/// <summary>

@@ -5,7 +5,6 @@ using BaseLibS.Util;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
-using PerseusPluginLib.Misc;
 using PerseusPluginLib.Utils;
 using System;
 using System.Collections.Generic;

@@ -10,7 +10,8 @@ namespace BaseLibS.Num.Matrix{
 		public abstract void Init(int nrows, int ncols);
 		public abstract void Set(double[,] value);
 		public abstract void ExtractRows(int[] rows);
-		public abstract void ExtractColumns(int[] columns);
+		/// <summary>A new matrix of the given columns, in the given order; this one is unchanged.</summary>
+		public abstract MatrixIndexer ExtractColumns(int[] columns);
 		public abstract object Clone();
 
 		public double Get(int i, int j){
@@ -94,14 +95,14 @@ namespace BaseLibS.Num.Matrix{
 			values = result;
 		}
 
-		public override void ExtractColumns(int[] columns){
+		public override MatrixIndexer ExtractColumns(int[] columns){
 			float[,] result = new float[RowCount, columns.Length];
 			for (int i = 0; i < RowCount; i++){
 				for (int j = 0; j < columns.Length; j++){
 					result[i, j] = values[i, columns[j]];
 				}
 			}
-			values = result;
+			return new FloatMatrixIndexer(result);
 		}
 
 		public override object Clone(){

@@ -148,10 +148,10 @@ namespace PerseusLibS.Data.Matrix{
 		/// <summary>Keeps the given main columns, in the given order, with their annotation rows.</summary>
 		public void ExtractColumns(int[] indices){
 			if (Values != null && Values.IsInitialized()){
-				Values.ExtractColumns(indices);
+				Values = Values.ExtractColumns(indices);
 			}
 			if (HasQuality){
-				Quality.ExtractColumns(indices);
+				Quality = Quality.ExtractColumns(indices);
 			}
 			if (IsImputed != null && IsImputed.IsInitialized()){
 				IsImputed.ExtractColumns(indices);
