@@ -86,8 +86,14 @@ namespace Tests{
 		[Fact]
 		public void ForwardReverseKeepsTheSignificantPointWithinTheAngle(){
 			MatrixData m = Matrix(CloudWithOutlier(), "F", "R");
+			m.AddStringColumn("Id", "", Enumerable.Range(0, 41).Select(i => "r" + i).ToArray());
+			m.AddCategoryRow("Side", "", new[]{new[]{"fw"}, new[]{"rv"}});
 			List<MatrixData> r = Run("Forward-reverse analysis", m, p => { });
 			Assert.Empty(messages);
+			// The annotations of the input outlive the clearing of the matrix.
+			Assert.Equal(new[]{"r40"}, r[0].StringColumns[0]);
+			Assert.Equal(new[]{"fw", "rv"}, r[0].GetCategoryColumnEntryAt(0, 0));
+			Assert.Equal(new[]{"fw", "rv"}, r[1].GetCategoryRowAt(0)[0]);
 			Assert.Equal(new[]{"log pval", "angles", "log ratio", "log ratio1", "log ratio2", "q-value"}, r[0].ColumnNames);
 			Assert.Equal(6, r[0].Values[0, 3]);
 			Assert.Equal(0, r[0].Values[0, 1], 10);

@@ -66,19 +66,20 @@ namespace PerseusLibS.Data{
 			StringRows.Add(values);
 		}
 
+		/// <summary>Drops every annotation row; new lists, so lists a caller kept keep their entries.</summary>
 		public void ClearAnnotationRows(){
-			categoryRows.Clear();
-			CategoryRowNames.Clear();
-			CategoryRowDescriptions.Clear();
-			NumericRows.Clear();
-			NumericRowNames.Clear();
-			NumericRowDescriptions.Clear();
-			StringRows.Clear();
-			StringRowNames.Clear();
-			StringRowDescriptions.Clear();
-			MultiNumericRows.Clear();
-			MultiNumericRowNames.Clear();
-			MultiNumericRowDescriptions.Clear();
+			categoryRows = new List<string[][]>();
+			CategoryRowNames = new List<string>();
+			CategoryRowDescriptions = new List<string>();
+			NumericRows = new List<double[]>();
+			NumericRowNames = new List<string>();
+			NumericRowDescriptions = new List<string>();
+			StringRows = new List<string[]>();
+			StringRowNames = new List<string>();
+			StringRowDescriptions = new List<string>();
+			MultiNumericRows = new List<double[][]>();
+			MultiNumericRowNames = new List<string>();
+			MultiNumericRowDescriptions = new List<string>();
 		}
 
 		/// <summary>Keeps the given columns, in the given order, of the names and of every annotation row.</summary>
