@@ -52,6 +52,9 @@ namespace Utils.Num {
 						continue;
 					}
 					double dh = Select(Distances(x, m1, inv), h - 1);
+					if (dh <= 0) {
+						continue;
+					}
 					double crit = logDet + p * Math.Log(dh);
 					if (crit < best) {
 						best = crit;
