@@ -4,16 +4,6 @@ using System.Collections.Generic;
 namespace BaseLibS.Num {
 	public static partial class ArrayUtils {
 		/// <summary>
-		/// The items of x followed by the items of y.
-		/// </summary>
-		public static T[] Concat<T>(IList<T> x, IList<T> y) {
-			var result = new T[x.Count + y.Count];
-			x.CopyTo(result, 0);
-			y.CopyTo(result, x.Count);
-			return result;
-		}
-
-		/// <summary>
 		/// The first len items of x.
 		/// </summary>
 		public static T[] SubArray<T>(IList<T> x, int len) {
@@ -33,25 +23,6 @@ namespace BaseLibS.Num {
 				result.Add(x[i]);
 			}
 			return result;
-		}
-
-		/// <summary>
-		/// The indices that put x in ascending order; equal values keep their order, NaN values
-		/// come last.
-		/// </summary>
-		public static int[] Order(IList<double> x) {
-			var index = new int[x.Count];
-			for (int i = 0; i < index.Length; i++) {
-				index[i] = i;
-			}
-			Array.Sort(index, (a, b) => {
-				int c = x[a].CompareTo(x[b]);
-				if (double.IsNaN(x[a]) != double.IsNaN(x[b])) {
-					c = double.IsNaN(x[a]) ? 1 : -1;
-				}
-				return c != 0 ? c : a.CompareTo(b);
-			});
-			return index;
 		}
 
 		/// <summary>
@@ -78,11 +49,5 @@ namespace BaseLibS.Num {
 			return result.ToArray();
 		}
 
-		/// <summary>
-		/// Arithmetic mean; NaN for an empty list.
-		/// </summary>
-		public static double Mean(IList<double> x) {
-			return x.Count == 0 ? double.NaN : Sum(x) / x.Count;
-		}
 	}
 }
