@@ -85,7 +85,8 @@ namespace BaseLib.Graphic{
 		}
 
 		private static StringFormat ToStringFormat(StringFormat2 format){
-			return new StringFormat{Alignment = ToAlignment(format.Alignment), LineAlignment = ToAlignment(format.LineAlignment)};
+			return new StringFormat{Alignment = ToAlignment(format.Alignment), LineAlignment = ToAlignment(format.LineAlignment),
+				FormatFlags = format.Vertical ? StringFormatFlags.DirectionVertical : 0};
 		}
 
 		private static PointF[] ToPoints(Point2[] points){
@@ -182,7 +183,7 @@ namespace BaseLib.Graphic{
 			}
 		}
 
-		public void SetClippingMask(float x, float y, float width, float height){
+		public void SetClippingMask(float width, float height, float x, float y){
 			graphics.SetClip(new RectangleF(x, y, width, height));
 		}
 

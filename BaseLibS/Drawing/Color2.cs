@@ -75,5 +75,6 @@ namespace BaseLibS.Drawing{
 		public static Color2 LightGray => new Color2(0xFFD3D3D3);
 		public static Color2 LightBlue => new Color2(0xFFADD8E6);
 		public static Color2 RoyalBlue => new Color2(0xFF4169E1);
+		public static Color2 Chocolate => new Color2(0xFFD2691E);
 	}
 }

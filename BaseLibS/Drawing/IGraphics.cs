@@ -22,7 +22,7 @@ namespace BaseLibS.Drawing{
 		Size2 MeasureString(string text, Font2 font);
 		void DrawImageUnscaled(Bitmap2 image, float x, float y);
 		void DrawImage(Bitmap2 image, float x, float y, float width, float height);
-		void SetClippingMask(float x, float y, float width, float height);
+		void SetClippingMask(float width, float height, float x, float y);
 		void ResetClippingMask();
 		void TranslateTransform(float dx, float dy);
 		void RotateTransform(float angle);
@@ -72,6 +72,7 @@ namespace BaseLibS.Drawing{
 		public static Brush2 Red => new Brush2(Color2.Red);
 		public static Brush2 Blue => new Brush2(Color2.Blue);
 		public static Brush2 LightGray => new Brush2(Color2.LightGray);
+		public static Brush2 Chocolate => new Brush2(Color2.Chocolate);
 	}
 
 	[Flags]
@@ -93,6 +94,12 @@ namespace BaseLibS.Drawing{
 			Size = size;
 			Style = style;
 		}
+
+		/// <summary>
+		/// The line spacing in pixels: the size in points at 96 dpi times the 1.15 line spacing of
+		/// the common sans-serif faces.
+		/// </summary>
+		public int Height => (int) System.Math.Ceiling(Size * 96f / 72f * 1.15f);
 	}
 
 	public enum StringAlignment2{
@@ -102,6 +109,15 @@ namespace BaseLibS.Drawing{
 	}
 
 	public class StringFormat2{
+		public StringFormat2(){
+		}
+
+		/// <summary>A format whose text runs vertically, top to bottom, when vertical is set.</summary>
+		public StringFormat2(bool vertical){
+			Vertical = vertical;
+		}
+
+		public bool Vertical{ get; set; }
 		public StringAlignment2 Alignment{ get; set; }
 		public StringAlignment2 LineAlignment{ get; set; }
 	}

@@ -10,7 +10,6 @@ using BaseLibS.Drawing;
 using BaseLibS.Graph.Axis;
 using BaseLibS.Graph.Base;
 using BaseLibS.Symbol;
-using PluginBase.Profile;
 
 namespace PluginBase.PunchcardChart {
 	public class PunchcardDefinitionView : UserControl {
@@ -273,8 +272,6 @@ namespace PluginBase.PunchcardChart {
 		}
 
 		public void ExportPdf(string filename) {
-			// FileMode.CreateNew throws if the file already exists.
-			var fs = new System.IO.FileStream(filename, System.IO.FileMode.CreateNew);
 			// The PDF is written in layers: header, axis strip and main area. Each gets its own
 			// clipping mask before it is painted.
 			BaseLib.Graphic.PdfGraphics g = new BaseLib.Graphic.PdfGraphics(filename, Width, Height);
@@ -285,7 +282,6 @@ namespace PluginBase.PunchcardChart {
 			g.SetClippingMask(Width, Height, RowHeaderWidth, ColumnHeaderHeight);
 			PaintMainView(g, VisibleX, VisibleY, Width, Height);
 			g.Dispose();
-			fs.Close();
 		}
 
 		/// <summary>

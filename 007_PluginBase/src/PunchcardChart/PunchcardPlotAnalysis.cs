@@ -9,7 +9,6 @@ using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PluginBase.Properties;
 using Utils;
-using Aggregate = BaseLibS.Num.Aggregate;
 
 namespace PluginBase.PunchcardChart {
 	public class PunchcardPlotAnalysis : IMatrixAnalysis {

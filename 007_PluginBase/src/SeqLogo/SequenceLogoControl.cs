@@ -88,7 +88,6 @@ namespace PluginBase.SeqLogo{
             plots = new SiteClusterPanel[Nrows, ncols];
             tablePanel = new TableLayoutPanel();
             tablePanel.SuspendLayout();
-            panel1 = new Panel();
             panel1.Controls.Add(tablePanel);
 
             tablePanel.BackColor = Color.White;

@@ -3,6 +3,7 @@ using System.Drawing.Imaging;
 using System.IO;
 using System.Windows.Forms;
 using BaseLib.Graphic;
+using BaseLibS.Graph.Base;
 using BaseLibS.Graph.Scroll;
 
 namespace BaseLib.Forms.Base{
@@ -18,6 +19,24 @@ namespace BaseLib.Forms.Base{
 				return;
 			}
 			RenderToFile(control, file, width, height);
+		}
+
+		/// <summary>Asks for a file and saves the model, painted at width x height, into it.</summary>
+		public static void Print(BasicControlModel model, string title, int width, int height){
+			string file = AskFileName(title);
+			if (file == null){
+				return;
+			}
+			SaveImage(Render(model, width, height), file);
+		}
+
+		public static Bitmap Render(BasicControlModel model, int width, int height){
+			Bitmap bitmap = new Bitmap(width, height);
+			using (Graphics g = Graphics.FromImage(bitmap)){
+				g.Clear(Color.White);
+				model.OnPaint(new CGraphics(g), width, height);
+			}
+			return bitmap;
 		}
 
 		/// <summary>Asks for a file and saves the whole scrollable area of the control into it.</summary>

@@ -7,7 +7,7 @@ using BaseLibS.Util;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 
-namespace PluginCyTOF.Histo {
+namespace PluginBase.Histo {
     /// <summary>
     /// Results of the histogram analysis. Each entry of colInds picks one histogram column. An
     /// entry below ColumnCount is a main expression column. Anything higher is a numeric column
