@@ -85,8 +85,7 @@ namespace BaseLib.Graphic{
 		}
 
 		private static StringFormat ToStringFormat(StringFormat2 format){
-			return new StringFormat{Alignment = ToAlignment(format.Alignment), LineAlignment = ToAlignment(format.LineAlignment),
-				FormatFlags = format.Vertical ? StringFormatFlags.DirectionVertical : 0};
+			return new StringFormat{Alignment = ToAlignment(format.Alignment), LineAlignment = ToAlignment(format.LineAlignment)};
 		}
 
 		private static PointF[] ToPoints(Point2[] points){
@@ -152,7 +151,17 @@ namespace BaseLib.Graphic{
 			using (Font f = ToFont(font))
 			using (SolidBrush b = ToBrush(brush))
 			using (StringFormat sf = ToStringFormat(format)){
-				graphics.DrawString(s, f, b, x, y, sf);
+				if (format.Vertical){
+					// Vertical text runs top to bottom with its tops to the right. It is turned by hand,
+					// since libgdiplus draws nothing for StringFormatFlags.DirectionVertical.
+					Matrix transform = graphics.Transform;
+					graphics.TranslateTransform(x + f.GetHeight(graphics), y);
+					graphics.RotateTransform(90);
+					graphics.DrawString(s, f, b, 0, 0, sf);
+					graphics.Transform = transform;
+				} else{
+					graphics.DrawString(s, f, b, x, y, sf);
+				}
 			}
 		}
 

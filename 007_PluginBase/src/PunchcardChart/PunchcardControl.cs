@@ -43,7 +43,7 @@ namespace PluginBase.PunchcardChart {
             profilesTableView.SelectionChanged += (sender, args) => TableSelectionChanged(profilesTableView);
             profileView.SelectionChanged += ProfileViewSelectionChanged;
 
-            ToolStrip toolStrip = new ToolStrip();
+            ToolStrip toolStrip = new ToolStrip {LayoutStyle = ToolStripLayoutStyle.Flow};
             boxPlotsButton = new ToolStripButton("Box plots") {CheckOnClick = true, Checked = true};
             boxPlotsButton.Click += (sender, args) => RepaintProfiles();
             selectionColorButton = new ToolStripButton("Selection color") {BackColor = Color.Red};
