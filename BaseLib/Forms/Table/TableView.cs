@@ -4,6 +4,7 @@ using System.Drawing;
 using System.Globalization;
 using System.IO;
 using System.Windows.Forms;
+using BaseLib.Graphic;
 using BaseLibS.Drawing;
 using BaseLibS.Table;
 
@@ -46,6 +47,7 @@ namespace BaseLib.Forms.Table{
 				}
 			};
 			grid.CellPainting += PaintColorCell;
+			grid.CellPainting += PaintRenderedCell;
 			grid.SelectionChanged += (sender, e) => SelectionChanged?.Invoke(this, EventArgs.Empty);
 			grid.ColumnHeaderMouseClick += (sender, e) => {
 				if (sortable && tableModel != null){
@@ -284,6 +286,20 @@ namespace BaseLib.Forms.Table{
 			using (var brush = new SolidBrush(Color.FromArgb(c.ToArgb()))){
 				e.Graphics.FillRectangle(brush, r.X + 3, r.Y + 3, r.Width - 7, r.Height - 7);
 			}
+			e.Handled = true;
+		}
+
+		/// <summary>A cell of a column that has a renderer is drawn by the renderer.</summary>
+		private void PaintRenderedCell(object sender, DataGridViewCellPaintingEventArgs e){
+			if (tableModel == null || e.RowIndex < 0 || e.ColumnIndex < 0 || e.RowIndex >= tableModel.RowCount ||
+				tableModel.GetColumnRenderer(e.ColumnIndex) == null){
+				return;
+			}
+			bool selected = (e.State & DataGridViewElementStates.Selected) != 0;
+			e.PaintBackground(e.CellBounds, selected);
+			// The wrapper must not be disposed: the graphics belongs to the paint event.
+			tableModel.GetColumnRenderer(e.ColumnIndex)(new CGraphics(e.Graphics), selected,
+				tableModel.GetEntry(ModelRow(e.RowIndex), e.ColumnIndex), e.CellBounds.Width, e.CellBounds.X, e.CellBounds.Y);
 			e.Handled = true;
 		}
 	}
