@@ -151,7 +151,17 @@ namespace BaseLib.Graphic{
 			using (Font f = ToFont(font))
 			using (SolidBrush b = ToBrush(brush))
 			using (StringFormat sf = ToStringFormat(format)){
-				graphics.DrawString(s, f, b, x, y, sf);
+				if (format.Vertical){
+					// Vertical text runs top to bottom with its tops to the right. It is turned by hand,
+					// since libgdiplus draws nothing for StringFormatFlags.DirectionVertical.
+					Matrix transform = graphics.Transform;
+					graphics.TranslateTransform(x + f.GetHeight(graphics), y);
+					graphics.RotateTransform(90);
+					graphics.DrawString(s, f, b, 0, 0, sf);
+					graphics.Transform = transform;
+				} else{
+					graphics.DrawString(s, f, b, x, y, sf);
+				}
 			}
 		}
 
@@ -182,7 +192,7 @@ namespace BaseLib.Graphic{
 			}
 		}
 
-		public void SetClippingMask(float x, float y, float width, float height){
+		public void SetClippingMask(float width, float height, float x, float y){
 			graphics.SetClip(new RectangleF(x, y, width, height));
 		}
 
