@@ -10,7 +10,7 @@ using Xunit;
 
 namespace Tests{
 	public class MainWindowTests{
-		private static IEnumerable<Control> All(Control c){
+		internal static IEnumerable<Control> All(Control c){
 			return new[]{c}.Concat(c.Controls.Cast<Control>().SelectMany(All));
 		}
 

@@ -7,7 +7,6 @@ using PerseusApi.Utils;
 using PerseusLibS;
 using PerseusLibS.Data.Matrix;
 using PerseusLibS.Workflow;
-using PerseusPluginLib.Load;
 using Xunit;
 
 namespace Tests{
@@ -15,7 +14,7 @@ namespace Tests{
 		private const string table = "Name\tDesc\tA\tB\tC\n#!{Type}T\tT\tE\tE\tN\np1\tx\t1.5\t\t3\np2\ty\t2\t4\t5\n";
 
 		private static MatrixData Upload(string file, out ProcessInfo info){
-			GenericMatrixUpload upload = new GenericMatrixUpload();
+			IUpload upload = PerseusConstants.CreateUpload("Generic matrix upload", DataType.matrix);
 			string err = null;
 			Parameters param = upload.GetParameters(ref err);
 			param.GetDropTargets()[0].Drop(file);

@@ -1,123 +1,25 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
+using System.Windows.Forms;
+using System.Xml.Serialization;
 using BaseLibS.Drawing;
-using BaseLibS.Graph;
 using BaseLibS.Param;
 using BaseLibS.Util;
-using PerseusApi.Document;
 using PerseusApi.Generic;
+using PerseusApi.Matrix;
+using PerseusLib.Forms;
 using PerseusLibS;
 using PerseusLibS.Data;
+using PerseusLibS.Data.Matrix;
 using PerseusLibS.Workflow;
 using Xunit;
 
 namespace Tests{
-	// Stand-ins until MatrixData and real plug-in activities are in this branch: data holding one
-	// row of numbers, a processing that doubles them and an analysis that sums them.
-	[Serializable]
-	public class TinyData : InternalData{
-		public double[] values = new double[0];
-		public override DataType DataType => DataType.Matrix;
-		public override IData CreateNewInstance() => new TinyData();
-		public override void Clear() => values = new double[0];
-		public override object Clone() => new TinyData{Name = Name, values = (double[]) values.Clone()};
-		public override Parameters GetUploadParameters(IUpload upload, ref string errorString) => new Parameters();
-		public override Parameters GetProcessingParameters(IProcessing processing, ref string errorString) => new Parameters();
-		public override Parameters GetAnalysisParameters(IAnalysis analysis, ref string errorString) => new Parameters();
-		public override Parameters GetMultiProcessingParameters(InternalData[] inputData, IMultiProcessing processing,
-			ref string errorString) => new Parameters();
-		public override Parameters GetExportParameters(IExport export, ref string errorString) => new Parameters();
-		public override Parameters GetFromMatrixParameters(IData mdata, IFromMatrix fromMatrix, ref string errorString) =>
-			new Parameters();
-		public override Parameters GetToMatrixParameters(IToMatrix toMatrix, ref string errorString) => new Parameters();
-		public override Parameters GetMergeWithMatrixParameters(IData mdata, IMergeWithMatrix processing,
-			ref string errorString) => new Parameters();
-		public override void Upload(IUpload upload, Parameters param, ref IData[] supplTables, ref IDocumentData[] documents,
-			ProcessInfo processInfo) => values = new double[]{1};
-		public override void Process(IProcessing processing, Parameters param, ref IData[] supplTables,
-			ref IDocumentData[] documents, ProcessInfo processInfo){
-			if (processing.Name == "Fail"){
-				processInfo.ErrString = "Failed on purpose.";
-				return;
-			}
-			values = values.Select(v => 2 * v).ToArray();
-			supplTables = new IData[]{new TinyData{Name = "Suppl"}};
-		}
-		public override IAnalysisResult Analyze(IAnalysis analysis, Parameters param, ProcessInfo processInfo) =>
-			new SumResult{sum = values.Sum()};
-		public override IData MultiProcess(InternalData[] inputData, IMultiProcessing processing, Parameters param,
-			ref IData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo) => null;
-		public override void Export(IExport export, Parameters param, ProcessInfo processInfo){
-		}
-	}
-
-	[Serializable]
-	public class SumResult : IAnalysisResult{
-		public double sum;
-		public string Heading => "Sum";
-		public object CreateUiElement(Action<string> updateStatus, Action<IData> newData) => sum;
-	}
-
-	public abstract class TinyActivity : IProcessing, IAnalysis{
-		public abstract string Name{ get; }
-		public string Description => "";
-		public Bitmap2 DisplayImage => null;
-		public bool HasButton => false;
-		public virtual bool IsActive => true;
-		public virtual float DisplayRank => 0;
-		public string Url => "";
-		public int GetMaxThreads(Parameters parameters) => 1;
-		public string[] HelpSupplTables => new string[0];
-		public int NumSupplTables => 0;
-		public string[] HelpDocuments => new string[0];
-		public int NumDocuments => 0;
-		public virtual string Heading => "";
-		public string HelpOutput => "";
-	}
-
-	public class DoubleValues : TinyActivity{
-		public override string Name => "Double";
-	}
-
-	public class FailingProcessing : TinyActivity{
-		public override string Name => "Fail";
-	}
-
-	public class InactiveActivity : TinyActivity{
-		public override string Name => "Inactive";
-		public override bool IsActive => false;
-	}
-
-	public class HeadedActivity : TinyActivity{
-		private readonly string name;
-		private readonly string heading;
-		private readonly float rank;
-
-		public HeadedActivity() : this("", "", 0){
-		}
-
-		public HeadedActivity(string name, string heading, float rank){
-			this.name = name;
-			this.heading = heading;
-			this.rank = rank;
-		}
-
-		public override string Name => name;
-		public override string Heading => heading;
-		public override float DisplayRank => rank;
-	}
-
-	public class CanvasWindow : IMainWindow{
-		public bool UseAlternativeNames => false;
-		public PerseusWorkflowModel WorkflowModel{ get; set; }
-		public void EditParameters(float top, float left){
-		}
-		public void EditProperties(float top, float left){
-		}
-	}
-
+	/// <summary>
+	/// The workflow model as the main window drives it, with the program's own activities
+	/// (found by name through the loader) on its own matrix data.
+	/// </summary>
 	public class WorkflowTests{
 		private readonly List<string> messages = new List<string>();
 		private readonly List<IData2> added = new List<IData2>();
@@ -127,43 +29,58 @@ namespace Tests{
 			m.Run(messages.Add, () => { }, added.Add, s => { }, i => { }, (r, id, t) => results.Add((r, id, t)), true);
 		}
 
-		private static (PerseusWorkflowModel, TinyData) ModelWithData(){
+		private static (PerseusWorkflowModel, MatrixData) ModelWithData(){
 			PerseusWorkflowModel m = new PerseusWorkflowModel();
-			TinyData d = new TinyData{Name = "Input", values = new double[]{1, 2}};
+			MatrixData d = new MatrixData{Name = "Input", ColumnNames = new List<string>{"A", "B"}, ColumnDescriptions = new List<string>{"", ""}};
+			d.Values.Set(new double[,]{{1, -3}, {2, 0.5}});
+			d.AddStringColumn("Protein IDs", "", new[]{"P1", "P2"});
 			m.AddData(d);
 			return (m, d);
 		}
 
+		/// <summary>As PerseusMainControl.Processing: parameters through the data, then the model.</summary>
+		private static void AddProcessing(PerseusWorkflowModel m, InternalData d, string name, System.Action<Parameters> set = null){
+			IProcessing p = PerseusConstants.CreateProcessing(name, DataType.matrix);
+			string err = null;
+			Parameters param = d.GetProcessingParameters(p, ref err);
+			set?.Invoke(param);
+			m.AddProcessing(d, p, param, DataType.matrix);
+		}
+
+		private static void AddAnalysis(PerseusWorkflowModel m, InternalData d){
+			IAnalysis a = PerseusConstants.CreateAnalysis("Punchcard Chart", DataType.matrix);
+			string err = null;
+			m.AddAnalysis(d.Id, a, d.GetAnalysisParameters(a, ref err), DataType.matrix);
+		}
+
 		[Fact]
 		public void ProcessingAndAnalysisRunOnTheWorkerAndGiveNewNodes(){
-			(PerseusWorkflowModel m, TinyData d) = ModelWithData();
-			m.AddProcessing(d, new DoubleValues(), new Parameters(), DataType.Matrix);
-			m.AddAnalysis(d.Id, new DoubleValues(), new Parameters(), DataType.Matrix);
+			(PerseusWorkflowModel m, MatrixData d) = ModelWithData();
+			AddProcessing(m, d, "Convert to NaN");
+			AddAnalysis(m, d);
 			Run(m);
 			Assert.Empty(messages);
-			Assert.Equal(new double[]{1, 2}, d.values);
-			TinyData processed = (TinyData) added.Single(x => x.Name == "Double");
-			Assert.Equal(new double[]{2, 4}, processed.values);
+			Assert.Equal(-3, d.Values[0, 1]);
+			MatrixData processed = (MatrixData) added.Single();
+			Assert.Equal(new[]{double.NaN, -3, double.NaN, double.NaN}, new[]{processed.Values[0, 0], processed.Values[0, 1], processed.Values[1, 0], processed.Values[1, 1]});
 			Assert.Same(processed, m.dataRepository[processed.Id]);
 			Assert.Equal(DataNodeStatus.Ready, m.GetDataNode(processed.Id, DataType.Matrix).status);
-			// The supplementary table is a node of its own beside the processed data.
-			Assert.Contains(added, x => x.Name == "Suppl" && m.TryGetDataNode(x.Id, DataType.Matrix, out _));
-			Assert.Equal(3.0, ((SumResult) results.Single().Item1).sum);
+			Assert.Equal("Punchcard Chart", results.Single().Item1.Heading);
 			Assert.Equal(d.Id, results.Single().Item2);
 			Assert.True(m.ContainsAnalysisResult(d.Id));
-			Assert.Equal("Double", m.GetDataNode(d.Id, DataType.Matrix).analysisInfos.Single().name);
+			Assert.Equal("Punchcard Chart", m.GetDataNode(d.Id, DataType.Matrix).analysisInfos.Single().name);
 			// A second run finds nothing left to do.
 			Run(m);
-			Assert.Equal(2, added.Count);
+			Assert.Single(added);
 			Assert.Single(results);
 		}
 
 		[Fact]
-		public void AFailingActivityIsReportedAndMarked(){
-			(PerseusWorkflowModel m, TinyData d) = ModelWithData();
-			m.AddProcessing(d, new FailingProcessing(), new Parameters(), DataType.Matrix);
+		public void AnActivitysErrorIsReportedAndItsNodesMarked(){
+			(PerseusWorkflowModel m, MatrixData d) = ModelWithData();
+			AddProcessing(m, d, "GRAVY", p => p.GetParam<int>("Sequence").Value = -1);
 			Run(m);
-			Assert.Equal(new[]{"Failed on purpose."}, messages);
+			Assert.Equal(new[]{"Please specify a 'Sequence' column."}, messages);
 			Assert.Empty(added);
 			Assert.Equal(ActivityStatus.Failed, m.nodes.OfType<ActivityNode>().Single().status);
 			Assert.Equal(DataNodeStatus.Failed, m.nodes.OfType<DataNode>().Single(n => n.id != d.Id).status);
@@ -171,38 +88,36 @@ namespace Tests{
 
 		[Fact]
 		public void RemovingANodeRemovesEverythingDownstreamWithEvents(){
-			(PerseusWorkflowModel m, TinyData d) = ModelWithData();
-			m.AddProcessing(d, new DoubleValues(), new Parameters(), DataType.Matrix);
-			m.AddAnalysis(d.Id, new DoubleValues(), new Parameters(), DataType.Matrix);
-			m.AddAnalysis(d.Id, new DoubleValues(), new Parameters(), DataType.Matrix);
+			(PerseusWorkflowModel m, MatrixData d) = ModelWithData();
+			AddProcessing(m, d, "Convert to NaN");
+			AddAnalysis(m, d);
+			AddAnalysis(m, d);
 			Run(m);
 			List<(DataType, int)> removedData = new List<(DataType, int)>();
 			List<(DataType, int, int)> removedAnalyses = new List<(DataType, int, int)>();
 			m.DataRemoved += (s, x) => removedData.Add(x);
 			m.AnalysisRemoved += (s, x) => removedAnalyses.Add(x);
-			ActivityNode first = m.nodes.OfType<ActivityNode>().Single(a => a.resultIndex == 0);
-			m.selectedNodes.Add(first);
+			m.selectedNodes.Add(m.nodes.OfType<ActivityNode>().Single(a => a.kind == ActivityKind.Analysis && a.resultIndex == 0));
 			m.RemoveSelectedNodes(messages.Add, text => true);
 			Assert.Equal(new[]{(DataType.Matrix, d.Id, 0)}, removedAnalyses);
 			Assert.Equal(0, m.nodes.OfType<ActivityNode>().Single(a => a.kind == ActivityKind.Analysis).resultIndex);
 			Assert.Single(m.GetAnalysisResults(d.Id));
 			m.selectedNodes.Add(m.GetDataNode(d.Id, DataType.Matrix));
 			m.RemoveSelectedNodes(messages.Add, text => false);
-			Assert.Equal(5, m.nodes.Count);
+			Assert.Equal(4, m.nodes.Count);
 			m.RemoveSelectedNodes(messages.Add, text => true);
 			Assert.Empty(m.nodes);
 			Assert.Empty(m.edges);
 			Assert.Empty(m.dataRepository);
-			Assert.Equal(3, removedData.Count);
+			Assert.Equal(2, removedData.Count);
 			Assert.Contains((DataType.Matrix, d.Id), removedData);
 		}
 
 		[Fact]
 		public void SelectionIsCompletedDownstreamAndUpstream(){
-			(PerseusWorkflowModel m, TinyData d) = ModelWithData();
-			m.AddProcessing(d, new DoubleValues(), new Parameters(), DataType.Matrix);
-			TinyData other = new TinyData{Name = "Other"};
-			m.AddData(other);
+			(PerseusWorkflowModel m, MatrixData d) = ModelWithData();
+			AddProcessing(m, d, "Convert to NaN");
+			m.AddData(new MatrixData{Name = "Other"});
 			ActivityNode an = m.nodes.OfType<ActivityNode>().Single();
 			m.selectedNodes.Add(an);
 			m.CompleteSetectionDownstream();
@@ -216,9 +131,9 @@ namespace Tests{
 
 		[Fact]
 		public void ASessionKeepsNodesDataResultsAndSerial(){
-			(PerseusWorkflowModel m, TinyData d) = ModelWithData();
-			m.AddProcessing(d, new DoubleValues(), new Parameters(), DataType.Matrix);
-			m.AddAnalysis(d.Id, new DoubleValues(), new Parameters(), DataType.Matrix);
+			(PerseusWorkflowModel m, MatrixData d) = ModelWithData();
+			AddProcessing(m, d, "Convert to NaN");
+			AddAnalysis(m, d);
 			Run(m);
 			string path = Path.GetTempFileName();
 			m.SaveSession(path, messages.Add);
@@ -228,9 +143,8 @@ namespace Tests{
 			Assert.Empty(messages);
 			Assert.Equal(serial, read.Serial);
 			Assert.Equal(m.nodes.Count, read.nodes.Count);
-			Assert.Equal(new double[]{2, 4}, ((TinyData) read.dataRepository.Values.Single(x => x.Name == "Double")).values);
-			Assert.Equal(3.0, ((SumResult) read.GetAnalysisResults(d.Id).Single()).sum);
-			Assert.Single(read.GetDataNode(d.Id, DataType.Matrix).analysisInfos);
+			Assert.Equal(-3, ((MatrixData) read.dataRepository[added.Single().Id]).Values[0, 1]);
+			Assert.Equal("Punchcard Chart", read.GetAnalysisResults(d.Id).Single().Heading);
 			File.WriteAllText(path, "not a session");
 			Assert.Null(PerseusWorkflowModel.ReadSession(path, messages.Add));
 			Assert.Single(messages);
@@ -238,30 +152,54 @@ namespace Tests{
 		}
 
 		[Fact]
-		public void ThePluginLoaderCreatesActiveClassesOnly(){
-			TinyActivity[] plugins = FileUtils.GetPlugins<TinyActivity>(new[]{"Tests.dll"}, true);
-			Assert.Contains(plugins, p => p is DoubleValues);
-			Assert.DoesNotContain(plugins, p => p is InactiveActivity);
-			Assert.Contains(FileUtils.GetPlugins<TinyActivity>(new[]{"Tests.dll"}, false), p => p is InactiveActivity);
+		public void TheWorkflowGoesToXmlAndBackAndRunsAgain(){
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, "A\tB\n#!{Type}E\tE\n1\t-3\n2\t0.5\n");
+			PerseusWorkflowModel m = new PerseusWorkflowModel();
+			IUpload upload = PerseusConstants.CreateUpload("Generic matrix upload", DataType.matrix);
+			string err = null;
+			Parameters param = upload.GetParameters(ref err);
+			param.GetDropTargets()[0].Drop(file);
+			m.AddUpload(DataType.matrix, upload, param);
+			Run(m);
+			AddProcessing(m, (InternalData) added.Single(), "Convert to NaN");
+			string path = Path.GetTempFileName();
+			m.WorkflowExport(path);
+			PerseusWorkflowModel read = new PerseusWorkflowModel();
+			using (FileStream s = File.OpenRead(path)){
+				read.SetData((WorkflowData) new XmlSerializer(typeof(WorkflowData)).Deserialize(s));
+			}
+			File.Delete(path);
+			Assert.Equal(4, read.nodes.Count);
+			Assert.Equal(3, read.edges.Count);
+			added.Clear();
+			Run(read);
+			File.Delete(file);
+			Assert.Empty(messages);
+			MatrixData processed = (MatrixData) added.Single(x => x.Name != Path.GetFileNameWithoutExtension(file));
+			Assert.Equal(new[]{double.NaN, -3, double.NaN, double.NaN}, new[]{processed.Values[0, 0], processed.Values[0, 1], processed.Values[1, 0], processed.Values[1, 1]});
 		}
-	
+
 		[Fact]
-		public void HeadingsAreAlphabeticalWithoutAFileAndActivitiesGoByRank(){
-			HeadedActivity[] a = {
-				new HeadedActivity("b", "Normalization", 2), new HeadedActivity("a", "Filter", 0),
-				new HeadedActivity("c", "Normalization", 1), new HeadedActivity("d", "", 0)
-			};
-			Assert.Equal(new[]{"Filter", "Normalization"}, PerseusConstants.GetAllHeadings(a, "perseus/none.txt"));
-			Assert.Equal(new[]{"c", "b"}, PerseusConstants.GetActivitiesByHeading("Normalization", a).Select(x => x.Name));
-			Assert.Equal(new[]{"d"}, PerseusConstants.GetActivitiesWithoutHeading(a).Select(x => x.Name));
+		public void ThePluginLoaderCreatesActiveClassesOnly(){
+			IMatrixProcessing[] plugins = FileUtils.GetPlugins<IMatrixProcessing>(new[]{"PluginBase.dll"}, true);
+			// The internal ConvertToNaN is found; PostHocTesttwowayANOVA is inactive by its IsActive.
+			Assert.Contains(plugins, p => p.Name == "Convert to NaN");
+			Assert.DoesNotContain(plugins, p => p.GetType().Name == "PostHocTesttwowayANOVA");
+			Assert.Contains(FileUtils.GetPlugins<IMatrixProcessing>(new[]{"PluginBase.dll"}, false), p => p.GetType().Name == "PostHocTesttwowayANOVA");
+			string[] headings = PerseusConstants.GetAllHeadings(plugins, "perseus/none.txt").ToArray();
+			Assert.Equal(headings.OrderBy(h => h, System.StringComparer.Ordinal), headings);
+			float[] ranks = PerseusConstants.GetActivitiesByHeading(headings[0], plugins).Select(a => a.DisplayRank).ToArray();
+			Assert.Equal(ranks.OrderBy(r => r), ranks);
 		}
 
 		[Fact]
 		public void ClickingTheCanvasSelectsNodesAndTheTabFollows(){
-			(PerseusWorkflowModel m, TinyData d) = ModelWithData();
-			m.AddProcessing(d, new DoubleValues(), new Parameters(), DataType.Matrix);
-			CanvasWindow w = new CanvasWindow{WorkflowModel = m};
-			WorkflowPanelModel canvas = new WorkflowPanelModel{MainWindow = w};
+			(PerseusWorkflowModel m, MatrixData d) = ModelWithData();
+			AddProcessing(m, d, "Convert to NaN");
+			PerseusMainForm form = new PerseusMainForm(m);
+			PerseusMainControl main = MainWindowTests.All(form).OfType<PerseusMainControl>().Single();
+			WorkflowPanelModel canvas = new WorkflowPanelModel{MainWindow = main};
 			List<bool> updates = new List<bool>();
 			m.SelectionChanged += (updateTable, index) => updates.Add(updateTable);
 			DataNode dn = m.GetDataNode(d.Id, DataType.Matrix);
@@ -272,6 +210,7 @@ namespace Tests{
 			Assert.Equal(new[]{true, true}, updates);
 			canvas.Click(new BasicMouseEventArgs(-5, -5, true, false, false, 500, 500));
 			Assert.Empty(m.selectedNodes);
+			form.Dispose();
 		}
 	}
 }

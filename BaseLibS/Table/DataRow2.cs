@@ -1,5 +1,8 @@
+using System;
+
 namespace BaseLibS.Table{
 	/// <summary>One table row; its cells are reached by column index or column name.</summary>
+	[Serializable]
 	public class DataRow2{
 		private readonly TableModelBase table;
 

@@ -3,6 +3,7 @@ using System.Collections.Generic;
 
 namespace BaseLibS.Table{
 	/// <summary>A table that keeps all its rows in memory.</summary>
+	[Serializable]
 	public class DataTable2 : TableModelBase{
 		public DataTable2(string name, string description = "") : base(name, description){
 		}

@@ -1,7 +1,9 @@
+using System;
 using System.Collections.Generic;
 
 namespace BaseLibS.Table{
 	/// <summary>The column list shared by the table models; rows are kept by the subclasses.</summary>
+	[Serializable]
 	public abstract class TableModelBase : ITableModel{
 		private readonly List<string> names = new List<string>();
 		private readonly List<int> widths = new List<int>();

@@ -7,6 +7,7 @@ namespace BaseLibS.Table{
 	/// columns are kept: they are taken from GetRowData once (FillPersistentData) and can then be
 	/// changed through SetEntry.
 	/// </summary>
+	[Serializable]
 	public class VirtualDataTable2 : TableModelBase{
 		private readonly int rowCount;
 		private readonly List<bool> persistent = new List<bool>();
