@@ -1,14 +1,9 @@
-using BaseLibS.Api;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
-using BaseLibS.Api.Generic;
 using BaseLibS.Param;
-using PerseusPluginLib.Categorical;
 using PerseusApi.Document;
-using PerseusApi.Dependencies;
 using BaseLibS.Graph;
 using PluginBase.Profile;
-using BaseLibS.Annot;
 using PerseusApi.Utils;
 
 namespace PluginBase.Profile {

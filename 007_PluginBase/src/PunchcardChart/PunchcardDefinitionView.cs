@@ -13,7 +13,7 @@ using BaseLibS.Symbol;
 
 namespace PluginBase.PunchcardChart {
 	public class PunchcardDefinitionView : UserControl {
-		internal PunchcardControl ProfilePlotControl { get; set; }
+		internal Profile.ProfileControlBase ProfilePlotControl { get; set; }
 		private double HorizFactor { get { return columnCount == -1 ? 1 : (double)columnCount / columnCount; } }
 		public int TotalWidth { get { return (int)Math.Round((Width - RowHeaderWidth) * HorizFactor); } }
 		public int TotalHeight { get { return (int)Math.Round(1.0 * (Height - ColumnHeaderHeight)); } }
@@ -192,7 +192,7 @@ namespace PluginBase.PunchcardChart {
 			if (ProfilePlotControl == null) {
 				return;
 			}
-			var mdata = ProfilePlotControl.plotResult.matrixData;
+			var mdata = ProfilePlotControl.MatrixData;
 			for (int row = 0; row < mdata.RowCount; row++) {
 				SymbolLineProperties slp = defaultProperties;
 				PaintProfile(g, width, slp.LineProperties.Color, slp.SymbolProperties.Color, slp);
@@ -290,7 +290,7 @@ namespace PluginBase.PunchcardChart {
 		/// to [min, max].
 		/// </summary>
 		public void Init(float min, float max) {
-			var mdata = ProfilePlotControl.plotResult.matrixData;
+			var mdata = ProfilePlotControl.MatrixData;
 			columnCount = mdata.ColumnCount;
 			rowView.TotalMin = min;
 			rowView.ZoomMin = min;

@@ -1,18 +1,13 @@
-using BaseLibS.Api;
 using BaseLibS.Drawing;
 using BaseLibS.Num;
 using BaseLibS.Num.Vector;
 using BaseLibS.Param;
-using BaseLibUtil;
-using PerseusPluginLib.Misc;
 using PluginBase.Ica;
 using PluginBase.Ica.Calc.Classifiers;
 using PluginBase.Ica.Calc;
 using PluginBase.Ica.Calc.Maths;
-using PluginBase.Ica.Calc.Optimization;
 using PluginBase.Norm;
 using PluginBase.Ica.Calc.Datatransform;
-using PluginBase.Ica.Calc.Datatransform.SignalTransform;
 
 namespace PluginBase.Scatter
 {

@@ -1,4 +1,3 @@
-using BaseLib.Functions;
 using BaseLib.Graphic;
 using BaseLib.Query;
 using BaseLibS.Drawing;
@@ -17,7 +16,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using PluginBase.Properties;
-using UtilsWf;
 
 namespace PluginBase.Volcano
 {
