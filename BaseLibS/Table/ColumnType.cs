@@ -13,6 +13,7 @@ namespace BaseLibS.Table{
 		Double = Numeric,
 		Color = 3,
 		Bool = 4,
+		Boolean = Bool,
 		DashStyle = 5
 	}
 }
