@@ -69,7 +69,7 @@ namespace Tests{
 			VolcanoPlotAnalysis.TestRows(m, a, b, test, TestSide.Both, 0.1, out double[] p, out _, out double[] diffs);
 			S0Data s0Data = VolcanoPlotAnalysis.GetS0Data(10, null, null, a, b, m, test, TestSide.Both, 0.1);
 			return new VolcanoPlotResult(s0Data, m, p.Select(x => -System.Math.Log10(x)).ToArray(), diffs, 0.05, 0.1, 10, null, null, a, b,
-				test, TestSide.Both, 0);
+				test, TestSide.Both, 4);
 		}
 
 		[Fact]
