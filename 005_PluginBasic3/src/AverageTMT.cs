@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
-using BaseLibS.Api;
 using BaseLibS.Graph;
 using BaseLibS.Num;
 using BaseLibS.Param;

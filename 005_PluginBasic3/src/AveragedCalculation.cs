@@ -2,7 +2,6 @@ using BaseLibS.Num;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
-using PerseusPluginLib.Utils;
 using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;

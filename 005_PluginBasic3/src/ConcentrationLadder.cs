@@ -1,4 +1,3 @@
-using BaseLibS.Api;
 using BaseLibS.Graph;
 using BaseLibS.Num;
 using BaseLibS.Num.Matrix;

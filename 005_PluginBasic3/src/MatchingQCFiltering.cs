@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using BaseLibS.Graph;
 using BaseLibS.Param;
 using BaseLibS.Num;
-using BaseLibS.Num.Table;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;

@@ -8,7 +8,6 @@ using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PluginBasic3.Properties;
-using BaseLibS.Api;
 using BaseLibS.Graph;
 using Utils;
 

@@ -7,7 +7,6 @@ using BaseLibS.Param;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PluginBase.SeqLogo;
-using BaseLibS.Api;
 using BaseLibS.Graph;
 using Utils;
 using Utils.Num.Test.Univariate.TwoSamples;

@@ -6,7 +6,6 @@ using BaseLibS.Param;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
-using BaseLibS.Api;
 using BaseLibS.Graph;
 using Utils;
 

@@ -5,7 +5,6 @@ using BaseLibS.Param;
 using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
-using BaseLibS.Api;
 using BaseLibS.Graph;
 using Utils;
 

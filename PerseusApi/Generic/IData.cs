@@ -13,6 +13,8 @@ namespace PerseusApi.Generic{
 		DateTime CreationDate{ get; set; }
 		string Origin{ get; set; }
 		IData CreateNewInstance();
+		/// <summary>New empty data of the given type (of this data's own kind when the type is its own).</summary>
+		IData CreateNewInstance(DataType type);
 		void Clear();
 	}
 
@@ -49,6 +51,7 @@ namespace PerseusApi.Generic{
 	public interface IDataWithAnnotationColumns : IData{
 		int RowCount{ get; }
 		int CategoryColumnCount{ get; }
+		List<string[][]> CategoryColumns{ get; set; }
 		List<string> CategoryColumnNames{ get; set; }
 		List<string> CategoryColumnDescriptions{ get; set; }
 		string[][] GetCategoryColumnAt(int index);

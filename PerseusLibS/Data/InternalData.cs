@@ -25,6 +25,11 @@ namespace PerseusLibS.Data{
 		public string Origin{ get; set; } = "";
 
 		public abstract IData CreateNewInstance();
+
+		public IData CreateNewInstance(DataType type){
+			return type == DataType ? CreateNewInstance() : PerseusConstants.Create(type);
+		}
+
 		public abstract void Clear();
 		public abstract object Clone();
 
