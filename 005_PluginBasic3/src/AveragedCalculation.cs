@@ -15,7 +15,7 @@ namespace PluginBasic3
 	/// total name + "_" + reporter name. When every value in a row is finite and the sum is not
 	/// zero, the N adjusted values add back to the total, apart from rounding. All CalcN methods
 	/// take the same parameters. reportersInds must hold at least N flat indices to read, reporters
-	/// at least N indices to name, and intensities at least one.
+	/// at least N indices to name.
 	/// </summary>
 	public class AveragedCalculation
 	{
@@ -89,9 +89,9 @@ namespace PluginBasic3
 					newColValues[r] = double.NaN;
 				}
 			}
-			// The name is built from intensities[0] and reporters[0]. For a one-reporter call,
+			// The name is built from c and reporters[0]. For a one-reporter call,
 			// reportersInds[0] must read the column that reporters[0] names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 		}
 
@@ -135,11 +135,10 @@ namespace PluginBasic3
 				}
 			}
 
-			// The label comes from intensities[0] and reporters[k], while the data comes from c
-			// and reportersInds[k]. The caller must keep these pairs pointing at the same columns
-			// for the name to describe the values. Only the first entry of intensities is ever
-			// used.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			// The label comes from c and reporters[k], while the data comes from c and
+			// reportersInds[k]. The caller must keep these pairs pointing at the same columns for
+			// the name to describe the values.
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			// Adding a column between the reporter loops leaves the inputs unaffected, because
 			// every input array was fetched before the first add.
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
@@ -162,7 +161,7 @@ namespace PluginBasic3
 			// This lookup runs after one column has been added, so NumericColumnCount is one
 			// larger than when the method began. A flat index reaching past the numeric range is
 			// therefore resolved against the grown count.
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			// Appended after reporter 1's column, so output columns follow the order of
 			// reportersInds.
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
@@ -202,7 +201,7 @@ namespace PluginBasic3
 				}
 			}
 			// reporters[0] labels the column computed from reportersInds[0].
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -219,7 +218,7 @@ namespace PluginBasic3
 			}
 			// This name is looked up after one column has been added, so the counts used here
 			// already include it.
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -233,7 +232,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after two columns have been added.
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 		}
 
@@ -274,8 +273,8 @@ namespace PluginBasic3
 					newColValues[r] = double.NaN;
 				}
 			}
-			// intensities[0] is shared by all four names, and only the reporter part changes.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			// c is shared by all four names, and only the reporter part changes.
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 			
 			for (var r = 0; r < data.RowCount; r++)
@@ -289,7 +288,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -301,7 +300,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
             for (var r = 0; r < data.RowCount; r++)
@@ -318,7 +317,7 @@ namespace PluginBasic3
             }
             // By now three columns have been added before this lookup, and NumericColumnCount
             // reflects them.
-            var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+            var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
             data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
         }
 
@@ -359,8 +358,8 @@ namespace PluginBasic3
 					newColValues[r] = double.NaN;
 				}
 			}
-			// The first of five names, each built from intensities[0].
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			// The first of five names, each built from c.
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 			
 			for (var r = 0; r < data.RowCount; r++)
@@ -372,7 +371,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -384,7 +383,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -396,7 +395,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -411,7 +410,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is taken after four columns have been added.
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 		}
 
@@ -457,7 +456,7 @@ namespace PluginBasic3
 				}
 			}
 			// The label comes from reporters[0], independent of the sign of any value.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -469,7 +468,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -481,7 +480,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -493,7 +492,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -505,7 +504,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -520,7 +519,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after five columns have been added.
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 		}
 
@@ -579,7 +578,7 @@ namespace PluginBasic3
 			}
 			// The first of nine names. Each Calc appends exactly as many columns as reporters it
 			// reads.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -591,7 +590,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -603,7 +602,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -615,7 +614,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -627,7 +626,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -639,7 +638,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -651,7 +650,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -663,7 +662,7 @@ namespace PluginBasic3
 					newColValues7[r] = double.NaN;
 				}
 			}
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -678,7 +677,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after eight columns have been added.
-			var colName8 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[8], data);
+			var colName8 = GetNumColName(c, data) + "_" + GetNumColName(reporters[8], data);
 			data.AddNumericColumn("Adj_" + colName8, "", newColValues8);
 		}
 
@@ -732,8 +731,8 @@ namespace PluginBasic3
 					newColValues[r] = double.NaN;
 				}
 			}
-			// The first of eight names, all built from intensities[0].
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			// The first of eight names, all built from c.
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -745,7 +744,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -757,7 +756,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -769,7 +768,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -781,7 +780,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -793,7 +792,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -805,7 +804,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -820,7 +819,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after seven columns have been added.
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
 		}
 
@@ -867,7 +866,7 @@ namespace PluginBasic3
 				}
 			}
 			// The first of seven names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -879,7 +878,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -891,7 +890,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -903,7 +902,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -915,7 +914,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -927,7 +926,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -942,7 +941,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after six columns have been added.
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 		}
 
@@ -1000,7 +999,7 @@ namespace PluginBasic3
 				}
 			}
 			// The first of ten names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1012,7 +1011,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1024,7 +1023,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1036,7 +1035,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1048,7 +1047,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1060,7 +1059,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1072,7 +1071,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1084,7 +1083,7 @@ namespace PluginBasic3
 					newColValues7[r] = double.NaN;
 				}
 			}
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1096,7 +1095,7 @@ namespace PluginBasic3
 					newColValues8[r] = double.NaN;
 				}
 			}
-			var colName8 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[8], data);
+			var colName8 = GetNumColName(c, data) + "_" + GetNumColName(reporters[8], data);
 			data.AddNumericColumn("Adj_" + colName8, "", newColValues8);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1111,7 +1110,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after nine columns have been added.
-			var colName9 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[9], data);
+			var colName9 = GetNumColName(c, data) + "_" + GetNumColName(reporters[9], data);
 			data.AddNumericColumn("Adj_" + colName9, "", newColValues9);
 		}
 
@@ -1171,7 +1170,7 @@ namespace PluginBasic3
 				}
 			}
 			// The first of eleven names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1183,7 +1182,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1195,7 +1194,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1207,7 +1206,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1219,7 +1218,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1231,7 +1230,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1243,7 +1242,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1255,7 +1254,7 @@ namespace PluginBasic3
 					newColValues7[r] = double.NaN;
 				}
 			}
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1266,7 +1265,7 @@ namespace PluginBasic3
                     newColValues8[r] = double.NaN;
                 }
             }
-            var colName8 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[8], data);
+            var colName8 = GetNumColName(c, data) + "_" + GetNumColName(reporters[8], data);
             data.AddNumericColumn("Adj_" + colName8, "", newColValues8);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1277,7 +1276,7 @@ namespace PluginBasic3
                     newColValues9[r] = double.NaN;
                 }
             }
-            var colName9 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[9], data);
+            var colName9 = GetNumColName(c, data) + "_" + GetNumColName(reporters[9], data);
             data.AddNumericColumn("Adj_" + colName9, "", newColValues9);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1290,7 +1289,7 @@ namespace PluginBasic3
                 }
             }
             // This name is looked up after ten columns have been added.
-            var colName10 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[10], data);
+            var colName10 = GetNumColName(c, data) + "_" + GetNumColName(reporters[10], data);
             data.AddNumericColumn("Adj_" + colName10, "", newColValues10);
         }
 
@@ -1354,7 +1353,7 @@ namespace PluginBasic3
 				}
 			}
 			// The first of twelve names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1366,7 +1365,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1378,7 +1377,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1390,7 +1389,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1402,7 +1401,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1414,7 +1413,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1426,7 +1425,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1438,7 +1437,7 @@ namespace PluginBasic3
 					newColValues7[r] = double.NaN;
 				}
 			}
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -1449,7 +1448,7 @@ namespace PluginBasic3
 					newColValues8[r] = double.NaN;
 				}
 			}
-			var colName8 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[8], data);
+			var colName8 = GetNumColName(c, data) + "_" + GetNumColName(reporters[8], data);
 			data.AddNumericColumn("Adj_" + colName8, "", newColValues8);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -1460,7 +1459,7 @@ namespace PluginBasic3
 					newColValues9[r] = double.NaN;
 				}
 			}
-			var colName9 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[9], data);
+			var colName9 = GetNumColName(c, data) + "_" + GetNumColName(reporters[9], data);
 			data.AddNumericColumn("Adj_" + colName9, "", newColValues9);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -1471,7 +1470,7 @@ namespace PluginBasic3
 					newColValues10[r] = double.NaN;
 				}
 			}
-			var colName10 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[10], data);
+			var colName10 = GetNumColName(c, data) + "_" + GetNumColName(reporters[10], data);
 			data.AddNumericColumn("Adj_" + colName10, "", newColValues10);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -1484,7 +1483,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after eleven columns have been added.
-			var colName11 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[11], data);
+			var colName11 = GetNumColName(c, data) + "_" + GetNumColName(reporters[11], data);
 			data.AddNumericColumn("Adj_" + colName11, "", newColValues11);
 		}
 
@@ -1553,7 +1552,7 @@ namespace PluginBasic3
 				}
 			}
 			// The first of thirteen names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1565,7 +1564,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1577,7 +1576,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1589,7 +1588,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1601,7 +1600,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1613,7 +1612,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1625,7 +1624,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1637,7 +1636,7 @@ namespace PluginBasic3
 					newColValues7[r] = double.NaN;
 				}
 			}
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1648,7 +1647,7 @@ namespace PluginBasic3
                     newColValues8[r] = double.NaN;
                 }
             }
-            var colName8 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[8], data);
+            var colName8 = GetNumColName(c, data) + "_" + GetNumColName(reporters[8], data);
             data.AddNumericColumn("Adj_" + colName8, "", newColValues8);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1659,7 +1658,7 @@ namespace PluginBasic3
                     newColValues9[r] = double.NaN;
                 }
             }
-            var colName9 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[9], data);
+            var colName9 = GetNumColName(c, data) + "_" + GetNumColName(reporters[9], data);
             data.AddNumericColumn("Adj_" + colName9, "", newColValues9);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1670,7 +1669,7 @@ namespace PluginBasic3
                     newColValues10[r] = double.NaN;
                 }
             }
-            var colName10 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[10], data);
+            var colName10 = GetNumColName(c, data) + "_" + GetNumColName(reporters[10], data);
             data.AddNumericColumn("Adj_" + colName10, "", newColValues10);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1681,7 +1680,7 @@ namespace PluginBasic3
                     newColValues11[r] = double.NaN;
                 }
             }
-            var colName11 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[11], data);
+            var colName11 = GetNumColName(c, data) + "_" + GetNumColName(reporters[11], data);
             data.AddNumericColumn("Adj_" + colName11, "", newColValues11);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -1695,7 +1694,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after twelve columns have been added.
-			var colName12 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[12], data);
+			var colName12 = GetNumColName(c, data) + "_" + GetNumColName(reporters[12], data);
 			data.AddNumericColumn("Adj_" + colName12, "", newColValues12);
 		}
 
@@ -1765,7 +1764,7 @@ namespace PluginBasic3
 				}
 			}
 			// The first of fourteen names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1777,7 +1776,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1789,7 +1788,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1801,7 +1800,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1813,7 +1812,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1825,7 +1824,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1837,7 +1836,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -1849,7 +1848,7 @@ namespace PluginBasic3
 					newColValues7[r] = double.NaN;
 				}
 			}
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1860,7 +1859,7 @@ namespace PluginBasic3
                     newColValues8[r] = double.NaN;
                 }
             }
-            var colName8 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[8], data);
+            var colName8 = GetNumColName(c, data) + "_" + GetNumColName(reporters[8], data);
             data.AddNumericColumn("Adj_" + colName8, "", newColValues8);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1871,7 +1870,7 @@ namespace PluginBasic3
                     newColValues9[r] = double.NaN;
                 }
             }
-            var colName9 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[9], data);
+            var colName9 = GetNumColName(c, data) + "_" + GetNumColName(reporters[9], data);
             data.AddNumericColumn("Adj_" + colName9, "", newColValues9);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1882,7 +1881,7 @@ namespace PluginBasic3
                     newColValues10[r] = double.NaN;
                 }
             }
-            var colName10 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[10], data);
+            var colName10 = GetNumColName(c, data) + "_" + GetNumColName(reporters[10], data);
             data.AddNumericColumn("Adj_" + colName10, "", newColValues10);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1893,7 +1892,7 @@ namespace PluginBasic3
                     newColValues11[r] = double.NaN;
                 }
             }
-            var colName11 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[11], data);
+            var colName11 = GetNumColName(c, data) + "_" + GetNumColName(reporters[11], data);
             data.AddNumericColumn("Adj_" + colName11, "", newColValues11);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -1904,7 +1903,7 @@ namespace PluginBasic3
                     newColValues12[r] = double.NaN;
                 }
             }
-            var colName12 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[12], data);
+            var colName12 = GetNumColName(c, data) + "_" + GetNumColName(reporters[12], data);
             data.AddNumericColumn("Adj_" + colName12, "", newColValues12);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -1918,7 +1917,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after thirteen columns have been added.
-			var colName13 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[13], data);
+			var colName13 = GetNumColName(c, data) + "_" + GetNumColName(reporters[13], data);
 			data.AddNumericColumn("Adj_" + colName13, "", newColValues13);
 		}
 
@@ -1991,7 +1990,7 @@ namespace PluginBasic3
 				}
 			}
 			// The first of fifteen names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2003,7 +2002,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2015,7 +2014,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2027,7 +2026,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2039,7 +2038,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2051,7 +2050,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2063,7 +2062,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2075,7 +2074,7 @@ namespace PluginBasic3
 					newColValues7[r] = double.NaN;
 				}
 			}
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -2086,7 +2085,7 @@ namespace PluginBasic3
                     newColValues8[r] = double.NaN;
                 }
             }
-            var colName8 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[8], data);
+            var colName8 = GetNumColName(c, data) + "_" + GetNumColName(reporters[8], data);
             data.AddNumericColumn("Adj_" + colName8, "", newColValues8);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -2097,7 +2096,7 @@ namespace PluginBasic3
                     newColValues9[r] = double.NaN;
                 }
             }
-            var colName9 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[9], data);
+            var colName9 = GetNumColName(c, data) + "_" + GetNumColName(reporters[9], data);
             data.AddNumericColumn("Adj_" + colName9, "", newColValues9);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -2108,7 +2107,7 @@ namespace PluginBasic3
                     newColValues10[r] = double.NaN;
                 }
             }
-            var colName10 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[10], data);
+            var colName10 = GetNumColName(c, data) + "_" + GetNumColName(reporters[10], data);
             data.AddNumericColumn("Adj_" + colName10, "", newColValues10);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -2119,7 +2118,7 @@ namespace PluginBasic3
                     newColValues11[r] = double.NaN;
                 }
             }
-            var colName11 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[11], data);
+            var colName11 = GetNumColName(c, data) + "_" + GetNumColName(reporters[11], data);
             data.AddNumericColumn("Adj_" + colName11, "", newColValues11);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -2130,7 +2129,7 @@ namespace PluginBasic3
                     newColValues12[r] = double.NaN;
                 }
             }
-            var colName12 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[12], data);
+            var colName12 = GetNumColName(c, data) + "_" + GetNumColName(reporters[12], data);
             data.AddNumericColumn("Adj_" + colName12, "", newColValues12);
             for (var r = 0; r < data.RowCount; r++)
             {
@@ -2141,7 +2140,7 @@ namespace PluginBasic3
                     newColValues13[r] = double.NaN;
                 }
             }
-            var colName13 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[13], data);
+            var colName13 = GetNumColName(c, data) + "_" + GetNumColName(reporters[13], data);
             data.AddNumericColumn("Adj_" + colName13, "", newColValues13);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2155,7 +2154,7 @@ namespace PluginBasic3
 				}
 			}
 			// This name is looked up after fourteen columns have been added.
-			var colName14 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[14], data);
+			var colName14 = GetNumColName(c, data) + "_" + GetNumColName(reporters[14], data);
 			data.AddNumericColumn("Adj_" + colName14, "", newColValues14);
 		}
 
@@ -2231,7 +2230,7 @@ namespace PluginBasic3
 				}
 			}
 			// The first of sixteen names.
-			var colName = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[0], data);
+			var colName = GetNumColName(c, data) + "_" + GetNumColName(reporters[0], data);
 			data.AddNumericColumn("Adj_" + colName, "", newColValues);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2243,7 +2242,7 @@ namespace PluginBasic3
 					newColValues1[r] = double.NaN;
 				}
 			}
-			var colName1 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[1], data);
+			var colName1 = GetNumColName(c, data) + "_" + GetNumColName(reporters[1], data);
 			data.AddNumericColumn("Adj_" + colName1, "", newColValues1);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2255,7 +2254,7 @@ namespace PluginBasic3
 					newColValues2[r] = double.NaN;
 				}
 			}
-			var colName2 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[2], data);
+			var colName2 = GetNumColName(c, data) + "_" + GetNumColName(reporters[2], data);
 			data.AddNumericColumn("Adj_" + colName2, "", newColValues2);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2267,7 +2266,7 @@ namespace PluginBasic3
 					newColValues3[r] = double.NaN;
 				}
 			}
-			var colName3 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[3], data);
+			var colName3 = GetNumColName(c, data) + "_" + GetNumColName(reporters[3], data);
 			data.AddNumericColumn("Adj_" + colName3, "", newColValues3);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2279,7 +2278,7 @@ namespace PluginBasic3
 					newColValues4[r] = double.NaN;
 				}
 			}
-			var colName4 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[4], data);
+			var colName4 = GetNumColName(c, data) + "_" + GetNumColName(reporters[4], data);
 			data.AddNumericColumn("Adj_" + colName4, "", newColValues4);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2291,7 +2290,7 @@ namespace PluginBasic3
 					newColValues5[r] = double.NaN;
 				}
 			}
-			var colName5 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[5], data);
+			var colName5 = GetNumColName(c, data) + "_" + GetNumColName(reporters[5], data);
 			data.AddNumericColumn("Adj_" + colName5, "", newColValues5);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2303,7 +2302,7 @@ namespace PluginBasic3
 					newColValues6[r] = double.NaN;
 				}
 			}
-			var colName6 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[6], data);
+			var colName6 = GetNumColName(c, data) + "_" + GetNumColName(reporters[6], data);
 			data.AddNumericColumn("Adj_" + colName6, "", newColValues6);
 
 			for (var r = 0; r < data.RowCount; r++)
@@ -2315,7 +2314,7 @@ namespace PluginBasic3
 					newColValues7[r] = double.NaN;
 				}
 			}
-			var colName7 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[7], data);
+			var colName7 = GetNumColName(c, data) + "_" + GetNumColName(reporters[7], data);
 			data.AddNumericColumn("Adj_" + colName7, "", newColValues7);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2326,7 +2325,7 @@ namespace PluginBasic3
 					newColValues8[r] = double.NaN;
 				}
 			}
-			var colName8 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[8], data);
+			var colName8 = GetNumColName(c, data) + "_" + GetNumColName(reporters[8], data);
 			data.AddNumericColumn("Adj_" + colName8, "", newColValues8);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2337,7 +2336,7 @@ namespace PluginBasic3
 					newColValues9[r] = double.NaN;
 				}
 			}
-			var colName9 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[9], data);
+			var colName9 = GetNumColName(c, data) + "_" + GetNumColName(reporters[9], data);
 			data.AddNumericColumn("Adj_" + colName9, "", newColValues9);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2348,7 +2347,7 @@ namespace PluginBasic3
 					newColValues10[r] = double.NaN;
 				}
 			}
-			var colName10 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[10], data);
+			var colName10 = GetNumColName(c, data) + "_" + GetNumColName(reporters[10], data);
 			data.AddNumericColumn("Adj_" + colName10, "", newColValues10);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2359,7 +2358,7 @@ namespace PluginBasic3
 					newColValues11[r] = double.NaN;
 				}
 			}
-			var colName11 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[11], data);
+			var colName11 = GetNumColName(c, data) + "_" + GetNumColName(reporters[11], data);
 			data.AddNumericColumn("Adj_" + colName11, "", newColValues11);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2370,7 +2369,7 @@ namespace PluginBasic3
 					newColValues12[r] = double.NaN;
 				}
 			}
-			var colName12 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[12], data);
+			var colName12 = GetNumColName(c, data) + "_" + GetNumColName(reporters[12], data);
 			data.AddNumericColumn("Adj_" + colName12, "", newColValues12);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2381,7 +2380,7 @@ namespace PluginBasic3
 					newColValues13[r] = double.NaN;
 				}
 			}
-			var colName13 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[13], data);
+			var colName13 = GetNumColName(c, data) + "_" + GetNumColName(reporters[13], data);
 			data.AddNumericColumn("Adj_" + colName13, "", newColValues13);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2392,7 +2391,7 @@ namespace PluginBasic3
 					newColValues14[r] = double.NaN;
 				}
 			}
-			var colName14 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[14], data);
+			var colName14 = GetNumColName(c, data) + "_" + GetNumColName(reporters[14], data);
 			data.AddNumericColumn("Adj_" + colName14, "", newColValues14);
 			for (var r = 0; r < data.RowCount; r++)
 			{
@@ -2407,7 +2406,7 @@ namespace PluginBasic3
 			}
 			// This name is looked up after fifteen columns have been added, so NumericColumnCount
 			// is fifteen higher than at entry.
-			var colName15 = GetNumColName(intensities[0], data) + "_" + GetNumColName(reporters[15], data);
+			var colName15 = GetNumColName(c, data) + "_" + GetNumColName(reporters[15], data);
 			data.AddNumericColumn("Adj_" + colName15, "", newColValues15);
 		}
 	}

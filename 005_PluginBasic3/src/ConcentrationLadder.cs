@@ -547,7 +547,7 @@ namespace PluginBasic3
 
         private static int GetColInd(IMatrixData mdata, string name)
         {
-            return mdata.ColumnNames.IndexOf(name);
+            return mdata.CategoryColumnNames.IndexOf(name);
         }
 
         public Parameters GetParameters(IMatrixData[] inputData, ref string errString)

@@ -269,16 +269,17 @@ namespace PluginBasic3 {
             {
                var   base_m= inputData[0];
                var other_m = inputData[1];
-                // Needs the other matrix to have at least one numeric row. Both qsum and corr are
-                // read from row 0.
-                var other_qsum = other_m.NumericRows[0];
-                var other_corr = other_m.NumericRows[0];
+                // Needs the other matrix to have the numeric rows "qsum" and "Correlation" that
+                // the concentration ladder adds.
                 var other_namesq = other_m.NumericRowNames;
-                double[] retq = new double[base_m.ColumnCount];
-                double[] retcorr = new double[base_m.ColumnCount];
-                string[][] retqr = new string[base_m.ColumnCount][];
-                string[][] retqd = new string[base_m.ColumnCount][];
-                double[] retrname = new double[base_m.ColumnCount];
+                var other_qsum = other_m.NumericRows[other_namesq.IndexOf(name4)];
+                var other_corr = other_m.NumericRows[other_namesq.IndexOf("Correlation")];
+                var columnNames = SpecialSort(base_m.ColumnNames, other_m.ColumnNames, out var xdic, out var ydic);
+                double[] retq = new double[columnNames.Length];
+                double[] retcorr = new double[columnNames.Length];
+                string[][] retqr = new string[columnNames.Length][];
+                string[][] retqd = new string[columnNames.Length][];
+                double[] retrname = new double[columnNames.Length];
                 string[] retmat = new string[base_m.RowCount];
                 for (int i = 0; i < base_m.RowCount; i++)
                 {
@@ -296,7 +297,6 @@ namespace PluginBasic3 {
                 // In this branch the result holds only the base rows. Columns that exist only in
                 // the other matrix are kept as names, and their cells stay NaN.
                 var rowCount = n_base;
-                var columnNames = SpecialSort(base_m.ColumnNames, other_m.ColumnNames, out var xdic, out var ydic);
                 // Every cell starts as NaN, so columns absent from the base matrix read as missing
                 // rather than 0.
                 var values = new double[rowCount, columnNames.Length];
@@ -318,8 +318,8 @@ namespace PluginBasic3 {
                         }
                     }
                     // Runs for every result column whose name is also in the other matrix. It sets
-                    // "Filter Values" to 1, copies qsum and corr from the other matrix's first
-                    // numeric row, splits the name on ';' into "Filter Columns", and marks the
+                    // "Filter Values" to 1, copies qsum and corr of that column from the other
+                    // matrix's rows, splits the name on ';' into "Filter Columns", and marks the
                     // column Keep. An empty name gets an empty category and Discard. Columns
                     // skipped here keep 0 in the numeric rows.
                     if (ydic.ContainsKey(columnNames[j]))
@@ -331,12 +331,12 @@ namespace PluginBasic3 {
                         for (var i = 0; i < retq.Length; i++)
                         {
 
-                            retq[j] = other_qsum[j];
+                            retq[j] = other_qsum[ydic[columnNames[j]]];
                         }
                         for (var i = 0; i < retcorr.Length; i++)
                         {
 
-                            retcorr[j] = other_corr[j];
+                            retcorr[j] = other_corr[ydic[columnNames[j]]];
                         }
                         for (var i = 0; i < retqr.Length; i++)
                         {
@@ -463,7 +463,7 @@ namespace PluginBasic3 {
                 }
                 var matrixname = "Matrix Name";
                 var matrixdescription = "Description";
-                var stringcolumnnames = retmat.Concat(other_mat).ToArray();
+                var stringcolumnnames = retmat;
                
                 // The base matrix serves as the template for the new matrix. The main values and
                 // column order come from the merge above.
@@ -484,9 +484,7 @@ namespace PluginBasic3 {
                 // One "Matrix Name" entry per row, holding the name of the input that row came
                 // from.
                 ret_m.AddStringColumn(matrixname, matrixname,  stringcolumnnames);
-                // Adds annotation rows with one entry per result column, in columnNames order. The
-                // arrays were sized by the base column count, and SpecialSort's output covers at
-                // least that many columns.
+                // Adds annotation rows with one entry per result column, in columnNames order.
                 ret_m.AddNumericRow(name, name, retrname);
                 ret_m.AddCategoryRow(name2, name2, retqr);
 

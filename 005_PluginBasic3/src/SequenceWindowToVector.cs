@@ -65,7 +65,7 @@ namespace PluginBasic3 {
 		public void ProcessData(IMatrixData mdata, Parameters param, ref IMatrixData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo)
 		{
 			OneWayAnovaTest anovaTest = new OneWayAnovaTest();
-			string[] seqCol = default(string[]);
+			string[] seqCol = mdata.StringColumns[param.GetParam<int>("Sequences").Value];
 			// There are 13 window positions times 21 symbols (20 amino acids plus '_'). Each
 			// position sets exactly one column per row.
 			var mat = new double[mdata.RowCount, 21 * 13];
@@ -103,7 +103,10 @@ namespace PluginBasic3 {
 
 		public Parameters GetParameters(IMatrixData mdata, ref string errorString)
 		{
-			return new Parameters();
+			// Defaults to a string column named "sequence window" in any letter case, else the
+			// first string column.
+			int seqInd = Math.Max(0, mdata.StringColumnNames.FindIndex(n => n.ToLower().Equals("sequence window")));
+			return new Parameters(new SingleChoiceParam("Sequences") { Values = mdata.StringColumnNames, Value = seqInd });
 		}
 
 		public string Name
