@@ -129,8 +129,8 @@ namespace Tests{
 				p.GetParam<int[]>("Reporter Intensities n-plex").Value = new[]{2, 3};
 			});
 			Assert.Empty(messages);
-			// Each total names its own outputs.
-			Assert.Equal(new[]{"Adj_T1_R1", "Adj_T1_R2", "Adj_T2_R1", "Adj_T2_R2"}, r.NumericColumnNames.OrderBy(n => n));
+			// Each total names its own outputs, appended in order.
+			Assert.Equal(new[]{"Adj_T1_R1", "Adj_T1_R2", "Adj_T2_R1", "Adj_T2_R2"}, r.NumericColumnNames);
 			double[] t1R1 = r.NumericColumns[r.NumericColumnNames.IndexOf("Adj_T1_R1")];
 			Assert.Equal(150, t1R1[0], 3);
 			Assert.True(double.IsNaN(t1R1[1]));

@@ -14,7 +14,7 @@ namespace PluginBasic3
 {
     /// <summary>
     /// A matrix step that dispatches on the number of selected reporter columns, from 1 to 16, and
-    /// runs the matching Calc once per selected intensity column across threads.
+    /// runs the matching Calc once per selected intensity column.
     /// </summary>
     public class AverageTMT : IMatrixProcessing
     {
@@ -48,12 +48,12 @@ namespace PluginBasic3
         public int NumDocuments { get { return 0; } }
         public string Url { get { return ""; } }
         /// <summary>
-        /// This step sets no cap; the thread count actually used is the NumThreads handed to
-        /// ProcessData.
+        /// One thread: every Calc appends columns to the same matrix, which is not safe to do from
+        /// several threads at once.
         /// </summary>
         public int GetMaxThreads(Parameters parameters)
         {
-            return Int32.MaxValue;
+            return 1;
         }
 
         public Parameters GetParameters(IMatrixData mdata, ref string errorString)
