@@ -87,14 +87,6 @@ namespace BaseLibS.Num {
 			return result;
 		}
 
-		public static float[] ToFloats(IList<double> x) {
-			float[] result = new float[x.Count];
-			for (int i = 0; i < result.Length; i++) {
-				result[i] = (float) x[i];
-			}
-			return result;
-		}
-
 		/// <summary>The distinct values in ascending order, with how often each occurs.</summary>
 		public static T[] UniqueValuesAndCounts<T>(this IList<T> x, out int[] counts) {
 			SortedDictionary<T, int> map = new SortedDictionary<T, int>();
