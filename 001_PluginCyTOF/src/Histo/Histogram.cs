@@ -4,6 +4,7 @@ using BaseLibS.Num;
 using BaseLibS.Param;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
+using PluginBase.Histo;
 using PluginCyTOF.Properties;
 using Utils;
 

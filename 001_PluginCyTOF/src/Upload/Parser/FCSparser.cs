@@ -4,27 +4,15 @@ using PerseusApi.Matrix;
 using PerseusApi.Document;
 using BaseLibS.Param;
 using BaseLibS.Num;
-using BaseLibS.Api;
 using BaseLibS.Graph.Axis;
-using BaseLibS.Calc.Regression;
 using BaseLib.Graphic;
-using BaseLibS.Graph.Colors;
 using BaseLibS.Util;
-using BaseLib.Parse;
 using BaseLibS.Parse;
 using BaseLib.Param;
-using BaseLib.Wf.Table;
-using BaseLib.Wf;
 using BaseLib.Forms;
-using BaseLibS.Param.Widget;
-using BaseLibS.ParamN;
 using BaseLibS.Calc;
-using BaseLibS.Calc.Aggregate;
 using BaseLibS.Mol;
-using BaseLibS.Properties;
-using BaseLibS.Util.Coll;
-using BaseLibS.Compatibility;
-using PluginInterop.Python;
+using PluginInterop;
 using PluginInterop.R;
 
 namespace PluginCyTOF.Upload.Parser
@@ -47,14 +35,14 @@ namespace PluginCyTOF.Upload.Parser
     /// </summary>
     protected override FileParam ExecutableParam()
     {
-      return R.Utils.CreateCheckedFileParam(InterpreterLabel, InterpreterFilter, TryFindExecutable);
+      return PluginInterop.R.Utils.CreateCheckedFileParam(InterpreterLabel, InterpreterFilter, TryFindExecutable);
     }
     /// <summary>
     /// Returns whether an R executable was found, with its path in path.
     /// </summary>
     protected override bool TryFindExecutable(out string path)
     {
-      return R.Utils.TryFindRExecutable(out path);
+      return PluginInterop.R.Utils.TryFindRExecutable(out path);
     }
   }
 }
