@@ -275,5 +275,34 @@ namespace Tests{
 			Assert.False(QCUtils.IsValidRowNumFilter(new[]{double.NaN, 0}, new[]{r1}, false));
 			Assert.Null(Relation.CreateFromString("z>1", vars, new string[0], out err));
 		}
+
+		[Fact]
+		public void SequenceCorrelationMarksTheResidueThatGoesWithHighValues(){
+			// The middle residue is K in the rows of high values and E in the others.
+			MatrixData m = Matrix(new[]{"A"}, new double[16, 1]);
+			for (int i = 0; i < 16; i++){
+				m.Values[i, 0] = i;
+			}
+			m.AddStringColumn("Sequence window", "", Enumerable.Range(0, 16).Select(i => i < 8 ? "GEG" : "GKG").ToArray());
+			IMatrixAnalysis a = (IMatrixAnalysis) PerseusConstants.CreateAnalysis("Sequence correlation", DataType.matrix);
+			string err = null;
+			Parameters param = a.GetParameters(m, ref err);
+			param.GetParam<int[]>("Columns").Value = new[]{0};
+			PerseusWorkflowModel model = new PerseusWorkflowModel();
+			model.AddData(m);
+			model.AddAnalysis(m.Id, a, param, DataType.matrix);
+			List<IAnalysisResult> results = new List<IAnalysisResult>();
+			model.Run(messages.Add, () => { }, added.Add, s => { }, i => { }, (r, id, t) => results.Add(r), true);
+			Assert.Empty(messages);
+			float[][,] profiles = (float[][,]) typeof(PluginBase.SeqLogo.SequenceLogoResult)
+				.GetField("plotDatas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(results.Single());
+			int k = PluginBase.SeqLogo.SequenceLogo.aas.IndexOf('K');
+			int e = PluginBase.SeqLogo.SequenceLogo.aas.IndexOf('E');
+			// One profile of the column holds K at the middle position, the other E.
+			Assert.Equal(2, profiles.Length);
+			Assert.True(profiles[0][k, 1] > 0 ^ profiles[1][k, 1] > 0);
+			Assert.True(profiles[0][e, 1] > 0 ^ profiles[1][e, 1] > 0);
+			Assert.Equal(profiles[0][k, 1] > 0, profiles[1][e, 1] > 0);
+		}
 	}
 }
