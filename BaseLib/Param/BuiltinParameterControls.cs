@@ -1,3 +1,4 @@
+using System;
 using System.Globalization;
 using System.Linq;
 using System.Windows.Forms;
@@ -12,8 +13,8 @@ namespace BaseLib.Param{
 		internal static IParameterControl Create(Parameter p){
 			switch (p){
 				case StringParam s: return new StringControl(s);
-				case IntParam i: return new IntControl(i);
-				case DoubleParam d: return new DoubleControl(d);
+				case IntParam i: return new NumberControl(i);
+				case DoubleParam d: return new NumberControl(d);
 				case BoolParam b: return new BoolControl(b);
 				case SingleChoiceParam sc: return new SingleChoiceControl(sc);
 				case MultiChoiceParam mc: return new MultiChoiceControl(mc);
@@ -75,21 +76,28 @@ namespace BaseLib.Param{
 		}
 	}
 
-	internal class IntControl : BuiltinControl{
-		private readonly IntParam param;
+	/// <summary>A text box for an integer or a real number, in the invariant culture.</summary>
+	internal class NumberControl : BuiltinControl{
+		private readonly Parameter param;
 		private readonly TextBox textBox;
+		private readonly Func<string, bool> isNumber;
 
-		public IntControl(IntParam param){
+		public NumberControl(IntParam param) : this(param,
+			s => int.TryParse(s, NumberStyles.Integer, CultureInfo.InvariantCulture, out int _)){
+		}
+
+		public NumberControl(DoubleParam param) : this(param,
+			s => double.TryParse(s, NumberStyles.Float, CultureInfo.InvariantCulture, out double _)){
+		}
+
+		private NumberControl(Parameter param, Func<string, bool> isNumber){
 			this.param = param;
-			Control = textBox = new TextBox{
-				Name = param.Name, Text = param.Value.ToString(CultureInfo.InvariantCulture), Dock = DockStyle.Fill
-			};
+			this.isNumber = isNumber;
+			Control = textBox = new TextBox{Name = param.Name, Text = param.StringValue, Dock = DockStyle.Fill};
 		}
 
 		public override string Check(){
-			return int.TryParse(textBox.Text.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture, out int _)
-				? null
-				: BuiltinParameterControls.NotANumber(param, textBox.Text);
+			return isNumber(textBox.Text.Trim()) ? null : BuiltinParameterControls.NotANumber(param, textBox.Text);
 		}
 
 		public override string WriteValue(){
@@ -97,34 +105,7 @@ namespace BaseLib.Param{
 			if (err != null){
 				return err;
 			}
-			param.Value = int.Parse(textBox.Text.Trim(), NumberStyles.Integer, CultureInfo.InvariantCulture);
-			return null;
-		}
-	}
-
-	internal class DoubleControl : BuiltinControl{
-		private readonly DoubleParam param;
-		private readonly TextBox textBox;
-
-		public DoubleControl(DoubleParam param){
-			this.param = param;
-			Control = textBox = new TextBox{
-				Name = param.Name, Text = param.Value.ToString(CultureInfo.InvariantCulture), Dock = DockStyle.Fill
-			};
-		}
-
-		public override string Check(){
-			return double.TryParse(textBox.Text.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture, out double _)
-				? null
-				: BuiltinParameterControls.NotANumber(param, textBox.Text);
-		}
-
-		public override string WriteValue(){
-			string err = Check();
-			if (err != null){
-				return err;
-			}
-			param.Value = double.Parse(textBox.Text.Trim(), NumberStyles.Float, CultureInfo.InvariantCulture);
+			param.StringValue = textBox.Text.Trim();
 			return null;
 		}
 	}

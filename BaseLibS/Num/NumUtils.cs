@@ -115,7 +115,7 @@ namespace BaseLibS.Num {
 		/// <summary>
 		/// Logarithm of the gamma function (Lanczos approximation, g = 7).
 		/// </summary>
-		private static double LnGamma(double x) {
+		public static double LnGamma(double x) {
 			double[] c = {
 				0.99999999999980993, 676.5203681218851, -1259.1392167224028, 771.32342877765313, -176.61502916214059,
 				12.507343278686905, -0.13857109526572012, 9.9843695780195716e-6, 1.5056327351493116e-7
@@ -159,7 +159,7 @@ namespace BaseLibS.Num {
 		/// Regularized upper incomplete gamma function Q(a, x), by Legendre's continued fraction
 		/// (modified Lentz) for x &gt;= a + 1 and as 1 - P otherwise.
 		/// </summary>
-		private static double GammaQ(double a, double x) {
+		public static double GammaQ(double a, double x) {
 			if (x <= 0) {
 				return 1;
 			}

@@ -35,8 +35,8 @@ namespace BaseLibS.Param{
 		}
 
 		public override string StringValue{
-			get => Value.ToString();
-			set => Value = int.Parse(value);
+			get => Value.ToString(CultureInfo.InvariantCulture);
+			set => Value = int.Parse(value, CultureInfo.InvariantCulture);
 		}
 	}
 

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using BaseLibS.Num;
 
 namespace Utils.Num {
 	/// <summary>
@@ -23,7 +24,7 @@ namespace Utils.Num {
 			if (x <= 0) {
 				return 1;
 			}
-			return GammaQ(df / 2, x / 2);
+			return NumUtils.GammaQ(df / 2, x / 2);
 		}
 
 		/// <summary>
@@ -69,7 +70,7 @@ namespace Utils.Num {
 			} else if (df > 25000) {
 				p = Math.Pow(RangeCdf(q, nmeans), nranges);
 			} else {
-				double lnNorm = Math.Log(2) + (df / 2) * Math.Log(df / 2) - LnGamma(df / 2);
+				double lnNorm = Math.Log(2) + (df / 2) * Math.Log(df / 2) - NumUtils.LnGamma(df / 2);
 				double width = 9 / Math.Sqrt(2 * df);
 				double lo = Math.Max(0, 1 - width);
 				double hi = 1 + width;
@@ -193,70 +194,6 @@ namespace Utils.Num {
 				}
 			}
 			return sum * 0.5 * h;
-		}
-
-		/// <summary>
-		/// ln Γ(x) for x &gt; 0 (Lanczos approximation, g = 7).
-		/// </summary>
-		private static double LnGamma(double x) {
-			double[] c = {
-				0.99999999999980993, 676.5203681218851, -1259.1392167224028, 771.32342877765313,
-				-176.61502916214059, 12.507343278686905, -0.13857109526572012, 9.9843695780195716e-6,
-				1.5056327351493116e-7
-			};
-			if (x < 0.5) {
-				return Math.Log(Math.PI / Math.Abs(Math.Sin(Math.PI * x))) - LnGamma(1 - x);
-			}
-			x -= 1;
-			double a = c[0];
-			double t = x + 7.5;
-			for (int i = 1; i < 9; i++) {
-				a += c[i] / (x + i);
-			}
-			return 0.5 * Math.Log(2 * Math.PI) + (x + 0.5) * Math.Log(t) - t + Math.Log(a);
-		}
-
-		/// <summary>
-		/// Regularized upper incomplete gamma Q(a, x): by its power series for x &lt; a + 1, else by
-		/// its continued fraction (modified Lentz).
-		/// </summary>
-		private static double GammaQ(double a, double x) {
-			double lnPre = -x + a * Math.Log(x) - LnGamma(a);
-			if (x < a + 1) {
-				double term = 1 / a, sum = term;
-				for (int n = 1; n < 1000; n++) {
-					term *= x / (a + n);
-					sum += term;
-					if (Math.Abs(term) < Math.Abs(sum) * 1e-16) {
-						break;
-					}
-				}
-				return 1 - sum * Math.Exp(lnPre);
-			}
-			const double tiny = 1e-300;
-			double b = x + 1 - a;
-			double c = 1 / tiny;
-			double d = 1 / b;
-			double h = d;
-			for (int i = 1; i < 1000; i++) {
-				double an = -i * (i - a);
-				b += 2;
-				d = an * d + b;
-				if (Math.Abs(d) < tiny) {
-					d = tiny;
-				}
-				c = b + an / c;
-				if (Math.Abs(c) < tiny) {
-					c = tiny;
-				}
-				d = 1 / d;
-				double delta = d * c;
-				h *= delta;
-				if (Math.Abs(delta - 1) < 1e-16) {
-					break;
-				}
-			}
-			return Math.Exp(lnPre) * h;
 		}
 	}
 }
