@@ -14,6 +14,17 @@ namespace Tests{
 			return new[]{c}.Concat(c.Controls.Cast<Control>().SelectMany(All));
 		}
 
+		/// <summary>Shows a result window in a form, lets it paint, and returns every control in it.</summary>
+		internal static List<Control> Open(object ui, out Form form){
+			form = new Form{Size = new System.Drawing.Size(1000, 700)};
+			Control c = (Control) ui;
+			c.Dock = DockStyle.Fill;
+			form.Controls.Add(c);
+			form.Show();
+			Application.DoEvents();
+			return All(form).ToList();
+		}
+
 		[Fact]
 		public void TheStartBuildsTheWindowWithTheRibbonOfTheLoadedPlugins(){
 			// As the program's Main does it.

@@ -31,25 +31,6 @@ namespace Tests{
 			return m;
 		}
 
-		private static List<Control> Open(object ui, out Form form){
-			form = new Form{Size = new Size(1000, 700)};
-			Control c = (Control) ui;
-			c.Dock = DockStyle.Fill;
-			form.Controls.Add(c);
-			form.Show();
-			Application.DoEvents();
-			List<Control> all = new List<Control>();
-			Stack<Control> stack = new Stack<Control>(new[]{(Control) form});
-			while (stack.Count > 0){
-				Control x = stack.Pop();
-				all.Add(x);
-				foreach (Control child in x.Controls){
-					stack.Push(child);
-				}
-			}
-			return all;
-		}
-
 		private static bool HasColor(Bitmap b, Color2 c){
 			for (int x = 0; x < b.Width; x++){
 				for (int y = 0; y < b.Height; y++){
@@ -75,7 +56,7 @@ namespace Tests{
 		[Fact]
 		public void VolcanoPlotShowsPointsCurveAndSelection(){
 			VolcanoPlotResult result = Volcano(Matrix());
-			List<Control> all = Open(result.CreateUiElement(s => { }, d => { }), out Form form);
+			List<Control> all = MainWindowTests.Open(result.CreateUiElement(s => { }, d => { }), out Form form);
 			using (form){
 				ScatterPlotView2 plot = all.OfType<ScatterPlotView2>().Single();
 				Assert.Equal("Difference (group 1 - group 2)", plot.XLabel);
@@ -101,7 +82,7 @@ namespace Tests{
 		public void ProfilePlotSharesThePunchcardWindow(){
 			MatrixData m = Matrix();
 			ProfilePlotResult result = new ProfilePlotResult(m, PunchcardPlotAnalysis.CalcBoxValues(m));
-			List<Control> all = Open(result.CreateUiElement(s => { }, d => { }), out Form form);
+			List<Control> all = MainWindowTests.Open(result.CreateUiElement(s => { }, d => { }), out Form form);
 			using (form){
 				ProfilePlotView view = all.OfType<ProfilePlotView>().Single();
 				Assert.Single(all.OfType<ProfileDefinitionView>());

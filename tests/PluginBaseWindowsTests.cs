@@ -28,26 +28,6 @@ namespace Tests{
 			return m;
 		}
 
-		/// <summary>Shows the window in a form, lets it paint, and returns every control in it.</summary>
-		private static List<Control> Open(object ui, out Form form){
-			form = new Form{Size = new Size(1000, 700)};
-			Control c = (Control) ui;
-			c.Dock = DockStyle.Fill;
-			form.Controls.Add(c);
-			form.Show();
-			Application.DoEvents();
-			List<Control> all = new List<Control>();
-			Stack<Control> stack = new Stack<Control>(new[]{(Control) form});
-			while (stack.Count > 0){
-				Control x = stack.Pop();
-				all.Add(x);
-				foreach (Control child in x.Controls){
-					stack.Push(child);
-				}
-			}
-			return all;
-		}
-
 		private static PunchcardResult RunPunchcard(){
 			MatrixData m = Matrix();
 			IAnalysis analysis = PerseusConstants.CreateAnalysis("Punchcard Chart", DataType.Matrix);
@@ -67,7 +47,7 @@ namespace Tests{
 		public void PunchcardChartRunsThroughTheWorkflowAndShowsItsWindow(){
 			PunchcardResult result = RunPunchcard();
 			Assert.Equal("Punchcard Chart", result.Heading);
-			List<Control> all = Open(result.CreateUiElement(s => { }, d => { }), out Form form);
+			List<Control> all = MainWindowTests.Open(result.CreateUiElement(s => { }, d => { }), out Form form);
 			using (form){
 				PunchcardView view = all.OfType<PunchcardView>().Single();
 				Assert.Single(all.OfType<PunchcardDefinitionView>());
@@ -97,7 +77,7 @@ namespace Tests{
 
 		[Fact]
 		public void ReferenceProfileExportsToAnExistingFile(){
-			List<Control> all = Open(RunPunchcard().CreateUiElement(s => { }, d => { }), out Form form);
+			List<Control> all = MainWindowTests.Open(RunPunchcard().CreateUiElement(s => { }, d => { }), out Form form);
 			using (form){
 				string file = Path.Combine(Path.GetTempPath(), "punchcardReference.pdf");
 				File.WriteAllText(file, "old");
@@ -111,7 +91,7 @@ namespace Tests{
 		public void HistogramBinsTakeTheMaximumIntoTheLastBinAndSkipTheRest(){
 			Assert.Equal(new[]{1, 2}, HistogramPanel.Count(new[]{0, 0.5, 1, double.NaN, 2, -1}, Enumerable.Range(0, 6), 0, 1, 2));
 			HistogramResult result = new HistogramResult(Matrix(), new[]{0, 2}, "Histogram");
-			List<Control> all = Open(result.CreateUiElement(s => { }, d => { }), out Form form);
+			List<Control> all = MainWindowTests.Open(result.CreateUiElement(s => { }, d => { }), out Form form);
 			using (form){
 				Assert.Single(all.OfType<HistogramControl>());
 				HistogramPanel panel = new HistogramPanel();
@@ -135,7 +115,7 @@ namespace Tests{
 				}
 			}
 			SequenceLogoResult result = new SequenceLogoResult(new[]{"a", "b", "c"}, profiles, null, null, null, Matrix(), "Logo");
-			List<Control> all = Open(result.CreateUiElement(s => { }, d => { }), out Form form);
+			List<Control> all = MainWindowTests.Open(result.CreateUiElement(s => { }, d => { }), out Form form);
 			using (form){
 				List<SiteClusterPanel> logos = all.OfType<SiteClusterPanel>().ToList();
 				Assert.Equal(3, logos.Count);
