@@ -32,8 +32,8 @@ namespace Tests{
 			Assert.Equal(new[]{"Intensity A", "Score", "Site", "Gene", "Peaks"},
 				Enumerable.Range(0, table.ColumnCount).Select(table.GetColumnName));
 			Assert.Equal(2, table.RowCount);
-			Assert.Equal(new object[]{1.5, 7.0, "a;b", "G1", "1;2.5"}, Enumerable.Range(0, 5).Select(c => table.GetEntry(0, c)));
-			Assert.Equal(new object[]{2.0, 8.0, "", "G2", ""}, Enumerable.Range(0, 5).Select(c => table.GetEntry(1, c)));
+			Assert.Equal(new object[]{1.5f, 7.0, "a;b", "G1", "1;2.5"}, Enumerable.Range(0, 5).Select(c => table.GetEntry(0, c)));
+			Assert.Equal(new object[]{2f, 8.0, "", "G2", ""}, Enumerable.Range(0, 5).Select(c => table.GetEntry(1, c)));
 		}
 
 		[Fact]

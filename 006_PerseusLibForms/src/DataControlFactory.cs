@@ -76,7 +76,8 @@ namespace PerseusLib.Forms {
                 var cells = new object[table.ColumnCount];
                 var k = 0;
                 for (var i = 0; i < mdata.ColumnCount; i++) {
-                    cells[k++] = mdata.Values[row, i];
+                    // Main values are kept in single precision; shown as such, 0.134 reads 0.134.
+                    cells[k++] = (float) mdata.Values[row, i];
                 }
                 for (var i = 0; i < mdata.NumericColumnCount; i++) {
                     cells[k++] = mdata.NumericColumns[i][row];
