@@ -162,7 +162,8 @@ namespace Tests{
 			param.GetDropTargets()[0].Drop(file);
 			m.AddUpload(DataType.matrix, upload, param);
 			Run(m);
-			AddProcessing(m, (InternalData) added.Single(), "Convert to NaN");
+			AddProcessing(m, (InternalData) added.Single(), "Convert to NaN",
+				p => p.GetParamWithSubParams<int>("Invalid values should be").GetSubParameters().GetParam<double>("Threshold").Value = 1.5);
 			string path = Path.GetTempFileName();
 			m.WorkflowExport(path);
 			PerseusWorkflowModel read = new PerseusWorkflowModel();
@@ -177,7 +178,8 @@ namespace Tests{
 			File.Delete(file);
 			Assert.Empty(messages);
 			MatrixData processed = (MatrixData) added.Single(x => x.Name != Path.GetFileNameWithoutExtension(file));
-			Assert.Equal(new[]{double.NaN, -3, double.NaN, double.NaN}, new[]{processed.Values[0, 0], processed.Values[0, 1], processed.Values[1, 0], processed.Values[1, 1]});
+			// The threshold, a sub-parameter, comes back too: 1 and 0.5 stay.
+			Assert.Equal(new[]{1, -3, double.NaN, 0.5}, new[]{processed.Values[0, 0], processed.Values[0, 1], processed.Values[1, 0], processed.Values[1, 1]});
 		}
 
 		[Fact]

@@ -272,12 +272,30 @@ namespace PerseusLibS.Workflow{
 				throw new InvalidOperationException(err);
 			}
 			foreach (string[] nameValue in parameterStrings ?? new List<string[]>()){
-				Parameter param = p.GetParam(nameValue[0]);
+				// Looked up anew each time: a sub-parameter is found once its parent's choice is set.
+				Parameter param = Flatten(p, "").FirstOrDefault(x => x.Item1 == nameValue[0]).Item2;
 				if (param != null){
 					param.StringValue = nameValue[1];
 				}
 			}
 			return p;
+		}
+
+		/// <summary>
+		/// Each parameter with its name, and after it the chosen sub-parameters named
+		/// "parameter/sub-parameter".
+		/// </summary>
+		private static IEnumerable<(string, Parameter)> Flatten(Parameters p, string prefix){
+			foreach (Parameter param in p.GetAllParameters()){
+				yield return (prefix + param.Name, param);
+				Parameters sub = (param as ParameterWithSubParams<int>)?.GetSubParameters() ??
+								(param as ParameterWithSubParams<bool>)?.GetSubParameters();
+				if (sub != null){
+					foreach ((string, Parameter) x in Flatten(sub, prefix + param.Name + "/")){
+						yield return x;
+					}
+				}
+			}
 		}
 
 		private string Execute(ActivityNode an, InternalData[] inputs, Action<IData2> addNewData, Action<string> setStatus,
@@ -775,8 +793,8 @@ namespace PerseusLibS.Workflow{
 						break;
 				}
 				if (p != null){
-					foreach (Parameter param in p.GetAllParameters()){
-						nd.Parameters.Add(new WorkflowParameterData{Name = param.Name, Value = param.StringValue});
+					foreach ((string name, Parameter param) in Flatten(p, "")){
+						nd.Parameters.Add(new WorkflowParameterData{Name = name, Value = param.StringValue});
 					}
 				}
 				data.Nodes.Add(nd);
