@@ -4,7 +4,7 @@ using System.Collections.Generic;
 namespace BaseLibS.Table{
 	/// <summary>A table that keeps all its rows in memory.</summary>
 	[Serializable]
-	public class DataTable2 : TableModelBase{
+	public class DataTable2 : TableModelBase, IDataTable{
 		public DataTable2(string name, string description = "") : base(name, description){
 		}
 

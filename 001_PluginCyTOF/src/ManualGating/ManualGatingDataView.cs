@@ -1587,7 +1587,7 @@ namespace PluginCyTOF.ManualGating
                 {
                     string[][] cat = Result.mdata.GetCategoryRowAt(i);
                     var indices = new int[0];
-                    var vals = ArrayUtils.UniqueValuesAndCounts(ArrayUtils.Concat(cat), ref indices);
+                    var vals = ArrayUtils.UniqueValuesAndCounts(ArrayUtils.Concat(cat), out indices);
                     for (int j = 0; j < vals.Length; j++)
                     {
                         if (indices[j] < 1)
@@ -1607,7 +1607,7 @@ namespace PluginCyTOF.ManualGating
                 {
                     string[][] cat = Result.mdata.GetCategoryColumnAt(i);
                     var indices = new int[0];
-                    var vals = ArrayUtils.UniqueValuesAndCounts(ArrayUtils.Concat(cat), ref indices);
+                    var vals = ArrayUtils.UniqueValuesAndCounts(ArrayUtils.Concat(cat), out indices);
                     for (int j = 0; j < vals.Length; j++)
                     {
                         if (indices[j] < 1)

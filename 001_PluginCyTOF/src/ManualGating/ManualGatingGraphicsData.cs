@@ -22,7 +22,6 @@ using PerseusPluginLib.Utils;
 using PluginBase.Histo;
 using Utils.Num.Corr;
 using UtilsWf;
-using static PluginCyTOF.Graph2DWf.CyTOFAxis;
 
 namespace PluginCyTOF.ManualGating
 {

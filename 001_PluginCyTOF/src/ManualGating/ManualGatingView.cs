@@ -5,7 +5,6 @@ using System.Drawing;
 using System.Windows.Forms;
 using BaseLib.Forms.Base;
 using BaseLib.Graphic;
-using BaseLibS.Cluster;
 using BaseLibS.Drawing;
 using BaseLibS.Num;
 using BaseLibS.Param;
