@@ -22,6 +22,7 @@ namespace PluginCyTOF.ManualGating{
 		private static readonly Pen2 gridPen = new Pen2(Color2.FromArgb(230, 230, 230));
 		private ScatterPlotMouseMode mouseMode = ScatterPlotMouseMode.SelectRectangle;
 		private SymbolProperties[] pointProperties;
+		private bool colorRangePending;
 		private int dragX = -1;
 		private int dragY;
 		private int dragX2;
@@ -89,15 +90,25 @@ namespace PluginCyTOF.ManualGating{
 
 		/// <summary>
 		/// Called when the plotted values changed: the point styles are read again and the colour
-		/// scale gets the range of the finite colour values.
+		/// scale gets the range of the finite colour values, through setMinMax once it is set (the
+		/// host may set it after the first data).
 		/// </summary>
 		public void SetScatterPlotData(int width, int height){
 			pointProperties = null;
+			colorRangePending = true;
+			SetColorRange();
+			Invalidate();
+		}
+
+		private void SetColorRange(){
+			if (!colorRangePending || setMinMax == null){
+				return;
+			}
+			colorRangePending = false;
 			ScatterPlotValuesRange(out double min, out double max);
 			if (min <= max){
-				setMinMax?.Invoke(min, max);
+				setMinMax(min, max);
 			}
-			Invalidate();
 		}
 
 		private void ScatterPlotValuesRange(out double min, out double max){
@@ -172,6 +183,7 @@ namespace PluginCyTOF.ManualGating{
 			if (!(ZoomXMax > ZoomXMin) || !(ZoomYMax > ZoomYMin)){
 				return;
 			}
+			SetColorRange();
 			g.SetClippingMask(width, height, 0, 0);
 			foreach (double t in XTics){
 				int p = ModelToViewX(t, width);
