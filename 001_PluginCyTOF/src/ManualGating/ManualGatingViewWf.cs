@@ -129,25 +129,17 @@ namespace PluginCyTOF.ManualGating{
 
 		/// <summary>
 		/// The values of a transformed axis mode are plotted as transformed; its axis labels show
-		/// the original values (ManualGatingAxisView). These refresh the axis to the whole range of
-		/// the plotted values.
+		/// the original values (ManualGatingAxisView). These fit both axes again to the whole range
+		/// of the plotted values.
 		/// </summary>
-		public void ConfigureXAxisLogarithmic() => RefreshX();
-		public void ConfigureXAxisArcSinh() => RefreshX();
-		public void ConfigureXAxisHyperLog() => RefreshX();
-		public void ConfigureXAxisBiex() => RefreshX();
-		public void ConfigureYAxisLogarithmic() => RefreshY();
-		public void ConfigureYAxisArcSinh() => RefreshY();
-		public void ConfigureYAxisHyperLog() => RefreshY();
-		public void ConfigureYAxisBiex() => RefreshY();
-
-		private void RefreshX(){
-			view.InitScatterPlotData();
-		}
-
-		private void RefreshY(){
-			view.InitScatterPlotData();
-		}
+		public void ConfigureXAxisLogarithmic() => view.InitScatterPlotData();
+		public void ConfigureXAxisArcSinh() => view.InitScatterPlotData();
+		public void ConfigureXAxisHyperLog() => view.InitScatterPlotData();
+		public void ConfigureXAxisBiex() => view.InitScatterPlotData();
+		public void ConfigureYAxisLogarithmic() => view.InitScatterPlotData();
+		public void ConfigureYAxisArcSinh() => view.InitScatterPlotData();
+		public void ConfigureYAxisHyperLog() => view.InitScatterPlotData();
+		public void ConfigureYAxisBiex() => view.InitScatterPlotData();
 
 		/// <summary>A menu at the given screen point to edit the ranges of the axes.</summary>
 		public void Configure(int x, int y){
