@@ -13,6 +13,7 @@ using PluginBase.Profile;
 using PluginBase.PunchcardChart;
 using PluginBase.Scatter;
 using PluginBase.Volcano;
+using UtilsWf;
 using Xunit;
 
 namespace Tests{

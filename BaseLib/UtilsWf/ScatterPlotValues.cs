@@ -23,6 +23,9 @@ namespace UtilsWf{
 		public bool IsMulti => MultiValues != null;
 		public int Length => IsMulti ? MultiValues.Length : SingleValues.Count;
 
+		/// <summary>The value of a point; with several values a point, its first.</summary>
+		public double this[int index] => IsMulti ? (MultiValues[index].Length > 0 ? MultiValues[index][0] : double.NaN) : SingleValues[index];
+
 		private ScatterPlotValues Map(Func<double, double> f){
 			if (!IsMulti){
 				double[] result = new double[SingleValues.Count];

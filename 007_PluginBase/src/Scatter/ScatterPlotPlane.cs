@@ -4,6 +4,7 @@ using System.Linq;
 using BaseLibS.Drawing;
 using BaseLibS.Graph.Base;
 using BaseLibS.Symbol;
+using UtilsWf;
 
 namespace PluginBase.Scatter{
 	/// <summary>

@@ -2,6 +2,7 @@ using System;
 using System.Windows.Forms;
 using BaseLibS.Drawing;
 using BaseLibS.Symbol;
+using UtilsWf;
 
 namespace PluginBase.Scatter{
 	/// <summary>

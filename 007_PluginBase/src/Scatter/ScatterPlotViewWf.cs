@@ -4,6 +4,7 @@ using BaseLib.Forms.Base;
 using BaseLibS.Drawing;
 using BaseLibS.Graph.Axis;
 using BaseLibS.Graph.Base;
+using UtilsWf;
 
 namespace PluginBase.Scatter{
 	/// <summary>

@@ -16,6 +16,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Windows.Forms;
 using PluginBase.Properties;
+using UtilsWf;
 
 namespace PluginBase.Volcano
 {
