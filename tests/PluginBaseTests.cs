@@ -51,6 +51,13 @@ namespace Tests{
 		}
 
 		[Fact]
+		public void LoadSequencesFromFastaOffersAFileAndKeepsTheMatrix(){
+			MatrixData r = Run("Load sequences from fasta", Matrix(new double[,]{{1}}, "A"),
+				p => Assert.IsType<FileParam>(p.GetParam("FASTA File"))).Single();
+			Assert.Equal(1, r.Values[0, 0]);
+		}
+
+		[Fact]
 		public void ConvertToNaNAtOrAboveTheThreshold(){
 			MatrixData m = Matrix(new double[,]{{0, -0.5}, {2, double.NaN}}, "A", "B");
 			MatrixData r = Run("Convert to NaN", m,
