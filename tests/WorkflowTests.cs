@@ -76,6 +76,16 @@ namespace Tests{
 		}
 
 		[Fact]
+		public void DataGetNamesOfTheirOwnSoInputsArePickedByName(){
+			(PerseusWorkflowModel m, MatrixData d) = ModelWithData();
+			AddProcessing(m, d, "Convert to NaN");
+			AddProcessing(m, d, "Convert to NaN");
+			Run(m);
+			Assert.Equal(new[]{"Convert to NaN", "Convert to NaN (2)"}, added.Select(x => x.Name).OrderBy(x => x));
+			Assert.Same(added.Single(x => x.Name.EndsWith("(2)")), m.GetMultiProcessingData(new[]{"Convert to NaN (2)"}, DataType.matrix).Single());
+		}
+
+		[Fact]
 		public void AnActivitysErrorIsReportedAndItsNodesMarked(){
 			(PerseusWorkflowModel m, MatrixData d) = ModelWithData();
 			AddProcessing(m, d, "GRAVY", p => p.GetParam<int>("Sequence").Value = -1);

@@ -50,8 +50,21 @@ namespace PerseusLibS.Workflow{
 			return Interlocked.Increment(ref serial);
 		}
 
+		/// <summary>
+		/// The name, or with " (2)", " (3)", ... added when another data node has it already: data
+		/// are picked by name (the inputs of a multi-processing, the matrix to merge with).
+		/// </summary>
+		private string UniqueName(string name, DataNode self){
+			string unique = name;
+			for (int i = 2; nodes.OfType<DataNode>().Any(n => n != self && n.Name == unique); i++){
+				unique = name + " (" + i + ")";
+			}
+			return unique;
+		}
+
 		public void AddData(IData2 data){
 			data.Id = NextId();
+			data.Name = UniqueName(data.Name, null);
 			nodes.Add(new DataNode(this, data.Id, data.Name, data.DataType){
 				status = DataNodeStatus.Ready, altName = data.AltName, description = data.Description
 			});
@@ -384,7 +397,7 @@ namespace PerseusLibS.Workflow{
 				if (string.IsNullOrEmpty(data.Name)){
 					data.Name = node.Name;
 				}
-				node.Name = data.Name;
+				node.Name = data.Name = UniqueName(data.Name, node);
 				node.DataType = data.DataType;
 				node.status = DataNodeStatus.Ready;
 				dataRepository[node.id] = data;
@@ -732,6 +745,7 @@ namespace PerseusLibS.Workflow{
 		public void AddDataFromAnalysis(IData2 data, DataNode inNode, int resultIndex){
 			lock (RunLock){
 				data.Id = NextId();
+				data.Name = UniqueName(data.Name, null);
 				DataNode dn = new DataNode(this, data.Id, data.Name, data.DataType){
 					status = DataNodeStatus.Ready, altName = data.AltName, description = data.Description
 				};
