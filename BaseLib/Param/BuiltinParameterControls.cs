@@ -12,7 +12,6 @@ namespace BaseLib.Param{
 	internal static class BuiltinParameterControls{
 		internal static IParameterControl Create(Parameter p){
 			switch (p){
-				case StringParam s: return new StringControl(s);
 				case IntParam i: return new NumberControl(i);
 				case DoubleParam d: return new NumberControl(d);
 				case BoolParam b: return new BoolControl(b);
@@ -41,22 +40,7 @@ namespace BaseLib.Param{
 		}
 	}
 
-	internal class StringControl : BuiltinControl{
-		private readonly StringParam param;
-		private readonly TextBox textBox;
-
-		public StringControl(StringParam param){
-			this.param = param;
-			Control = textBox = new TextBox{Name = param.Name, Text = param.Value, Dock = DockStyle.Fill};
-		}
-
-		public override string WriteValue(){
-			param.Value = textBox.Text;
-			return null;
-		}
-	}
-
-	/// <summary>Any other parameter type, edited through its StringValue.</summary>
+	/// <summary>A string parameter, or any other type, edited through its StringValue.</summary>
 	internal class StringValueControl : BuiltinControl{
 		private readonly Parameter param;
 		private readonly TextBox textBox;
