@@ -1,10 +1,18 @@
+using System;
 using System.Collections.Generic;
+using System.Drawing;
 using System.IO;
 using System.Linq;
 using System.Net;
 using System.Threading;
 using System.Windows.Forms;
+using BaseLibS.Drawing;
+using BaseLibS.Param;
+using PerseusApi.Generic;
+using PerseusApi.Matrix;
 using PerseusLib.Forms;
+using PerseusLibS;
+using PerseusLibS.Data.Matrix;
 using PerseusLibS.Workflow;
 using Xunit;
 
@@ -64,6 +72,172 @@ namespace Tests{
 			File.WriteAllLines(table, new[]{"Gene\tId\tScore\tGO", "g1\tP1\t3\tkinase", "g2\t\t4\tnone"});
 			CreateAnnotationForm.Create(table, 1, new[]{3}, Path.Combine(folder, "made.txt"));
 			Assert.Equal(new[]{"Id\tGO", "P1\tkinase"}, File.ReadAllLines(Path.Combine(folder, "made.txt")));
+		}
+
+		/// <summary>Runs the action while each modal dialog that opens is answered in turn.</summary>
+		internal static void Answering(Action act, params DialogResult[] answers){
+			Queue<DialogResult> q = new Queue<DialogResult>(answers);
+			HashSet<Form> seen = new HashSet<Form>();
+			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer{Interval = 50};
+			t.Tick += (s, e) => {
+				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal && x.Visible && !seen.Contains(x));
+				if (f != null && q.Count > 0 && seen.Add(f)) f.DialogResult = q.Dequeue();
+			};
+			t.Start();
+			act();
+			t.Stop();
+			Assert.Empty(q);
+		}
+
+		private static void WaitFor(Func<bool> done){
+			for (int i = 0; i < 200 && !done(); i++){
+				Application.DoEvents();
+				Thread.Sleep(20);
+			}
+			Assert.True(done());
+		}
+
+		/// <summary>A window with the given matrices as nodes, each with its tab.</summary>
+		private static PerseusMainControl Window(out PerseusMainForm form, params MatrixData[] data){
+			form = new PerseusMainForm(new PerseusWorkflowModel());
+			form.Show();
+			PerseusMainControl main = All(form).OfType<PerseusMainControl>().Single();
+			foreach (MatrixData d in data){
+				main.WorkflowModel.AddData(d);
+				main.AddNewData(d);
+			}
+			return main;
+		}
+
+		private static MatrixData Matrix(string name){
+			MatrixData d = new MatrixData{Name = name, ColumnNames = new List<string>{"A"}, ColumnDescriptions = new List<string>{""}};
+			d.Values.Set(new double[,]{{1}, {2}});
+			return d;
+		}
+
+		[Fact]
+		public void ASessionIsOpenedOnlyWhenItLoadsAndThenReplacesTheTabs(){
+			string folder = Path.Combine(Path.GetTempPath(), "sess" + Path.GetRandomFileName());
+			Directory.CreateDirectory(folder);
+			PerseusMainControl other = Window(out PerseusMainForm otherForm, Matrix("Other"));
+			string otherPath = Path.Combine(folder, "other.sps");
+			other.WorkflowModel.SaveSession(otherPath, null);
+			otherForm.Dispose();
+			PerseusMainControl main = Window(out PerseusMainForm form, Matrix("Mine"), Matrix("Mine too"));
+			form.FileName = "mine";
+			form.FolderPath = folder;
+			string bad = Path.Combine(folder, "bad.sps");
+			File.WriteAllText(bad, "not a session");
+			Answering(() => main.LoadDrop(bad), DialogResult.OK);
+			PerseusWorkflowModel.serial = 1000;
+			Answering(() => main.LoadDrop(otherPath), DialogResult.Cancel);
+			Assert.Equal(("mine", folder, 1000), (form.FileName, form.FolderPath, PerseusWorkflowModel.serial));
+			Assert.Equal(2, main.resultsControl.AllTabPages.Count);
+			// Yes saves the open session, then its tabs make room for the loaded one's.
+			Answering(() => main.LoadDrop(otherPath), DialogResult.Yes);
+			Assert.True(File.Exists(Path.Combine(folder, "mine.sps")));
+			Assert.Equal("other", form.FileName);
+			Assert.Equal(new[]{"Other"}, main.resultsControl.AllTabPages.Select(t => t.Text));
+			Assert.NotEqual(1000, PerseusWorkflowModel.serial);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void AnImportedWorkflowRuns(){
+			string file = Path.GetTempFileName();
+			File.WriteAllText(file, "A\tB\n#!{Type}E\tE\n1\t-3\n2\t0.5\n");
+			PerseusWorkflowModel m = new PerseusWorkflowModel();
+			IUpload upload = PerseusConstants.CreateUpload("Generic matrix upload", DataType.matrix);
+			string err = null;
+			Parameters param = upload.GetParameters(ref err);
+			param.GetDropTargets()[0].Drop(file);
+			m.AddUpload(DataType.matrix, upload, param);
+			string xml = Path.GetTempFileName();
+			m.WorkflowExport(xml);
+			PerseusMainControl main = Window(out PerseusMainForm form);
+			typeof(PerseusMainForm).GetMethod("WorkflowImport", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[]{xml});
+			WaitFor(() => main.resultsControl.HasChildControls);
+			Assert.Equal(-3, ((MatrixData) main.WorkflowModel.dataRepository.Values.Single()).Values[0, 1]);
+			Assert.NotNull(main.WorkflowModel.nodes.OfType<ActivityNode>().Single().parameters);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void EditedPropertiesReachEveryOpenTabInItsNodesOwnColour(){
+			MatrixData red = Matrix("Red"), blue = Matrix("Blue"), noTab = Matrix("No tab");
+			PerseusMainControl main = Window(out PerseusMainForm form, red, blue);
+			main.WorkflowModel.AddData(noTab);
+			main.WorkflowModel.GetDataNode(red.Id, DataType.Matrix).FillColor = Color2.FromArgb(255, 0, 0);
+			main.WorkflowModel.GetDataNode(blue.Id, DataType.Matrix).FillColor = Color2.FromArgb(0, 0, 255);
+			main.WorkflowModel.selectedNodes.AddRange(main.WorkflowModel.nodes);
+			Answering(() => main.EditProperties(0, 0), DialogResult.OK);
+			Assert.Equal(new[]{Color.FromArgb(255, 0, 0).ToArgb(), Color.FromArgb(0, 0, 255).ToArgb()},
+				main.resultsControl.AllTabPages.Select(t => t.BackColor.ToArgb()));
+			form.Dispose();
+		}
+
+		[Fact]
+		public void CompletingTheSelectionUpdatesThePropertiesPanel(){
+			MatrixData d = Matrix("In");
+			PerseusMainControl main = Window(out PerseusMainForm form, d);
+			IProcessing p = PerseusConstants.CreateProcessing("Convert to NaN", DataType.matrix);
+			string err = null;
+			main.WorkflowModel.AddProcessing(d, p, d.GetProcessingParameters(p, ref err), DataType.matrix);
+			main.WorkflowModel.Select(main.WorkflowModel.nodes.OfType<ActivityNode>().Single(), false);
+			main.WorkflowModel.FireSelectionChange();
+			Assert.Single(All(form).OfType<ActivityPropertiesControl>());
+			All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == "completeUpstreamButton").PerformClick();
+			Assert.Equal(2, main.WorkflowModel.selectedNodes.Count);
+			Assert.Empty(All(form).OfType<ActivityPropertiesControl>());
+			form.Dispose();
+		}
+
+		/// <summary>An analysis whose window hands on a copy of its matrix.</summary>
+		private class CopyAnalysis : IMatrixAnalysis, IAnalysisResult{
+			internal Action<IData> newData;
+			private IMatrixData mdata;
+			public string Name => "Copy";
+			public string Heading => "Copy";
+			public string Description => "";
+			public BaseLibS.Graph.Bitmap2 DisplayImage => null;
+			public bool HasButton => false;
+			public bool IsActive => true;
+			public float DisplayRank => 0;
+			public string Url => null;
+			public int GetMaxThreads(Parameters parameters) => 1;
+			public Parameters GetParameters(IMatrixData mdata, ref string errorString) => new Parameters();
+			public IAnalysisResult AnalyzeData(IMatrixData mdata, Parameters param, ProcessInfo processInfo){
+				return new CopyAnalysis{mdata = mdata};
+			}
+			public object CreateUiElement(Action<string> updateStatus, Action<IData> newData){
+				this.newData = newData;
+				newData((IData) mdata.Clone());
+				return null;
+			}
+		}
+
+		[Fact]
+		public void DataFromAnAnalysisWindowHangBelowItsAnalysisAfterAnotherIsRemoved(){
+			MatrixData d = Matrix("In");
+			PerseusMainControl main = Window(out PerseusMainForm form, d);
+			PerseusWorkflowModel m = main.WorkflowModel;
+			List<string> messages = new List<string>();
+			for (int i = 0; i < 3; i++){
+				if (i == 2){
+					m.Select(m.nodes.OfType<ActivityNode>().First(), false);
+					m.RemoveSelectedNodes(messages.Add, x => true);
+				}
+				m.AddAnalysis(d.Id, new CopyAnalysis(), new Parameters(), DataType.matrix);
+				m.Run(messages.Add, main.InvalidateWorkflowDisplay, main.AddNewData, main.SetStatusString, main.SetProgress, main.ProcessResult, false);
+				WaitFor(() => m.nodes.OfType<ActivityNode>().All(a => m.edges.Any(e => e.source == a)));
+			}
+			// The window of the analysis that moved up hands on data once more.
+			((CopyAnalysis) m.GetAnalysisResults(d.Id)[0]).newData((IData) d.Clone());
+			Assert.Empty(messages);
+			ActivityNode[] analyses = m.nodes.OfType<ActivityNode>().OrderBy(a => a.resultIndex).ToArray();
+			Assert.Equal(new[]{0, 2, 1}, new WorkflowNode[]{m.GetDataNode(d.Id, DataType.Matrix)}.Concat(analyses)
+				.Select(n => m.edges.Count(e => e.source == n && e.target is DataNode)));
+			form.Dispose();
 		}
 	}
 }

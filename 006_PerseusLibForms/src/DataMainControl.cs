@@ -83,6 +83,7 @@ namespace PerseusLib.Forms
         internal void RemoveTab(int index)
         {
             tabControl.TabPages.RemoveAt(index);
+            ResultCount--;
         }
 
         public void SetStatusLabel(Action<string> status)

@@ -80,11 +80,13 @@ namespace PerseusLib.Forms
             workFlowGrid.completeDownstream += (sender, args) =>
             {
                 WorkflowModel.CompleteSetectionDownstream();
+                WorkflowModel.FireSelectionChange();
                 InvalidateWorkflowDisplay();
             };
             workFlowGrid.completeUpstream += (sender, args) =>
             {
                 WorkflowModel.CompleteSelectionUpstream();
+                WorkflowModel.FireSelectionChange();
                 InvalidateWorkflowDisplay();
             };
             workFlowGrid.exportGraphics += (sender, args) =>
@@ -276,7 +278,7 @@ namespace PerseusLib.Forms
         /// thread; exceptions are swallowed because Invoke fails once the control handle is gone,
         /// for example while closing.
         /// </summary>
-        private void InvalidateWorkflowDisplay()
+        internal void InvalidateWorkflowDisplay()
         {
             try
             {
@@ -432,10 +434,13 @@ namespace PerseusLib.Forms
         private void SetTabTitle(DataNode dataNode, PropertiesForm w)
         {
             var dmc = GetDataNodeControl(dataNode.id, dataNode.DataType);
-            // The tab is found by its first child control; if the node has no open tab, tab is
-            // null and setting its text throws.
+            // The tab is found by its first child control; a node with no open tab has none to set.
             var tab = resultsControl.AllTabPages.Find(t => t.Controls.Count > 0 && t.Controls[0] == dmc);
-            var color = w.FillColor;
+            if (tab == null)
+            {
+                return;
+            }
+            var color = dataNode.FillColor.ToColor();
             tab.Text = dataNode.GetDisplayName(UseAlternativeNames);
             tab.BackColor = color;
             tab.ToolTipText = StringUtils.Concat("\n", StringUtils.Wrap(dataNode.description, 75));
@@ -789,19 +794,17 @@ namespace PerseusLib.Forms
 
         /// <summary>
         /// Runs on the UI thread because analysis results arrive from the workflow run; the data
-        /// control for the node is expected to exist, otherwise ResultCount throws.
+        /// control for the node is expected to exist, otherwise SetResultControl throws.
         /// </summary>
-        private void ProcessResult(IAnalysisResult result, int id, DataType type)
+        internal void ProcessResult(IAnalysisResult result, int id, DataType type)
         {
             Invoke(new Action(() =>
             {
                 workflowPanelControl.Invalidate(true);
                 var dataMainControl = GetDataNodeControl(id, type);
-                // The result count is read before the new result is attached, so it is the
-                // zero-based index the new result will occupy and the callback refers to that
-                // slot.
-                var count = dataMainControl.ResultCount;
-                dataMainControl.SetResultControl(result, data => SetResultControl(data, WorkflowModel.GetDataNode(id, type), count));
+                // The result's index is looked up when its window hands on data, so it stays right
+                // after an earlier analysis of the node is removed.
+                dataMainControl.SetResultControl(result, data => SetResultControl(data, WorkflowModel.GetDataNode(id, type), WorkflowModel.GetAnalysisResults(id).IndexOf(result)));
             }));
         }
 
@@ -907,7 +910,7 @@ namespace PerseusLib.Forms
             }
         }
 
-        private void AddNewData(IData2 data)
+        internal void AddNewData(IData2 data)
         {
             Invoke(new Action(() =>
             {
@@ -951,7 +954,7 @@ namespace PerseusLib.Forms
                     WorkflowModel.Run(ShowMessage, InvalidateWorkflowDisplay, AddNewData, SetStatusString, SetProgress, ProcessResult, false);
                     break;
                 case ".sps":
-                    LoadSession(file, ShowMessage);
+                    if (!LoadSession(file, ShowMessage)) break;
                     // The window title is updated only when the session name differs from the
                     // current file name; the folder is always taken from the dropped path.
                     var fileName = Path.GetFileNameWithoutExtension(file);
@@ -965,38 +968,35 @@ namespace PerseusLib.Forms
             }
         }
 
-        public void LoadSession(string fileName1, Action<string> showMessage)
+        public bool LoadSession(string fileName1, Action<string> showMessage)
         {
             var si = PerseusWorkflowModel.ReadSession(fileName1, showMessage);
-            if (si != null)
+            if (si != null && FillSessionInfo(si))
             {
-                // The static serial is taken from the loaded session before its nodes are used, so
+                // The static serial is taken from the loaded session once the load goes ahead, so
                 // later new nodes continue numbering from the saved session.
                 PerseusWorkflowModel.serial = si.Serial;
-                FillSessionInfo(si);
+                return true;
             }
+            return false;
         }
 
-        internal void FillSessionInfo(PerseusWorkflowModel si)
+        internal bool FillSessionInfo(PerseusWorkflowModel si)
         {
-            // Yes saves the current session first, No discards the open result tabs, Cancel aborts
-            // the load; on Yes the existing tabs are not cleared here before the new ones are
-            // added.
+            // Yes saves the current session first, No discards it; both clear the open result
+            // tabs before the new ones are added. Cancel aborts the load.
             if (resultsControl.HasChildControls)
             {
                 DialogResult d = MessageBox.Show(Loc.DoYouReallyWantToDiscardPerseusSessionLoadSession, Loc.PleaseConfirm, MessageBoxButtons.YesNoCancel);
                 if (d == DialogResult.Cancel)
                 {
-                    return;
+                    return false;
                 }
                 if (d == DialogResult.Yes)
                 {
                     mainForm.SaveSession();
                 }
-                if (d == DialogResult.No)
-                {
-                    resultsControl.Clear();
-                }
+                resultsControl.Clear();
             }
             // Replacing the model swaps mainForm.workflowModel, since WorkflowModel forwards to
             // it.
@@ -1036,6 +1036,7 @@ namespace PerseusLib.Forms
             WorkflowModel.DataRemoved += (sender, data) => RemoveDataMainControl(data.Item1, data.Item2);
             WorkflowModel.SelectionChanged += WorkflowSelectionChanged;
             workflowPanelControl.Invalidate(true);
+            return true;
         }
 
         public void FullScreen()

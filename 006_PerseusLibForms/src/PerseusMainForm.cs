@@ -328,7 +328,7 @@ namespace PerseusLib.Forms {
             };
             if (ofd.ShowDialog() == DialogResult.OK) {
                 var path = ofd.FileName;
-                mainControl.LoadSession(path, mainControl.ShowMessage);
+                if (!mainControl.LoadSession(path, mainControl.ShowMessage)) return;
                 var name = Path.GetFileNameWithoutExtension(path);
                 // The title is refreshed only when the name actually changes.
                 if (!name.Equals(FileName)) {
@@ -484,8 +484,9 @@ namespace PerseusLib.Forms {
             foreach (var dataNode in dataNodes) {
                 dataNode.status = DataNodeStatus.Initial;
             }
-            // Relayout runs after the data nodes are reset.
+            // Relayout runs after the data nodes are reset; then the workflow runs as after adding an activity.
             mainControl.WorkflowModel.Relayout();
+            mainControl.WorkflowModel.Run(mainControl.ShowMessage, mainControl.InvalidateWorkflowDisplay, mainControl.AddNewData, mainControl.SetStatusString, mainControl.SetProgress, mainControl.ProcessResult, false);
         }
 
         /// <summary>
