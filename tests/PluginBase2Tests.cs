@@ -31,8 +31,12 @@ namespace Tests{
 				s2[i] = 2 * random.NextDouble() - 1;
 				text.Append($"{s1[i] + 0.6 * s2[i]:R}\t{0.4 * s1[i] + s2[i]:R}\t{(s1[i] > 0.5 ? "zz;hi" : "lo")}\n");
 			}
+			return Upload(text.ToString());
+		}
+
+		private static MatrixData Upload(string text){
 			string file = Path.Combine(Path.GetTempPath(), "pluginBase2Test.txt");
-			File.WriteAllText(file, text.ToString());
+			File.WriteAllText(file, text);
 			GenericMatrixUpload upload = new GenericMatrixUpload();
 			string err = null;
 			Parameters param = upload.GetParameters(ref err);
@@ -50,9 +54,10 @@ namespace Tests{
 			return sxy / Math.Sqrt(x.Sum(a => (a - mx) * (a - mx)) * y.Sum(b => (b - my) * (b - my)));
 		}
 
-		[Fact]
-		public void IcaSeparatesMixedSourcesAndFindsTheEnrichedTerm(){
-			MatrixData mdata = MixedSources(out double[] s1, out double[] s2);
+		/// <summary>
+		/// Runs the analysis with 2 components and the category enrichment on, through the workflow.
+		/// </summary>
+		private static PcaResult RunIca(MatrixData mdata){
 			IAnalysis analysis = PerseusConstants.CreateAnalysis("Independent component analysis", DataType.Matrix);
 			string err = null;
 			Parameters param = mdata.GetAnalysisParameters(analysis, ref err);
@@ -65,7 +70,13 @@ namespace Tests{
 			List<IAnalysisResult> results = new List<IAnalysisResult>();
 			m.Run(messages.Add, () => { }, d => { }, s => { }, i => { }, (r, id, t) => results.Add(r), true);
 			Assert.Empty(messages);
-			PcaResult result = (PcaResult) results.Single();
+			return (PcaResult) results.Single();
+		}
+
+		[Fact]
+		public void IcaSeparatesMixedSourcesAndFindsTheEnrichedTermWithStepUpFdrs(){
+			MatrixData mdata = MixedSources(out double[] s1, out double[] s2);
+			PcaResult result = RunIca(mdata);
 			// The principal component variances add up to the total variance of the columns.
 			double total = 0;
 			for (int j = 0; j < 2; j++){
@@ -86,6 +97,21 @@ namespace Tests{
 			int hi = Enumerable.Range(0, enrichment.RowCount).Single(r => (string) enrichment.GetEntry(r, 2) == "hi" &&
 				(string) enrichment.GetEntry(r, 0) == result.GetComponentName(c1));
 			Assert.True((double) enrichment.GetEntry(hi, 6) < 1e-10);
+			// "zz" marks the same rows as "hi": equal p-values get equal Benjamini-Hochberg FDRs.
+			int zz = Enumerable.Range(0, enrichment.RowCount).Single(r => (string) enrichment.GetEntry(r, 2) == "zz" &&
+				(string) enrichment.GetEntry(r, 0) == result.GetComponentName(c1));
+			Assert.Equal((double) enrichment.GetEntry(hi, 6), (double) enrichment.GetEntry(zz, 6));
+		}
+
+		[Fact]
+		public void IcaWithFewerComponentsThanColumnsTestsEnrichmentOnItsOwnComponents(){
+			Random random = new Random(7);
+			StringBuilder text = new StringBuilder("A\tB\tC\tD\tGroup\n#!{Type}E\tE\tE\tE\tC\n");
+			for (int i = 0; i < 60; i++){
+				text.Append(string.Join("\t", Enumerable.Range(0, 4).Select(j => $"{random.NextDouble():R}")) + $"\t{(i < 30 ? "x" : "y")}\n");
+			}
+			PcaResult result = RunIca(Upload(text.ToString()));
+			Assert.Equal(2, result.ComponentCount);
 		}
 
 		[Fact]

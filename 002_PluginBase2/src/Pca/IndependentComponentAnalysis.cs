@@ -117,9 +117,8 @@ namespace PluginBase2.Pca {
                 delta);
 
             expressionDataDouble = ICA.Transpose(result);
-            // Only the first comp entries of highind are tested. If comp is not smaller than its
-            // length, all of them are tested.
-            var components = comp < highind.Length ? ArrayUtils.SubArray(highind,comp) : highind;
+            // Only the first comp entries of highind that the ICA result holds as columns are tested.
+            var components = highind.Where(c => c < expressionDataDouble.GetLength(1)).Take(comp).ToArray();
 
             // When collapse is set, rows sharing an identifier in the chosen string column count
             // as one entity.
@@ -259,10 +258,10 @@ namespace PluginBase2.Pca {
 
             double[] pvalsCorr = new double[count];
             var index = ArrayUtils.Order(allPvals);
-            for (int i = 0; i < count; i++) {
+            for (int i = count - 1; i >= 0; i--) {
                 // BH scaling is p·m/rank, for example m = 10 and rank 2 with p = 0.01 gives 0.05.
-                // No cumulative minimum is applied, so the values are not monotone.
-                pvalsCorr[index[i]] = allPvals[index[i]] * count / (1 + i);
+                // The running minimum from the largest p-value down, capped at 1, keeps the values monotone.
+                pvalsCorr[index[i]] = Math.Min(i < count - 1 ? pvalsCorr[index[i + 1]] : 1, allPvals[index[i]] * count / (1 + i));
             }
 
             List<int> keep = new List<int>();
