@@ -3,8 +3,10 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading;
 using System.Windows.Forms;
+using BaseLib.Forms.Table;
 using BaseLibS.Num.Matrix;
 using BaseLibS.Param;
+using BaseLibS.Table;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PerseusApi.Network;
@@ -64,9 +66,10 @@ namespace Tests{
 			return result;
 		}
 
-		[Fact]
-		public void HawaiiPlotThroughTheWorkflowMarksThePlantedInteractorsAndExportsThem(){
-			MatrixData mdata = PullDown();
+		/// <summary>
+		/// Runs the Hawaii plot through the workflow, opens its window and hands it on once calculated.
+		/// </summary>
+		private static void OpenPlot(MatrixData mdata, Action<IData> newData, Action<Control> use){
 			IMatrixAnalysis analysis = (IMatrixAnalysis) PerseusConstants.CreateAnalysis("Hawaii plot", DataType.matrix);
 			string err = null;
 			Parameters param = analysis.GetParameters(mdata, ref err);
@@ -79,17 +82,35 @@ namespace Tests{
 			Assert.Empty(messages);
 			IAnalysisResult result = model.GetAnalysisResults(mdata.Id).Single();
 			ManualResetEventSlim calculated = new ManualResetEventSlim();
-			List<IData> newData = new List<IData>();
 			using (Control control = (Control) result.CreateUiElement(s => {
 				if (s == ""){
 					calculated.Set();
 				}
-			}, newData.Add)){
+			}, newData)){
 				Assert.True(calculated.Wait(60000));
+				use(control);
+			}
+		}
+
+		private static ITableModel PointsTable(Control control){
+			IEnumerable<Control> all(Control c) => c.Controls.Cast<Control>().SelectMany(all).Prepend(c);
+			return all(control).OfType<TableView>().Select(v => v.TableModel)
+				.Single(t => t != null && t.GetColumnIndex("BaitA: Profile correlation") >= 0);
+		}
+
+		[Fact]
+		public void HawaiiPlotThroughTheWorkflowMarksThePlantedInteractorsAndExportsThem(){
+			MatrixData mdata = PullDown();
+			// As a t-test writes them; the points table leaves them out, the matrix keeps them.
+			mdata.AddCategoryColumn("Significant", "", Enumerable.Repeat(new[]{"+"}, mdata.RowCount).ToArray());
+			mdata.AddNumericColumn("Test statistic", "", new double[mdata.RowCount]);
+			List<IData> newData = new List<IData>();
+			OpenPlot(mdata, newData.Add, control => {
+				Assert.Equal(-1, PointsTable(control).GetColumnIndex("Test statistic"));
 				ToolStripButton export = control.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>())
 					.Single(b => b.Name == "exportIndicateButton");
 				export.PerformClick();
-			}
+			});
 			IMatrixData exported = (IMatrixData) newData.Single();
 			string[] genes = exported.StringColumns[0];
 			foreach ((string bait, string[] preys) in new[]{("BaitA", new[]{"BaitA", "G1", "G2"}), ("BaitB", new[]{"BaitB", "G3"})}){
@@ -102,7 +123,18 @@ namespace Tests{
 			Assert.Equal(40, exported.RowCount);
 			Assert.Contains("Selection", exported.CategoryColumnNames);
 			// The input matrix keeps its columns; the export works on a copy.
-			Assert.Empty(mdata.CategoryColumnNames);
+			Assert.Equal(new[]{"Significant"}, mdata.CategoryColumnNames);
+			Assert.Equal(new[]{"Test statistic"}, mdata.NumericColumnNames);
+		}
+
+		[Fact]
+		public void BaitRowIsTheOneNamedAsTheBaitNotASubstring(){
+			MatrixData mdata = PullDown();
+			// BaitA's own row comes first but is named "BaitA0"; G1's row also carries "baita".
+			mdata.StringColumns[0][0] = "BaitA0";
+			mdata.StringColumns[0][3] = "G1;baita";
+			OpenPlot(mdata, d => { }, control =>
+				Assert.Equal(1, (double) PointsTable(control).GetEntry(3, "BaitA: Profile correlation"), 6));
 		}
 
 		[Fact]

@@ -91,10 +91,10 @@ namespace PluginMultiVolcano{
       var classB = PluginNetwork.Create.AutomaticPullDownNetwork.GetTestParameters(param, "Class B");
       var noRand = PluginNetwork.Create.AutomaticPullDownNetwork.GetPermutationsParameter(param);
       
-      // Each grouping is paired with the first gene-column entry that contains GroupA as a
-      // case-insensitive substring, so "a1" also matches "a10". GeneIdx is -1 when nothing
+      // Each grouping is paired with the first gene-column entry one of whose ";"-separated names
+      // equals GroupA, ignoring case, so "a1" does not match "a10". GeneIdx is -1 when nothing
       // matches. Sorting by GroupA fixes the order of the plots and of the correlation matrix.
-      var group2GeneIndex = grouping.Select(group=>(group.GroupA,group.GroupB,group.GroupAIdxs,GeneIdx:geneColumn.ToList().FindIndex(gene=>gene.ToLower().Contains(group.GroupA.ToLower())))).OrderBy(grp=>grp.GroupA).ToArray();
+      var group2GeneIndex = grouping.Select(group=>(group.GroupA,group.GroupB,group.GroupAIdxs,GeneIdx:geneColumn.ToList().FindIndex(gene=>gene.Split(';').Any(name=>name.Equals(group.GroupA,StringComparison.OrdinalIgnoreCase))))).OrderBy(grp=>grp.GroupA).ToArray();
       var correlationFormula = PluginNetwork.Create.AutomaticPullDownNetwork.GetCorrelationParameter(param);
       var results = new MultiVolcanoResult(mdata, classA, classB, group2GeneIndex, noRand,correlationFormula);
       return new MultiVolcanoAnalysisResult(mdata,geneColumn,results,processInfo.Status);

@@ -52,10 +52,11 @@ namespace PluginMultiVolcano.Presenter{
         }
 
         /// <summary>
-        /// Removes the "Significant" and "Test statistic" columns from matrixData itself before the
-        /// table is built, so the caller's data object is changed too.
+        /// Leaves the "Significant" and "Test statistic" columns out of the table; they are removed
+        /// from a copy of matrixData, so the caller's data object keeps them.
         /// </summary>
         public PointsTable(IMatrixData matrixData, BaseLib.Forms.Table.TableView pointsTableView, string[] names, (string name, double[] val)[] baits){
+            matrixData = (IMatrixData) matrixData.Clone();
             _view = pointsTableView;
             _view.SelectionChanged += (sender, args) => {SelectionChanged?.Invoke(this, _view.GetSelectedRows());};
             var ind = matrixData.CategoryColumnNames.IndexOf("Significant");
