@@ -83,8 +83,8 @@ namespace Tests{
 			Assert.Empty(messages);
 			// Both groups' targets merge into one sorted cell; a row without orthologs stays empty.
 			Assert.Equal(new[]{"ENSMUSP00000020329;ENSMUSP00000099914;ENSMUSP00000104298", "ENSMUSP00000054466", "", ""},
-				r.StringColumns[r.StringColumnNames.IndexOf("M.musculus 0")]);
-			Assert.Equal(new[]{"FBpp0083753", "FBpp0070830", "", ""}, r.StringColumns[r.StringColumnNames.IndexOf("D.melanogaster 0")]);
+				r.StringColumns[r.StringColumnNames.IndexOf("M.musculus ENSP")]);
+			Assert.Equal(new[]{"FBpp0083753", "FBpp0070830", "", ""}, r.StringColumns[r.StringColumnNames.IndexOf("D.melanogaster ENSP")]);
 			Assert.Equal(new[]{"D.melanogaster", "M.musculus"}, r.GetCategoryColumnAt(0)[1]);
 			Assert.Empty(r.GetCategoryColumnAt(0)[2]);
 			Assert.Equal(new[]{"D.melanogaster", "M.musculus"}, r.ColumnNames);
@@ -101,9 +101,13 @@ namespace Tests{
 		}
 
 		[Fact]
-		public void CghAndAgilentFormsFillTheMatrixByColumnType(){
-			Assert.NotNull(PerseusConstants.CreateUpload("Affymetrix CGH", DataType.matrix));
-			Assert.NotNull(PerseusConstants.CreateUpload("Agilent", DataType.matrix));
+		public void CghAndAgilentStandInTheLoadSectionAndTheirFormsFillTheMatrix(){
+			PerseusLib.Forms.PerseusMainForm main = new PerseusLib.Forms.PerseusMainForm(new PerseusWorkflowModel());
+			main.Init2(new string[0]);
+			IEnumerable<System.Windows.Forms.Control> ribbon = MainWindowTests.All(main);
+			Assert.Equal(new[]{"Affymetrix CGH", "Agilent"}, ribbon.OfType<PerseusLib.Forms.CommandSectionControl>().Where(s => s.Text == "Load")
+				.SelectMany(s => s.Buttons).Select(b => b.ToolTipText.Split('\r')[0]).Where(n => n == "Affymetrix CGH" || n == "Agilent").OrderBy(n => n));
+			main.Dispose();
 			string cgh1 = TempFile("cgh1.txt", "#%chip=x\nProbeSet\tChromosome\tLog2Ratio\nA\t1\t0.5\nB\tX\t\n");
 			string cgh2 = TempFile("cgh2.txt", "ProbeSet\tChromosome\tLog2Ratio\nA\t1\t-1\nB\tX\t2\n");
 			MatrixData m = new MatrixData();
@@ -183,6 +187,8 @@ namespace Tests{
 			Assert.Equal(new[]{"Keep"}, r.GetCategoryRowAt(r.CategoryRowNames.IndexOf("Filter Applied"))[0]);
 			Assert.Equal(new[]{"Discard"}, r.GetCategoryRowAt(r.CategoryRowNames.IndexOf("Filter Applied"))[2]);
 			Assert.Equal(new[]{"m"}, r.StringColumns[r.StringColumnNames.IndexOf("Matrix Name")]);
+			// B, missing from the QC matrix, gets an empty entry, so its categories can be listed.
+			Assert.Equal(new[]{"A", "C", "D"}, r.GetCategoryRowValuesAt(r.CategoryRowNames.IndexOf("Filter Columns")));
 			Assert.Equal(new[]{1, double.NaN}, new[]{r.Values[0, 0], r.Values[0, 3]});
 		}
 
@@ -236,10 +242,13 @@ namespace Tests{
 		}
 
 		[Fact]
-		public void SimulationResultsStopAtARowOfNoKnownProtein(){
-			MatrixData r = Process("Simulation results to MQ output", Strings("Name", "Fus3_p", "Ste5"), p => { });
+		public void SimulationResultsBecomeOneRowPerProteinAndStopAtARowOfNoKnownProtein(){
+			MatrixData m = Matrix(new[]{"t1", "t2"}, new double[,]{{1, 2}, {3, 4}, {5, 6}});
+			m.AddStringColumn("Name", "", new[]{"Ste5", "Fus3_p", "Fus3"});
+			MatrixData r = Process("Simulation results to MQ output", m, p => { });
 			Assert.Empty(messages);
-			Assert.Equal(new[]{"Fus3_p", "Ste5"}, r.StringColumns[0]);
+			Assert.Equal(new[]{"Fus3_p;Fus3", "Ste5"}, r.StringColumns[0]);
+			Assert.Equal(new double[]{8, 10, 1, 2}, new[]{r.Values[0, 0], r.Values[0, 1], r.Values[1, 0], r.Values[1, 1]});
 			Process("Simulation results to MQ output", Strings("Name", "Fus3", "Xyz1"), p => { });
 			Assert.Equal(new[]{"Cannot handle row Xyz1"}, messages);
 		}
@@ -284,6 +293,7 @@ namespace Tests{
 				m.Values[i, 0] = i;
 			}
 			m.AddStringColumn("Sequence window", "", Enumerable.Range(0, 16).Select(i => i < 8 ? "GEG" : "GKG").ToArray());
+			m.StringColumns[0][15] = "GKG;GEG";
 			IMatrixAnalysis a = (IMatrixAnalysis) PerseusConstants.CreateAnalysis("Sequence correlation", DataType.matrix);
 			string err = null;
 			Parameters param = a.GetParameters(m, ref err);
@@ -298,11 +308,9 @@ namespace Tests{
 				.GetField("plotDatas", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).GetValue(results.Single());
 			int k = PluginBase.SeqLogo.SequenceLogo.aas.IndexOf('K');
 			int e = PluginBase.SeqLogo.SequenceLogo.aas.IndexOf('E');
-			// One profile of the column holds K at the middle position, the other E.
-			Assert.Equal(2, profiles.Length);
-			Assert.True(profiles[0][k, 1] > 0 ^ profiles[1][k, 1] > 0);
-			Assert.True(profiles[0][e, 1] > 0 ^ profiles[1][e, 1] > 0);
-			Assert.Equal(profiles[0][k, 1] > 0, profiles[1][e, 1] > 0);
+			// "A up" holds K at the middle position, "A down" E; the user's cell is left whole.
+			Assert.Equal(new[]{true, false, false, true}, new[]{profiles[0][k, 1] > 0, profiles[0][e, 1] > 0, profiles[1][k, 1] > 0, profiles[1][e, 1] > 0});
+			Assert.Equal("GKG;GEG", m.StringColumns[0][15]);
 		}
 	}
 }

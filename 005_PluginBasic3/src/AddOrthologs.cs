@@ -86,8 +86,7 @@ namespace PluginBasic3 {
                     data2[i] = result[i].Length > 0 ? 1 : 0;
                 }
                 if (includeIds) {
-                    // The column name uses the column index i1, not the column's name.
-                    mdata.AddStringColumn(organism + " " + i1, "", result);
+                    mdata.AddStringColumn(organism + " " + mdata.StringColumnNames[i1], "", result);
                 }
                 if (asExpressionCols) {
                     orgs.Add(organism);

@@ -12,7 +12,7 @@ namespace PluginBasic3 {
     /// table to fill along with the chosen file names.
     /// </summary>
     public class AffymetrixCghDataUpload : IMatrixUpload {
-        public bool HasButton => false;
+        public bool HasButton => true;
         public Bitmap2 DisplayImage => null;
         public string Description => "";
         public string[] HelpSupplTables => new string[0];

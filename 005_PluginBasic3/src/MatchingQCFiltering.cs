@@ -277,7 +277,7 @@ namespace PluginBasic3 {
                 var columnNames = SpecialSort(base_m.ColumnNames, other_m.ColumnNames, out var xdic, out var ydic);
                 double[] retq = new double[columnNames.Length];
                 double[] retcorr = new double[columnNames.Length];
-                string[][] retqr = new string[columnNames.Length][];
+                string[][] retqr = columnNames.Select(c => new string[0]).ToArray();
                 string[][] retqd = new string[columnNames.Length][];
                 double[] retrname = new double[columnNames.Length];
                 string[] retmat = new string[base_m.RowCount];

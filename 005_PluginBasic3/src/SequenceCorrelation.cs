@@ -51,16 +51,15 @@ namespace PluginBasic3 {
 		}
 
 		/// <summary>
-		/// Produces two logo profiles per selected column: "up" from the left one-sided p-values
-		/// and "down" from the right ones. Column indices cover expression columns first, then
+		/// Produces two logo profiles per selected column: "up" from the right one-sided p-values
+		/// and "down" from the left ones. Column indices cover expression columns first, then
 		/// numeric columns.
 		/// </summary>
 		public IAnalysisResult AnalyzeData(IMatrixData mdata, Parameters param, ProcessInfo processInfo) {
 			var cols = param.GetParam<int[]>("Columns").Value;
 			var sequenceCol = param.GetParam<int>("Sequences").Value;
-			string[] seqCol = mdata.StringColumns[sequenceCol];
-			// Keeps only the first sequence of a multi-sequence cell. This writes into the
-			// matrix's own string column array.
+			string[] seqCol = (string[]) mdata.StringColumns[sequenceCol].Clone();
+			// Keeps only the first sequence of a multi-sequence cell, in a copy of the column.
 			for (int i = 0; i < seqCol.Length; i++) {
 				if (seqCol[i].Contains(";")) {
 					seqCol[i] = seqCol[i].Substring(0, seqCol[i].IndexOf(';'));
@@ -75,8 +74,8 @@ namespace PluginBasic3 {
 				Process(values, seqCol, out profilel, out profiler);
 				names.Add(name + " up");
 				names.Add(name + " down");
-				profilem.Add(profilel);
 				profilem.Add(profiler);
+				profilem.Add(profilel);
 			}
 			Normalize(profilem);
 			return new SequenceLogoResult(names.ToArray(), profilem.ToArray(), null, null, null, null, "Sequence correlation");

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using BaseLibS.Num;
 using BaseLibS.Param;
 using PerseusApi.Document;
@@ -69,8 +70,9 @@ namespace PluginBasic3 {
 		}
 
 		/// <summary>
-		/// Groups row indices by the first listed protein name contained in the "Name" column. A
-		/// row matching no name stops processing with an error.
+		/// Groups row indices by the first listed protein name contained in the "Name" column and
+		/// makes one row per protein that has rows: the sum of its rows' main values, their names
+		/// joined by ';'. A row matching no name stops processing with an error.
 		/// </summary>
 		public void ProcessData(IMatrixData mdata, Parameters param, ref IMatrixData[] supplTables,
 								ref IDocumentData[] documents, ProcessInfo processInfo) {
@@ -96,6 +98,16 @@ namespace PluginBasic3 {
 			for (int k = 0; k < proteins.Length; k++) {
 				newNames[k] = ArrayUtils.SubArray(names, indices[k]);
 			}
+			int[] valid = Enumerable.Range(0, proteins.Length).Where(k => indices[k].Count > 0).ToArray();
+			double[,] values = new double[valid.Length, mdata.ColumnCount];
+			for (int k = 0; k < valid.Length; k++) {
+				for (int j = 0; j < mdata.ColumnCount; j++) {
+					values[k, j] = indices[valid[k]].Sum(i => mdata.Values.Get(i, j));
+				}
+			}
+			mdata.ExtractRows(valid.Select(k => indices[k][0]).ToArray());
+			mdata.Values.Set(values);
+			mdata.StringColumns[ind] = valid.Select(k => string.Join(";", newNames[k])).ToArray();
 		}
 
 		/// <summary>
