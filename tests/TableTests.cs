@@ -1,15 +1,21 @@
 using System.Collections.Generic;
+using System.IO;
 using System.Linq;
+using System.Windows.Forms;
 using BaseLib.Forms;
 using BaseLib.Forms.Base;
 using BaseLib.Forms.Table;
+using BaseLib.Param;
 using BaseLibS.Num.Matrix;
 using BaseLibS.Param;
 using BaseLibS.Table;
+using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PerseusLib.Forms;
+using PerseusLibS;
 using PerseusLibS.Data.Matrix;
+using PerseusLibS.Workflow;
 using Xunit;
 
 namespace Tests{
@@ -34,6 +40,33 @@ namespace Tests{
 			Assert.Equal(2, table.RowCount);
 			Assert.Equal(new object[]{1.5f, 7.0, "a;b", "G1", "1;2.5"}, Enumerable.Range(0, 5).Select(c => table.GetEntry(0, c)));
 			Assert.Equal(new object[]{2f, 8.0, "", "G2", ""}, Enumerable.Range(0, 5).Select(c => table.GetEntry(1, c)));
+		}
+
+		[Fact]
+		public void TypedUploadFileFillsTheColumnsAndAMatrixWithNoColumnsShowsEmpty(){
+			string file = Path.Combine(Path.GetTempPath(), "tableTest.txt");
+			File.WriteAllText(file, "A\tGene\n#!{Type}E\tT\n1\tg1\n2\tg2\n");
+			IUpload upload = PerseusConstants.CreateUpload("Generic matrix upload", DataType.matrix);
+			string err = null;
+			Parameters param = upload.GetParameters(ref err);
+			ParameterPanel panel = new ParameterPanel();
+			panel.Init(param);
+			panel.Controls[0].Controls.OfType<TableLayoutPanel>().Single().Controls.OfType<TextBox>().Single().Text = file;
+			Assert.Null(panel.SetParameters());
+			MatrixData m = new MatrixData();
+			IData[] suppl = null;
+			IDocumentData[] docs = null;
+			m.Upload(upload, param, ref suppl, ref docs, new ProcessInfo(new Settings(), null, null, 1));
+			Assert.Equal(new[]{"A"}, m.ColumnNames);
+			Assert.Equal(new[]{"Gene"}, m.StringColumnNames);
+			MatrixData pasted = new PerseusWorkflowModel().Paste(null, null,
+				new PerseusPasteMatrixParam("Load"){Value = new[]{"A;Gene", "", "", "", "", ""}}, "A\tGene\n1\tg1\n2\tg2\n");
+			DataControl control = DataControlFactory.Create(DataType.Matrix);
+			control.SetData(pasted);
+			TableView view = control.Controls.OfType<TableView>().Single();
+			control.CreateControl();
+			view.Refresh();
+			Assert.Equal((2, 0), (pasted.RowCount, view.TableModel.ColumnCount));
 		}
 
 		[Fact]

@@ -104,9 +104,10 @@ namespace PerseusPluginLib.Load{
 						}
 					}
 				};
+				fileBox.TextChanged += (sender, e) => param.Drop(fileBox.Text);
 				panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
 				panel.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 80));
-				panel.RowStyles.Add(new RowStyle(SizeType.Absolute, 26));
+				panel.RowStyles.Add(new RowStyle(SizeType.Absolute, 30));
 				panel.RowStyles.Add(new RowStyle(SizeType.Percent, 100));
 				panel.Controls.Add(fileBox, 0, 0);
 				panel.Controls.Add(button, 1, 0);

@@ -74,7 +74,7 @@ namespace BaseLib.Forms.Table{
 							SortMode = ColumnSortMode
 						});
 					}
-					grid.RowCount = tableModel.RowCount;
+					grid.RowCount = tableModel.ColumnCount > 0 ? tableModel.RowCount : 0;
 				}
 				grid.ClearSelection();
 				grid.Invalidate();
@@ -202,7 +202,7 @@ namespace BaseLib.Forms.Table{
 		/// then shown unsorted again.
 		/// </summary>
 		protected override void OnInvalidated(InvalidateEventArgs e){
-			if (tableModel != null && grid.RowCount != tableModel.RowCount){
+			if (tableModel != null && tableModel.ColumnCount > 0 && grid.RowCount != tableModel.RowCount){
 				ResetOrder();
 				grid.RowCount = tableModel.RowCount;
 			}
