@@ -24,5 +24,20 @@ namespace Tests{
 			Assert.Equal(new Rectangle(300, 0, 300, 200 - GridLine.LineWidth), tabs.Parent.Parent.Bounds);
 			Assert.Equal(3, grid.Controls.Count - grid.Controls.OfType<GridLine>().Count());
 		}
+
+		[Fact]
+		public void PanelAcrossTheBottomRowPushesTheMiddlePanelsUp(){
+			GridWithFloatingTabs grid = new GridWithFloatingTabs{Size = new Size(600, 400)};
+			grid.SetRowsCols(2, 3);
+			DockableControl workflow = new DockableControl();
+			DockableControl bottom = new DockableControl();
+			grid.AddNewFloatingTabControl(new FloatingTabControl(new List<FloatingTabControl>()), (0, 0, 1, 2));
+			grid.AddGridItem(workflow, (1, 0, 1, 2));
+			grid.AddGridItem(new DockableControl(), (2, 0, 1, 1));
+			grid.AddGridItem(bottom, (0, 1, 3, 1));
+			grid.ArrangeControls();
+			Assert.Equal(new Rectangle(0, 200, 600, 200), bottom.Bounds);
+			Assert.Equal(new Rectangle(200, 0, 200 - GridLine.LineWidth, 200 - GridLine.LineWidth), workflow.Bounds);
+		}
 	}
 }

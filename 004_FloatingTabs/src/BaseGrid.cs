@@ -219,7 +219,7 @@ namespace FloatingTabs {
         /// <summary>
         /// Everything is rebuilt each time: the child controls are cleared, the grid lines are
         /// created again, and the occupancy map starts empty. Placement runs in passes of falling
-        /// preference. The request is kept if its corners are free. Next, the largest free part of
+        /// preference. The request is kept if its tiles are free. Next, the largest free part of
         /// the requested box is tried, then any free box on the whole grid. Panels still left over
         /// are merged into the first docked panel.
         /// </summary>
@@ -316,19 +316,10 @@ namespace FloatingTabs {
             g.SetBounds(r.X,r.Y,wadjust,hadjust);
 
             placed.Add(g);
-            // Only the four corner cells are marked, and IsOcc checks only corners. A panel lying
-            // wholly inside another's span, with no shared corner cell, is not seen as
-            // overlapping.
-            o[g.X1, g.Y1] = g;
-            o[g.X1, g.Y2] = g;
-            o[g.X2, g.Y1] = g;
-            o[g.X2, g.Y2] = g;
+            for (int x = g.X1; x <= g.X2; x++) for (int y = g.Y1; y <= g.Y2; y++) o[x, y] = g;
         }
         
-        bool IsOcc(DockableControl[,] o, DockableControl g) => o[g.X1, g.Y1] != null
-                                                               || o[g.X1, g.Y2] != null
-                                                               || o[g.X2, g.Y1] != null
-                                                               || o[g.X2, g.Y2] != null;
+        bool IsOcc(DockableControl[,] o, DockableControl g) => Enumerable.Range(g.X1, g.W).Any(x => Enumerable.Range(g.Y1, g.H).Any(y => o[x, y] != null));
         #endregion
         #region Overview
 
@@ -383,10 +374,7 @@ namespace FloatingTabs {
                 
                 for (int nx=0;nx<NCols;nx++)for (int ny=0;ny<NRows;ny++) {
                     var r = GetTile(ny, nx);
-                    // A tile is darkened when its column equals either selected column and its row
-                    // equals either selected row. This marks the corners of the selection, not
-                    // every tile in between.
-                    if ((_selectedX1==nx || _selectedX2==nx) && (_selectedY1==ny || _selectedY2==ny))
+                    if (nx>=_selectedX1 && nx<=Math.Max(_selectedX1, _selectedX2) && ny>=_selectedY1 && ny<=Math.Max(_selectedY1, _selectedY2))
                         e.Graphics.FillRectangle(blackbrush, r);
                     else
                         e.Graphics.FillRectangle(graybrush, r);
