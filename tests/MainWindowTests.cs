@@ -75,13 +75,15 @@ namespace Tests{
 		}
 
 		/// <summary>Runs the action while each modal dialog that opens is answered in turn.</summary>
-		internal static void Answering(Action act, params DialogResult[] answers){
+		internal static void Answering(Action act, Action<Form> fill, params DialogResult[] answers){
 			Queue<DialogResult> q = new Queue<DialogResult>(answers);
 			HashSet<Form> seen = new HashSet<Form>();
 			System.Windows.Forms.Timer t = new System.Windows.Forms.Timer{Interval = 50};
 			t.Tick += (s, e) => {
 				Form f = Application.OpenForms.Cast<Form>().FirstOrDefault(x => x.Modal && x.Visible && !seen.Contains(x));
-				if (f != null && q.Count > 0 && seen.Add(f)) f.DialogResult = q.Dequeue();
+				if (f == null || q.Count == 0 || !seen.Add(f)) return;
+				fill?.Invoke(f);
+				f.DialogResult = q.Dequeue();
 			};
 			t.Start();
 			act();
@@ -128,13 +130,13 @@ namespace Tests{
 			form.FolderPath = folder;
 			string bad = Path.Combine(folder, "bad.sps");
 			File.WriteAllText(bad, "not a session");
-			Answering(() => main.LoadDrop(bad), DialogResult.OK);
+			Answering(() => main.LoadDrop(bad), null, DialogResult.OK);
 			PerseusWorkflowModel.serial = 1000;
-			Answering(() => main.LoadDrop(otherPath), DialogResult.Cancel);
+			Answering(() => main.LoadDrop(otherPath), null, DialogResult.Cancel);
 			Assert.Equal(("mine", folder, 1000), (form.FileName, form.FolderPath, PerseusWorkflowModel.serial));
 			Assert.Equal(2, main.resultsControl.AllTabPages.Count);
 			// Yes saves the open session, then its tabs make room for the loaded one's.
-			Answering(() => main.LoadDrop(otherPath), DialogResult.Yes);
+			Answering(() => main.LoadDrop(otherPath), null, DialogResult.Yes);
 			Assert.True(File.Exists(Path.Combine(folder, "mine.sps")));
 			Assert.Equal("other", form.FileName);
 			Assert.Equal(new[]{"Other"}, main.resultsControl.AllTabPages.Select(t => t.Text));
@@ -164,13 +166,17 @@ namespace Tests{
 
 		[Fact]
 		public void EditedPropertiesReachEveryOpenTabInItsNodesOwnColour(){
-			MatrixData red = Matrix("Red"), blue = Matrix("Blue"), noTab = Matrix("No tab");
+			MatrixData red = Matrix("Red"), blue = Matrix("Blue");
 			PerseusMainControl main = Window(out PerseusMainForm form, red, blue);
-			main.WorkflowModel.AddData(noTab);
+			// The output of an activity that has not run has no data and no tab.
+			IProcessing p = PerseusConstants.CreateProcessing("Convert to NaN", DataType.matrix);
+			string err = null;
+			main.WorkflowModel.AddProcessing(red, p, red.GetProcessingParameters(p, ref err), DataType.matrix);
 			main.WorkflowModel.GetDataNode(red.Id, DataType.Matrix).FillColor = Color2.FromArgb(255, 0, 0);
 			main.WorkflowModel.GetDataNode(blue.Id, DataType.Matrix).FillColor = Color2.FromArgb(0, 0, 255);
-			main.WorkflowModel.selectedNodes.AddRange(main.WorkflowModel.nodes);
-			Answering(() => main.EditProperties(0, 0), DialogResult.OK);
+			main.WorkflowModel.selectedNodes.AddRange(main.WorkflowModel.nodes.OfType<DataNode>());
+			Answering(() => main.EditProperties(0, 0), f => All(f).OfType<TextBox>().First().Text = "Renamed", DialogResult.OK);
+			Assert.All(main.WorkflowModel.nodes.OfType<DataNode>(), n => Assert.Equal("Renamed", n.altName));
 			Assert.Equal(new[]{Color.FromArgb(255, 0, 0).ToArgb(), Color.FromArgb(0, 0, 255).ToArgb()},
 				main.resultsControl.AllTabPages.Select(t => t.BackColor.ToArgb()));
 			form.Dispose();

@@ -404,9 +404,11 @@ namespace PerseusLib.Forms
                     {
                         // The new name and description are written both to the stored data and to
                         // the node so the tab title and saved session agree.
-                        var data = (InternalData)DataRepository[dataNode.id];
-                        data.AltName = w.AltName;
-                        data.Description = w.Description;
+                        if (DataRepository.TryGetValue(dataNode.id, out IData2 d) && d is InternalData data)
+                        {
+                            data.AltName = w.AltName;
+                            data.Description = w.Description;
+                        }
                         dataNode.altName = w.AltName;
                         dataNode.description = w.Description;
                         SetTabTitle(dataNode, w);
