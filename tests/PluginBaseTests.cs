@@ -153,6 +153,37 @@ namespace Tests{
 		}
 
 		[Fact]
+		public void CorrelationPermutationFdrIsMonotoneRepeatableAndKeepsTheGrouping(){
+			// The seed 7 swaps columns b and d in the first randomization: |r| of A = 0.67, permuted
+			// 0.13; of B = 0.38, permuted 0.98. Row A is constant within the groups {a, b}, {c}, {d}.
+			MatrixData m = Matrix(new double[,]{{1, 1, 3, 2}, {1, 5, 4, 3}}, "a", "b", "c", "d");
+			m.AddNumericRow("Time", "", new double[]{1, 2, 3, 4});
+			m.AddCategoryRow("G", "", new[]{"g1", "g1", "g2", "g3"}.Select(s => new[]{s}).ToArray());
+			Func<int, double[]> q = g => Run("Correlation tests", m, p => {
+				Parameters t = p.GetParamWithSubParams<int>("Type of association").GetSubParameters()
+					.GetParamWithSubParams<int>("Use for truncation").GetSubParameters();
+				t.GetParam<int>("Number of randomizations").Value = 1;
+				t.GetParam<int>("Preserve grouping in randomizations").Value = g;
+			}).Single().NumericColumns[2];
+			Assert.Equal(new[]{0.5, 0.5}, q(0));
+			Assert.Equal(new[]{0.5, 0.5}, q(0));
+			// Within the groups A's permuted p-value equals its own and B's does not fall below B's.
+			Assert.Equal(new[]{0, 0.5}, q(1));
+		}
+
+		[Fact]
+		public void CorrelationGroupsByEachColumnsCategoriesAndRegressesDataOnTheNumericRow(){
+			MatrixData m = Matrix(new double[,]{{1, 2, 3, -2, -3}, {2, 4, 6, 8, 10}}, "a", "b", "c", "d", "e");
+			m.AddNumericRow("Time", "", new double[]{1, 2, 3, 4, 5});
+			m.AddCategoryRow("G", "", new[]{new[]{"x", "y"}, new[]{"x"}, new[]{"x"}, new[]{"y"}, new[]{"y"}});
+			// Columns: coefficient and p-value of x, then of y.
+			MatrixData r = Run("Correlation tests", m, p => p.GetParamWithSubParams<int>("Column mode").Value = 2).Single();
+			Assert.Equal(new[]{1.0, -1.0}, new[]{r.NumericColumns[0][0], r.NumericColumns[2][0]}, new ToleranceComparer());
+			r = Run("Correlation tests", m, p => p.GetParamWithSubParams<int>("Type of association").Value = 1).Single();
+			Assert.Equal(2, r.NumericColumns[0][1], 10);
+		}
+
+		[Fact]
 		public void ChiSquareUpperTail(){
 			Assert.Equal(0.05, NumR.Pchisq(3.841459, 1), 6);
 			Assert.Equal(Math.Exp(-1), NumR.Pchisq(2, 2), 10);

@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 
 using BaseLib.Graphic;
 using BaseLibS.Graph;
@@ -20,12 +21,6 @@ namespace PluginBase.Test
 {
     public class CorrelationTests : IMatrixProcessing
     {
-        /// <summary>
-        /// Fixed seed, so permutation FDRs are reproducible across runs. The generator is static
-        /// and shared, so results depend on the order of earlier calls in the process.
-        /// </summary>
-        public static readonly Random2 r2 = new Random2(7);
-
         public string Name
         {
             get { return "Correlation tests"; }
@@ -258,6 +253,7 @@ namespace PluginBase.Test
                 double threshold = testType == TestTruncation.Pvalue ? sp.GetParam<double>("Threshold p-value").Value : sp.GetParam<double>("FDR").Value;
 
                 int nrand = -1;
+                int[][] gindices = null;
                 if (trunction.Value == 2)
                 {
                     nrand = sp.GetParam<int>("Number of randomizations").Value;
@@ -268,13 +264,12 @@ namespace PluginBase.Test
                     {
                         string[][] categories = mdata.GetCategoryRowAt(groupIndex);
                         string[] valies = ArrayUtils.UniqueValuesPreserveOrder(ArrayUtils.Concat(categories));
-                        int[][] gindices = categories.GetMainColIndices(valies);
+                        gindices = categories.GetMainColIndices(valies);
                         int[] concat = ArrayUtils.Concat(gindices);
                         int[] unique = ArrayUtils.UniqueValues(concat);
                         // A column listed in more than one group (a column carrying several
                         // categories) shows up twice after concatenation, so the grouping is
-                        // rejected. The grouping is only checked here; the permutation itself does
-                        // not use it.
+                        // rejected.
                         if (concat.Length != unique.Length)
                         {
                             processInfo.ErrString = "The grouping for randomizations is not unique";
@@ -282,7 +277,7 @@ namespace PluginBase.Test
                         }
                     }
                 }
-                ComputeCorrelations(mdata, uniqueGroupNames, formula, pValMethod, colInds, numRow, testType, threshold, toLog, nrand, suffix);
+                ComputeCorrelations(mdata, uniqueGroupNames, formula, pValMethod, colInds, numRow, testType, threshold, toLog, nrand, gindices, suffix);
             }
             else
             {
@@ -310,13 +305,10 @@ namespace PluginBase.Test
                     int groupIndex = scp.GetSubParameters().GetParam<int>("Grouping").Value;
                     groupNames = mdata.GetCategoryRowValuesAt(groupIndex);
                     string[][] categories = mdata.GetCategoryRowAt(groupIndex);
-                    // Concat flattens each column's category array. This lines up with column
-                    // indices only when every column has exactly one category.
-                    string[] groups = ArrayUtils.Concat(categories);
                     int[][] colIndsGroups = new int[groupNames.Length][];
                     for (int i = 0; i < colIndsGroups.Length; i++)
                     {
-                        colIndsGroups[i] = GetColIndsForGroup(groupNames[i], mdata, numRow, groups);
+                        colIndsGroups[i] = GetColIndsForGroup(groupNames[i], mdata, numRow, categories);
                     }
                     return colIndsGroups;
             }
@@ -344,9 +336,9 @@ namespace PluginBase.Test
         }
 
         /// <summary>
-        /// Like GetValids, but restricted to columns whose single category equals groupName.
+        /// Like GetValids, but restricted to columns whose categories contain groupName.
         /// </summary>
-        private static int[] GetColIndsForGroup(string groupName, IMatrixData mdata, IList<double> numRow, string[] allGroupNames)
+        private static int[] GetColIndsForGroup(string groupName, IMatrixData mdata, IList<double> numRow, string[][] allGroupNames)
         {
             var inds = new List<int>();
             for (int i = 0; i < mdata.ColumnCount; i++)
@@ -356,7 +348,7 @@ namespace PluginBase.Test
                 {
                     continue;
                 }
-                if (allGroupNames[i].Equals(groupName)) //current category matches
+                if (Array.IndexOf(allGroupNames[i], groupName) >= 0) //current category matches
                 {
                     inds.Add(i);
                 }
@@ -385,10 +377,9 @@ namespace PluginBase.Test
                     double[] rowValues = GetDataValues(j, colIndGr, mdata);
 
                     double[] x, y;
-                    // The arguments here are (data, numeric row), the reverse of
-                    // ComputeCorrelations. The formula's result may depend on that order.
-                    CorrelationFormula.CalcIntersect(rowValues, numRowVals, out x, out y);
-                    coefs[i][j] = type.Calculate(rowValues, numRowVals, x, y, false);
+                    // The arguments are (numeric row, data), as in ComputeCorrelations.
+                    CorrelationFormula.CalcIntersect(numRowVals, rowValues, out x, out y);
+                    coefs[i][j] = type.Calculate(numRowVals, rowValues, x, y, false);
                 }
             }
             for (int i = 0; i < numGroups; i++)
@@ -404,7 +395,7 @@ namespace PluginBase.Test
 
 
         private static void ComputeCorrelations(IMatrixData mdata, string[] uniqueGroupNames, CorrelationFormula type, CorrelationFormula pValMethod, int[][] colInds, double[] numRow, TestTruncation truncation, double threshold,
-     bool toLog, int nrand, string suffix)
+     bool toLog, int nrand, int[][] permGroups, string suffix)
         {
             int numGroups = colInds.Length;
             int numRows = mdata.RowCount;
@@ -479,13 +470,15 @@ namespace PluginBase.Test
                     }
                     break;
                 case TestTruncation.Fdr_BenjaminiHochberg_PermutationBased:
+                    // Fixed seed and a generator of this run's own, so permutation FDRs are reproducible.
+                    Random2 r2 = new Random2(7);
                     for (int i = 0; i < numGroups; i++)
                     {
                         // These are recomputed from the same indices, so they equal the values
                         // used when the real p-values were computed.
                         double[] numRowVals = GetNumRowValues(colInds[i], numRow);
                         string[][] sigRows = CalcPermutationBasedFdr(pvals[i], nrand, mdata,pValMethod, colInds[i], threshold, out double ss, numRowVals,
-                            out double[] fdrs);
+                            out double[] fdrs, permGroups, r2);
                         mdata.AddCategoryColumn(suffSignificant + suffixes[i], "", sigRows);
                         mdata.AddNumericColumn(suffQ + suffixes[i], "", fdrs);
                     }
@@ -510,11 +503,21 @@ namespace PluginBase.Test
 
         /// <summary>
         /// Reorders the given column indices by a random permutation of their positions, so the
-        /// output holds the same set of columns in shuffled order.
+        /// output holds the same set of columns in shuffled order. With groups, each column only
+        /// changes places with columns of its own group.
         /// </summary>
-        private static void ComputePermutations(int[] inds, out int[] indsOut)
+        private static void ComputePermutations(int[] inds, int[][] groups, Random2 r2, out int[] indsOut)
         {
-            indsOut = ArrayUtils.SubArray(inds, r2.NextPermutation(inds.Length));
+            indsOut = (int[])inds.Clone();
+            foreach (int[] group in groups ?? new[] { inds })
+            {
+                int[] pos = Enumerable.Range(0, inds.Length).Where(k => Array.IndexOf(group, inds[k]) >= 0).ToArray();
+                int[] perm = r2.NextPermutation(pos.Length);
+                for (int k = 0; k < pos.Length; k++)
+                {
+                    indsOut[pos[k]] = inds[pos[perm[k]]];
+                }
+            }
         }
 
         /// <summary>
@@ -524,7 +527,7 @@ namespace PluginBase.Test
         /// row into fdrs.
         /// </summary>
         private static string[][] CalcPermutationBasedFdr(IList<double> pvals, int nperm, IMatrixData data, CorrelationFormula pValMethod, int[] colIndsGr, double threshold,
-            out double modPvalueThreshold, double[] numRowVals, out double[] fdrs)
+            out double modPvalueThreshold, double[] numRowVals, out double[] fdrs, int[][] permGroups, Random2 r2)
         {
             // The first pvals.Count entries are the real p-values, and trueNull holds each one's
             // row index. Every permuted p-value appended later gets -1, so after sorting the two
@@ -539,8 +542,8 @@ namespace PluginBase.Test
             for (int j = 0; j < nperm; j++)
             {
                 // Each round draws a new permutation of this group's column indices from the
-                // shared seeded generator, so repeated runs give the same result.
-                ComputePermutations(colIndsGr, out int[] newInds);
+                // run's seeded generator, so repeated runs give the same result.
+                ComputePermutations(colIndsGr, permGroups, r2, out int[] newInds);
                 for (int i = 0; i < data.RowCount; i++)
                 {
                     // The permuted columns are read for the data row while numRowVals keeps its
@@ -572,8 +575,8 @@ namespace PluginBase.Test
                 realCount++;
                 // The null count is divided by nperm to scale it to a single data set. For
                 // example, 3 null p-values ahead of the 10th real one with nperm 2 give 3/10/2 =
-                // 0.15. The result is capped at 1. These q-values are not made monotone, so a
-                // later row can get a lower value than an earlier one.
+                // 0.15. The result is capped at 1, and made monotone further down by a running
+                // minimum from the largest p-value down.
                 double fdr = Math.Min(1, nullCount / realCount / nperm);
                 fdrs[allNull[e]] = fdr;
                 // indMaxPass keeps the rank of the last real p-value whose FDR passes, not the
@@ -594,6 +597,10 @@ namespace PluginBase.Test
             // This ranks the real p-values alone. Rank q here must match the realCount-1 rank used
             // above, which holds only if both sorts order ties the same way.
             int[] order2 = ArrayUtils.Order(pvals);
+            for (int q = order2.Length - 2; q >= 0; q--)
+            {
+                fdrs[order2[q]] = Math.Min(fdrs[order2[q]], fdrs[order2[q + 1]]);
+            }
             for (int q = 0; q <= indMaxPass; q++)
             {
                 sigRows[order2[q]] = new[] { "+" };
