@@ -46,15 +46,22 @@ namespace Tests{
 			MatrixData r = Run("GRAVY", m, p => { }).Single();
 			Assert.Equal(-1.05, r.NumericColumns[0][0], 10);
 			Assert.Equal((1.9 - 3.9 + 4.2) / 3, r.NumericColumns[0][1], 10);
+			Assert.Equal("MKV;MAL", r.StringColumns[0][1]);
 			Run("GRAVY", m, p => p.GetParam<int>("Sequence").Value = -1);
 			Assert.Equal(new[]{"Please specify a 'Sequence' column."}, messages);
 		}
 
 		[Fact]
-		public void LoadSequencesFromFastaOffersAFileAndKeepsTheMatrix(){
-			MatrixData r = Run("Load sequences from fasta", Matrix(new double[,]{{1}}, "A"),
-				p => Assert.IsType<FileParam>(p.GetParam("FASTA File"))).Single();
-			Assert.Equal(1, r.Values[0, 0]);
+		public void LoadSequencesFromFastaAddsTheSequencesOfTheChosenIdentifiers(){
+			string fasta = System.IO.Path.GetTempFileName();
+			System.IO.File.WriteAllText(fasta, ">P000 first\nMKV\nAL\n>P002\nGGG\n");
+			MatrixData m = Matrix(new double[,]{{1}, {2}}, "A");
+			m.AddStringColumn("Protein", "", new[]{"P000;P001;P002", "P003"});
+			MatrixData r = Run("Load sequences from fasta", m, p => p.GetParam<string>("FASTA File").Value = fasta).Single();
+			Assert.Equal(new[]{"Protein", "Sequence"}, r.StringColumnNames);
+			Assert.Equal(new[]{"MKVAL;;GGG", ""}, r.StringColumns[1]);
+			Run("Load sequences from fasta", m, p => p.GetParam<string>("FASTA File").Value = fasta + ".none");
+			Assert.Equal(new[]{"File not found: '" + fasta + ".none'."}, messages);
 		}
 
 		[Fact]

@@ -33,8 +33,7 @@ namespace PluginBase.Aaseq {
         }
 
         /// <summary>
-        /// Writes the truncated sequences back into the string column itself, so the input column
-        /// changes as well as gaining the new one.
+        /// Truncates a copy of the sequences, so the string column itself stays as it is.
         /// </summary>
         public void ProcessData(IMatrixData mdata, Parameters param, ref IMatrixData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo) {
             var seqIdx = param.GetParam<int>("Sequence").Value;
@@ -42,7 +41,7 @@ namespace PluginBase.Aaseq {
                 processInfo.ErrString = "Please specify a 'Sequence' column.";
                 return;
             }
-            var sequences = mdata.StringColumns[seqIdx];
+            var sequences = (string[]) mdata.StringColumns[seqIdx].Clone();
             
             for (int r = 0; r < sequences.Length; r++) {
                 // Keeps only the first entry of a semicolon-joined cell, e.g. "MKV;MAL" is reduced

@@ -5,14 +5,16 @@ using PerseusApi.Document;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PluginBase.Aaseq;
+using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Utils;
+using Utils.Parsing.FastA;
 
 namespace PluginBase.Aaseq
 {
     /// <summary>
-    /// Registers a processing step that asks for a file but leaves the matrix unchanged.
+    /// Adds a text column "Sequence" with the FASTA file's sequences of each row's identifiers.
     /// </summary>
     public class LoadSequencesFromFasta : IMatrixProcessing
     {
@@ -35,18 +37,31 @@ namespace PluginBase.Aaseq
             return int.MaxValue;
         }
 
-        /// <summary>
-        /// Returns without touching mdata or setting an error, so running it has no effect.
-        /// </summary>
         public void ProcessData(IMatrixData mdata, Parameters param, ref IMatrixData[] supplTables, ref IDocumentData[] documents, ProcessInfo processInfo) {
+            string file = param.GetParam<string>("FASTA File").Value;
+            if (!File.Exists(file)) {
+                processInfo.ErrString = $"File not found: '{file}'.";
+                return;
+            }
+            var sequences = new Dictionary<string, string>();
+            using (var reader = new StreamReader(file)) {
+                foreach (var entry in FastaReader.Read(reader)) {
+                    sequences[entry.Key] = entry.Value;
+                }
+            }
+            // Identifiers joined by ';' give sequences joined by ';', an unknown one an empty entry.
+            string[] ids = mdata.StringColumns[param.GetParam<int>("Identifiers").Value];
+            mdata.AddStringColumn("Sequence", "", ids.Select(cell => string.Join(";", cell.Split(';')
+                .Select(id => sequences.TryGetValue(id, out string seq) ? seq : ""))).ToArray());
         }
 
-        /// <summary>
-        /// The file parameter is offered but never read by ProcessData.
-        /// </summary>
         public Parameters GetParameters(IMatrixData mdata, ref string errorString) {
             return new Parameters(new Parameter[] {
-                new FileParam("FASTA File")
+                new FileParam("FASTA File"),
+                new SingleChoiceParam("Identifiers") {
+                    Values = mdata.StringColumnNames,
+                    Help = "The text column with the identifiers whose sequences are looked up in the FASTA file."
+                }
             });
         }
     }
