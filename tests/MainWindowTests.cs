@@ -91,7 +91,7 @@ namespace Tests{
 			Assert.Empty(q);
 		}
 
-		private static void WaitFor(Func<bool> done){
+		internal static void WaitFor(Func<bool> done){
 			for (int i = 0; i < 200 && !done(); i++){
 				Application.DoEvents();
 				Thread.Sleep(20);
@@ -141,26 +141,6 @@ namespace Tests{
 			Assert.Equal("other", form.FileName);
 			Assert.Equal(new[]{"Other"}, main.resultsControl.AllTabPages.Select(t => t.Text));
 			Assert.NotEqual(1000, PerseusWorkflowModel.serial);
-			form.Dispose();
-		}
-
-		[Fact]
-		public void AnImportedWorkflowRuns(){
-			string file = Path.GetTempFileName();
-			File.WriteAllText(file, "A\tB\n#!{Type}E\tE\n1\t-3\n2\t0.5\n");
-			PerseusWorkflowModel m = new PerseusWorkflowModel();
-			IUpload upload = PerseusConstants.CreateUpload("Generic matrix upload", DataType.matrix);
-			string err = null;
-			Parameters param = upload.GetParameters(ref err);
-			param.GetDropTargets()[0].Drop(file);
-			m.AddUpload(DataType.matrix, upload, param);
-			string xml = Path.GetTempFileName();
-			m.WorkflowExport(xml);
-			PerseusMainControl main = Window(out PerseusMainForm form);
-			typeof(PerseusMainForm).GetMethod("WorkflowImport", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[]{xml});
-			WaitFor(() => main.resultsControl.HasChildControls);
-			Assert.Equal(-3, ((MatrixData) main.WorkflowModel.dataRepository.Values.Single()).Values[0, 1]);
-			Assert.NotNull(main.WorkflowModel.nodes.OfType<ActivityNode>().Single().parameters);
 			form.Dispose();
 		}
 

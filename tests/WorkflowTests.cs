@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using System.Windows.Forms;
-using System.Xml.Serialization;
 using BaseLibS.Drawing;
 using BaseLibS.Param;
 using BaseLibS.Util;
@@ -176,20 +175,23 @@ namespace Tests{
 				p => p.GetParamWithSubParams<int>("Invalid values should be").GetSubParameters().GetParam<double>("Threshold").Value = 1.5);
 			string path = Path.GetTempFileName();
 			m.WorkflowExport(path);
-			PerseusWorkflowModel read = new PerseusWorkflowModel();
-			using (FileStream s = File.OpenRead(path)){
-				read.SetData((WorkflowData) new XmlSerializer(typeof(WorkflowData)).Deserialize(s));
-			}
-			File.Delete(path);
+			// File > Import in a new window: the workflow comes back and runs.
+			PerseusMainForm form = new PerseusMainForm(new PerseusWorkflowModel());
+			form.Show();
+			PerseusMainControl main = MainWindowTests.All(form).OfType<PerseusMainControl>().Single();
+			typeof(PerseusMainForm).GetMethod("WorkflowImport", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance).Invoke(form, new object[]{path});
+			PerseusWorkflowModel read = main.WorkflowModel;
 			Assert.Equal(4, read.nodes.Count);
 			Assert.Equal(3, read.edges.Count);
-			added.Clear();
-			Run(read);
+			MainWindowTests.WaitFor(() => main.resultsControl.AllTabPages.Count == 2);
+			File.Delete(path);
 			File.Delete(file);
 			Assert.Empty(messages);
-			MatrixData processed = (MatrixData) added.Single(x => x.Name != Path.GetFileNameWithoutExtension(file));
+			Assert.All(read.nodes.OfType<ActivityNode>(), a => Assert.NotNull(a.parameters));
+			MatrixData processed = (MatrixData) read.dataRepository.Values.Single(x => x.Name != Path.GetFileNameWithoutExtension(file));
 			// The threshold, a sub-parameter, comes back too: 1 and 0.5 stay.
 			Assert.Equal(new[]{1, -3, double.NaN, 0.5}, new[]{processed.Values[0, 0], processed.Values[0, 1], processed.Values[1, 0], processed.Values[1, 1]});
+			form.Dispose();
 		}
 
 		[Fact]
