@@ -104,7 +104,8 @@ namespace PerseusPluginLib.Load{
 						}
 					}
 				};
-				fileBox.TextChanged += (sender, e) => param.Drop(fileBox.Text);
+				// A file already taken (set here by Drop itself) is not read again.
+				fileBox.TextChanged += (sender, e) => { if (fileBox.Text != param.File) param.Drop(fileBox.Text); };
 				panel.ColumnStyles.Add(new ColumnStyle(SizeType.Percent, 100));
 				panel.ColumnStyles.Add(new ColumnStyle(SizeType.Absolute, 80));
 				panel.RowStyles.Add(new RowStyle(SizeType.Absolute, 30));
