@@ -11,7 +11,6 @@ using BaseLibS.Param;
 using PerseusApi.Generic;
 using PerseusApi.Matrix;
 using PerseusLib.Forms;
-using PerseusLibS;
 using PerseusLibS.Data.Matrix;
 using PerseusLibS.Workflow;
 using Xunit;
@@ -149,9 +148,7 @@ namespace Tests{
 			MatrixData red = Matrix("Red"), blue = Matrix("Blue");
 			PerseusMainControl main = Window(out PerseusMainForm form, red, blue);
 			// The output of an activity that has not run has no data and no tab.
-			IProcessing p = PerseusConstants.CreateProcessing("Convert to NaN", DataType.matrix);
-			string err = null;
-			main.WorkflowModel.AddProcessing(red, p, red.GetProcessingParameters(p, ref err), DataType.matrix);
+			WorkflowTests.AddProcessing(main.WorkflowModel, red, "Convert to NaN");
 			main.WorkflowModel.GetDataNode(red.Id, DataType.Matrix).FillColor = Color2.FromArgb(255, 0, 0);
 			main.WorkflowModel.GetDataNode(blue.Id, DataType.Matrix).FillColor = Color2.FromArgb(0, 0, 255);
 			main.WorkflowModel.selectedNodes.AddRange(main.WorkflowModel.nodes.OfType<DataNode>());
@@ -166,9 +163,7 @@ namespace Tests{
 		public void CompletingTheSelectionUpdatesThePropertiesPanel(){
 			MatrixData d = Matrix("In");
 			PerseusMainControl main = Window(out PerseusMainForm form, d);
-			IProcessing p = PerseusConstants.CreateProcessing("Convert to NaN", DataType.matrix);
-			string err = null;
-			main.WorkflowModel.AddProcessing(d, p, d.GetProcessingParameters(p, ref err), DataType.matrix);
+			WorkflowTests.AddProcessing(main.WorkflowModel, d, "Convert to NaN");
 			main.WorkflowModel.Select(main.WorkflowModel.nodes.OfType<ActivityNode>().Single(), false);
 			main.WorkflowModel.FireSelectionChange();
 			Assert.Single(All(form).OfType<ActivityPropertiesControl>());

@@ -93,8 +93,7 @@ namespace Tests{
 		}
 
 		private static ITableModel PointsTable(Control control){
-			IEnumerable<Control> all(Control c) => c.Controls.Cast<Control>().SelectMany(all).Prepend(c);
-			return all(control).OfType<TableView>().Select(v => v.TableModel)
+			return MainWindowTests.All(control).OfType<TableView>().Select(v => v.TableModel)
 				.Single(t => t != null && t.GetColumnIndex("BaitA: Profile correlation") >= 0);
 		}
 

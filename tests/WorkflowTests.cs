@@ -38,7 +38,7 @@ namespace Tests{
 		}
 
 		/// <summary>As PerseusMainControl.Processing: parameters through the data, then the model.</summary>
-		private static void AddProcessing(PerseusWorkflowModel m, InternalData d, string name, System.Action<Parameters> set = null){
+		internal static void AddProcessing(PerseusWorkflowModel m, InternalData d, string name, System.Action<Parameters> set = null){
 			IProcessing p = PerseusConstants.CreateProcessing(name, DataType.matrix);
 			string err = null;
 			Parameters param = d.GetProcessingParameters(p, ref err);
