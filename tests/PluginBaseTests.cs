@@ -179,6 +179,20 @@ namespace Tests{
 		}
 
 		[Fact]
+		public void CorrelationPermutationFdrLeavesRowsWithoutPValueOut(){
+			Func<double[,], MatrixData> q = v => {
+				MatrixData m = Matrix(v, "a", "b", "c", "d");
+				m.AddNumericRow("Time", "", new double[]{1, 2, 3, 4});
+				return Run("Correlation tests", m, p => p.GetParamWithSubParams<int>("Type of association").GetSubParameters()
+					.GetParamWithSubParams<int>("Use for truncation").GetSubParameters().GetParam<int>("Number of randomizations").Value = 1).Single();
+			};
+			MatrixData r = q(new double[,]{{1, 2, 3, 4}, {1, 5, 4, 3}, {5, 5, 5, 5}});
+			Assert.Equal(q(new double[,]{{1, 2, 3, 4}, {1, 5, 4, 3}}).NumericColumns[2], r.NumericColumns[2].Take(2));
+			Assert.True(double.IsNaN(r.NumericColumns[2][2]));
+			Assert.Empty(r.GetCategoryColumnEntryAt(0, 2));
+		}
+
+		[Fact]
 		public void CorrelationGroupsByEachColumnsCategoriesAndRegressesDataOnTheNumericRow(){
 			MatrixData m = Matrix(new double[,]{{1, 2, 3, -2, -3}, {2, 4, 6, 8, 10}}, "a", "b", "c", "d", "e");
 			m.AddNumericRow("Time", "", new double[]{1, 2, 3, 4, 5});

@@ -556,7 +556,7 @@ namespace PluginBase.Test
                     trueNull.Add(-1);
                 }
             }
-            fdrs = new double[pvals.Count];
+            fdrs = ArrayUtils.FillArray(double.NaN, pvals.Count);
             double[] allpvals = allPvals.ToArray();
             int[] allNull = trueNull.ToArray();
             // Ascending order by p-value, so walking it accumulates the counts of real and null
@@ -566,6 +566,11 @@ namespace PluginBase.Test
             int indMaxPass = -1;
             foreach (int e in order)
             {
+                // A NaN p-value, real or permuted, is not counted; a real one keeps q NaN.
+                if (double.IsNaN(allpvals[e]))
+                {
+                    continue;
+                }
                 // A null p-value only raises the count. It gets no q-value of its own.
                 if (allNull[e] == -1)
                 {
@@ -594,9 +599,9 @@ namespace PluginBase.Test
             {
                 sigRows[i] = new string[0];
             }
-            // This ranks the real p-values alone. Rank q here must match the realCount-1 rank used
-            // above, which holds only if both sorts order ties the same way.
-            int[] order2 = ArrayUtils.Order(pvals);
+            // This ranks the real non-NaN p-values alone. Rank q here must match the realCount-1
+            // rank used above, which holds only if both sorts order ties the same way.
+            int[] order2 = ArrayUtils.Order(pvals).Where(i => !double.IsNaN(pvals[i])).ToArray();
             for (int q = order2.Length - 2; q >= 0; q--)
             {
                 fdrs[order2[q]] = Math.Min(fdrs[order2[q]], fdrs[order2[q + 1]]);
@@ -610,12 +615,11 @@ namespace PluginBase.Test
             // last passing p-value and the next one. For example, 0.01 and 0.03 give 0.02.
             if (indMaxPass == -1)
             {
-                // This assumes at least one row. An empty pvals would index out of range here.
-                modPvalueThreshold = pvals[order2[0]];
+                modPvalueThreshold = order2.Length > 0 ? pvals[order2[0]] : double.NaN;
             }
-            else if (indMaxPass == (pvals.Count - 1))
+            else if (indMaxPass == (order2.Length - 1))
             {
-                modPvalueThreshold = pvals[order2[pvals.Count - 1]];
+                modPvalueThreshold = pvals[order2[order2.Length - 1]];
             }
             else
             {
