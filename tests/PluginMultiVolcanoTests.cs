@@ -137,6 +137,20 @@ namespace Tests{
 		}
 
 		[Fact]
+		public void NetworkFromThePlotFindsTheBaitInARowOfSeveralNames(){
+			MatrixData mdata = PullDown();
+			mdata.StringColumns[0][0] = "BaitA;BaitA1";
+			List<IData> newData = new List<IData>();
+			OpenPlot(mdata, newData.Add, control => MainWindowTests.Answering(() => control.Controls.OfType<ToolStrip>()
+				.SelectMany(t => t.Items.OfType<ToolStripButton>()).Single(b => b.Name == "networkButton").PerformClick(), null, DialogResult.OK));
+			INetworkInfo info = ((INetworkData) newData.Single()).Networks.Single();
+			string[] nodes = info.NodeTable.GetStringColumn("Node");
+			Assert.DoesNotContain("BaitA", nodes);
+			Assert.Equal(new[]{"G1", "G2"}, info.EdgeTable.GetStringColumn("Target")
+				.Where((t, i) => info.EdgeTable.GetStringColumn("Source")[i] == "BaitA;BaitA1").OrderBy(t => t));
+		}
+
+		[Fact]
 		public void CalculationCompletesOnlyAfterEveryCallbackAndStricterFdrMarksNoMore(){
 			IMultiVolcanoResult result = Calculated(PullDown(), out _, out List<string> callbacks);
 			Assert.Equal(baits, callbacks.OrderBy(c => c));

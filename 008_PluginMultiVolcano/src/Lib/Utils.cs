@@ -171,8 +171,8 @@ namespace PluginMultiVolcano.Lib
         {
             return results.SelectMany(result =>
             {
-                // The first match wins when a gene name occurs more than once.
-                var from = geneColumn.ToList().FindIndex(name => name.Equals(result.Name));
+                // As in the plot, the first row one of whose ";"-separated names is the bait's, ignoring case, wins.
+                var from = geneColumn.ToList().FindIndex(names => names.Split(';').Any(name => name.Equals(result.Name, StringComparison.OrdinalIgnoreCase)));
                 
                 if (from < 0)
                 {
