@@ -110,6 +110,12 @@ namespace Tests{
 			return main;
 		}
 
+		/// <summary>Each tab is its own node's: the node's id and name, in the order the nodes came.</summary>
+		private static void AssertEachTabIsItsNodes(PerseusMainControl main){
+			Assert.Equal(main.WorkflowModel.nodes.OfType<DataNode>().Where(n => n.status == DataNodeStatus.Ready).Select(n => n.id + " " + n.Name),
+				main.resultsControl.AllTabPages.Select(t => ((DataMainControl) t.Controls[0]).Id + " " + t.Text));
+		}
+
 		private static MatrixData Matrix(string name){
 			MatrixData d = new MatrixData{Name = name, ColumnNames = new List<string>{"A"}, ColumnDescriptions = new List<string>{""}};
 			d.Values.Set(new double[,]{{1}, {2}});
@@ -121,12 +127,15 @@ namespace Tests{
 			string folder = Path.Combine(Path.GetTempPath(), "sess" + Path.GetRandomFileName());
 			Directory.CreateDirectory(folder);
 			PerseusMainControl other = Window(out PerseusMainForm otherForm, Matrix("Other"));
+			other.WorkflowModel.Select(other.WorkflowModel.nodes.Single(), false);
 			string otherPath = Path.Combine(folder, "other.sps");
 			other.WorkflowModel.SaveSession(otherPath, null);
 			otherForm.Dispose();
 			PerseusMainControl main = Window(out PerseusMainForm form, Matrix("Mine"), Matrix("Mine too"));
 			form.FileName = "mine";
 			form.FolderPath = folder;
+			main.WorkflowModel.Select(main.WorkflowModel.nodes.First(), false);
+			main.WorkflowModel.FireSelectionChange();
 			string bad = Path.Combine(folder, "bad.sps");
 			File.WriteAllText(bad, "not a session");
 			Answering(() => main.LoadDrop(bad), null, DialogResult.OK);
@@ -139,6 +148,8 @@ namespace Tests{
 			Assert.True(File.Exists(Path.Combine(folder, "mine.sps")));
 			Assert.Equal("other", form.FileName);
 			Assert.Equal(new[]{"Other"}, main.resultsControl.AllTabPages.Select(t => t.Text));
+			// The properties panel follows the loaded session's selection.
+			Assert.Equal("Other", All(form).OfType<TreeView>().Single().Nodes[0].Text);
 			Assert.NotEqual(1000, PerseusWorkflowModel.serial);
 			form.Dispose();
 		}
@@ -170,6 +181,22 @@ namespace Tests{
 			All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == "completeUpstreamButton").PerformClick();
 			Assert.Equal(2, main.WorkflowModel.selectedNodes.Count);
 			Assert.Empty(All(form).OfType<ActivityPropertiesControl>());
+			form.Dispose();
+		}
+
+		[Fact]
+		public void ASupplementaryTableWithoutNameIsNamedAfterItsActivity(){
+			MatrixData d = Matrix("In");
+			d.ColumnNames.Add("B");
+			d.ColumnDescriptions.Add("");
+			d.Values.Set(new double[,]{{1, 1}, {2, 2.1}, {3, 2.9}, {4, -4}});
+			d.AddCategoryRow("Side", "", new[]{new[]{"fw"}, new[]{"rv"}});
+			PerseusMainControl main = Window(out PerseusMainForm form, d);
+			WorkflowTests.AddProcessing(main.WorkflowModel, d, "Forward-reverse analysis");
+			main.WorkflowModel.Run(main.ShowMessage, main.InvalidateWorkflowDisplay, main.AddNewData, main.SetStatusString, main.SetProgress, main.ProcessResult, false);
+			WaitFor(() => main.resultsControl.AllTabPages.Count == 3);
+			Assert.Equal("Forward-reverse analysis (2)", main.resultsControl.AllTabPages[2].Text);
+			AssertEachTabIsItsNodes(main);
 			form.Dispose();
 		}
 
@@ -215,6 +242,7 @@ namespace Tests{
 			// The window of the analysis that moved up hands on data once more.
 			((CopyAnalysis) m.GetAnalysisResults(d.Id)[0]).newData((IData) d.Clone());
 			Assert.Empty(messages);
+			AssertEachTabIsItsNodes(main);
 			ActivityNode[] analyses = m.nodes.OfType<ActivityNode>().OrderBy(a => a.resultIndex).ToArray();
 			Assert.Equal(new[]{0, 2, 1}, new WorkflowNode[]{m.GetDataNode(d.Id, DataType.Matrix)}.Concat(analyses)
 				.Select(n => m.edges.Count(e => e.source == n && e.target is DataNode)));

@@ -906,8 +906,8 @@ namespace PerseusLib.Forms
             }
             else
             {
-                AddNewData(data);
                 WorkflowModel.AddDataFromAnalysis(data, inNode, resultIndex);
+                AddNewData(data);
                 DataRepository[data.Id] = data;
             }
         }
@@ -1037,6 +1037,7 @@ namespace PerseusLib.Forms
             WorkflowModel.AnalysisRemoved += (sender, analysis) => RemoveAnalysisTabFromDataMainControl(analysis.Item1, analysis.Item2, analysis.Item3);
             WorkflowModel.DataRemoved += (sender, data) => RemoveDataMainControl(data.Item1, data.Item2);
             WorkflowModel.SelectionChanged += WorkflowSelectionChanged;
+            WorkflowModel.FireSelectionChange();
             workflowPanelControl.Invalidate(true);
             return true;
         }

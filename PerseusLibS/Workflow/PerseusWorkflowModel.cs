@@ -381,7 +381,7 @@ namespace PerseusLibS.Workflow{
 			foreach (IData s in (suppl ?? new IData[0]).Concat(documents ?? new IData[0]).Where(x => x != null)){
 				DataNode sn;
 				lock (RunLock){
-					sn = new DataNode(this, NextId(), s.Name, s.DataType);
+					sn = new DataNode(this, NextId(), string.IsNullOrEmpty(s.Name) ? an.Name : s.Name, s.DataType);
 					nodes.Add(sn);
 					edges.Add(new Edge(an, sn));
 					Relayout();
