@@ -148,6 +148,7 @@ namespace Tests{
 			Assert.DoesNotContain("BaitA", nodes);
 			Assert.Equal(new[]{"G1", "G2"}, info.EdgeTable.GetStringColumn("Target")
 				.Where((t, i) => info.EdgeTable.GetStringColumn("Source")[i] == "BaitA;BaitA1").OrderBy(t => t));
+			Assert.All(info.EdgeTable.GetCategoryColumnAt(info.EdgeTable.CategoryColumnNames.IndexOf("Class")), Assert.NotEmpty);
 		}
 
 		[Fact]

@@ -92,9 +92,9 @@ namespace PluginMultiVolcano.Lib
 
             foreach (var result in results)
             {
-                // A result's columns are filled only for edges whose source name equals that
-                // result's bait name; all other rows get NaN or an empty category.
-                var indexer = edgeTable.GetStringColumn("Source").Select(s => s.Equals(result.Name)).ToArray();
+                // A result's columns are filled only for edges whose source names that result's bait,
+                // by the rule of GetEdges; all other rows get NaN or an empty category.
+                var indexer = edgeTable.GetStringColumn("Source").Select(s => s.Split(';').Any(name => name.Equals(result.Name, StringComparison.OrdinalIgnoreCase))).ToArray();
 
                 var unique = result.UniqueName();
 
