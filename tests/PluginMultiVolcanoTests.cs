@@ -92,6 +92,10 @@ namespace Tests{
 			}
 		}
 
+		private static ToolStripButton ToolButton(Control control, string name){
+			return control.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).Single(b => b.Name == name);
+		}
+
 		private static ITableModel PointsTable(Control control){
 			return MainWindowTests.All(control).OfType<TableView>().Select(v => v.TableModel)
 				.Single(t => t != null && t.GetColumnIndex("BaitA: Profile correlation") >= 0);
@@ -106,9 +110,7 @@ namespace Tests{
 			List<IData> newData = new List<IData>();
 			OpenPlot(mdata, newData.Add, control => {
 				Assert.Equal(-1, PointsTable(control).GetColumnIndex("Test statistic"));
-				ToolStripButton export = control.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>())
-					.Single(b => b.Name == "exportIndicateButton");
-				export.PerformClick();
+				ToolButton(control, "exportIndicateButton").PerformClick();
 			});
 			IMatrixData exported = (IMatrixData) newData.Single();
 			string[] genes = exported.StringColumns[0];
@@ -141,8 +143,7 @@ namespace Tests{
 			MatrixData mdata = PullDown();
 			mdata.StringColumns[0][0] = "BaitA;BaitA1";
 			List<IData> newData = new List<IData>();
-			OpenPlot(mdata, newData.Add, control => MainWindowTests.Answering(() => control.Controls.OfType<ToolStrip>()
-				.SelectMany(t => t.Items.OfType<ToolStripButton>()).Single(b => b.Name == "networkButton").PerformClick(), null, DialogResult.OK));
+			OpenPlot(mdata, newData.Add, control => MainWindowTests.Answering(() => ToolButton(control, "networkButton").PerformClick(), null, DialogResult.OK));
 			INetworkInfo info = ((INetworkData) newData.Single()).Networks.Single();
 			string[] nodes = info.NodeTable.GetStringColumn("Node");
 			Assert.DoesNotContain("BaitA", nodes);

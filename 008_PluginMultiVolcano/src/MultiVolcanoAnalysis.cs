@@ -94,7 +94,7 @@ namespace PluginMultiVolcano{
       // Each grouping is paired with the first gene-column entry one of whose ";"-separated names
       // equals GroupA, ignoring case, so "a1" does not match "a10". GeneIdx is -1 when nothing
       // matches. Sorting by GroupA fixes the order of the plots and of the correlation matrix.
-      var group2GeneIndex = grouping.Select(group=>(group.GroupA,group.GroupB,group.GroupAIdxs,GeneIdx:geneColumn.ToList().FindIndex(gene=>gene.Split(';').Any(name=>name.Equals(group.GroupA,StringComparison.OrdinalIgnoreCase))))).OrderBy(grp=>grp.GroupA).ToArray();
+      var group2GeneIndex = grouping.Select(group=>(group.GroupA,group.GroupB,group.GroupAIdxs,GeneIdx:geneColumn.ToList().FindIndex(gene=>Lib.Utils.NamesBait(gene,group.GroupA)))).OrderBy(grp=>grp.GroupA).ToArray();
       var correlationFormula = PluginNetwork.Create.AutomaticPullDownNetwork.GetCorrelationParameter(param);
       var results = new MultiVolcanoResult(mdata, classA, classB, group2GeneIndex, noRand,correlationFormula);
       return new MultiVolcanoAnalysisResult(mdata,geneColumn,results,processInfo.Status);

@@ -94,7 +94,7 @@ namespace PluginMultiVolcano.Lib
             {
                 // A result's columns are filled only for edges whose source names that result's bait,
                 // by the rule of GetEdges; all other rows get NaN or an empty category.
-                var indexer = edgeTable.GetStringColumn("Source").Select(s => s.Split(';').Any(name => name.Equals(result.Name, StringComparison.OrdinalIgnoreCase))).ToArray();
+                var indexer = edgeTable.GetStringColumn("Source").Select(s => NamesBait(s, result.Name)).ToArray();
 
                 var unique = result.UniqueName();
 
@@ -164,6 +164,15 @@ namespace PluginMultiVolcano.Lib
         }
 
         /// <summary>
+        /// Whether one of the ";"-separated names in the cell is the bait's, ignoring case: the rule
+        /// by which the plot and the network find a bait's row.
+        /// </summary>
+        public static bool NamesBait(string names, string bait)
+        {
+            return names.Split(';').Any(name => name.Equals(bait, StringComparison.OrdinalIgnoreCase));
+        }
+
+        /// <summary>
         /// Side effect: a bait name not found in geneColumn is appended to it, so the returned
         /// indices may point past the original data rows.
         /// </summary>
@@ -172,7 +181,7 @@ namespace PluginMultiVolcano.Lib
             return results.SelectMany(result =>
             {
                 // As in the plot, the first row one of whose ";"-separated names is the bait's, ignoring case, wins.
-                var from = geneColumn.ToList().FindIndex(names => names.Split(';').Any(name => name.Equals(result.Name, StringComparison.OrdinalIgnoreCase)));
+                var from = geneColumn.ToList().FindIndex(names => NamesBait(names, result.Name));
                 
                 if (from < 0)
                 {
