@@ -170,6 +170,34 @@ namespace Tests{
 			form.Dispose();
 		}
 
+		private static void Click(Control form, string button){
+			All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == button).PerformClick();
+		}
+
+		[Fact]
+		public void RemovingTheTabInFrontShowsThePageOfTheTabThatTakesItsPlace(){
+			PerseusMainControl main = Window(out PerseusMainForm form, Matrix("m"), Matrix("Paste"), Matrix("Paste (2)"));
+			main.WorkflowModel.Select(main.WorkflowModel.nodes.OfType<DataNode>().Single(n => n.Name == "Paste"), false);
+			main.WorkflowModel.FireSelectionChange();
+			Answering(() => Click(form, "removeNodesButton"), null, DialogResult.OK);
+			WaitFor(() => main.resultsControl.AllTabPages.Count == 2);
+			TabPage front = main.resultsControl.SelectedTabContol.SelectedTab;
+			Assert.Equal("Paste (2)", front.Text);
+			Assert.True(front.Controls[0].Visible);
+			form.Dispose();
+		}
+
+		[Fact]
+		public void TheAlternativeNamesToggleRepaintsTheCanvas(){
+			PerseusMainControl main = Window(out PerseusMainForm form, Matrix("m"));
+			Application.DoEvents();
+			bool invalidated = false;
+			main.workflowPanelControl.Invalidated += (s, e) => invalidated = true;
+			Click(form, "useAlternativeNamesButton");
+			Assert.True(invalidated);
+			form.Dispose();
+		}
+
 		[Fact]
 		public void CompletingTheSelectionUpdatesThePropertiesPanel(){
 			MatrixData d = Matrix("In");
@@ -178,7 +206,7 @@ namespace Tests{
 			main.WorkflowModel.Select(main.WorkflowModel.nodes.OfType<ActivityNode>().Single(), false);
 			main.WorkflowModel.FireSelectionChange();
 			Assert.Single(All(form).OfType<ActivityPropertiesControl>());
-			All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == "completeUpstreamButton").PerformClick();
+			Click(form, "completeUpstreamButton");
 			Assert.Equal(2, main.WorkflowModel.selectedNodes.Count);
 			Assert.Empty(All(form).OfType<ActivityPropertiesControl>());
 			form.Dispose();

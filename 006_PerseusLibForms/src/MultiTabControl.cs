@@ -70,6 +70,8 @@ namespace PerseusLib.Forms {
                         page.Controls.Remove(control);
                         tc.TabPages.Remove(page);
                         page.Dispose();
+                        // Mono leaves a page that takes the removed one's index hidden.
+                        tc.SelectedTab?.Show();
                         return;
                     }
                 }

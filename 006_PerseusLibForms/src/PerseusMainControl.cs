@@ -98,8 +98,9 @@ namespace PerseusLib.Forms
             {
                 var p = PointToScreen(new Point(0, 0));
                 EditProperties(p.Y, p.X);
-                workFlowGrid.Invalidate(true);
+                InvalidateWorkflowDisplay();
             };
+            workFlowGrid.useAlternativeNames += (sender, args) => InvalidateWorkflowDisplay();
             workFlowGrid.invalidateResults += (sender, args) =>
             {
                 WorkflowModel.InvalidateResults(ShowMessage, x => MessageBox.Show(x, Loc.PleaseConfirm, MessageBoxButtons.OKCancel) == DialogResult.OK);

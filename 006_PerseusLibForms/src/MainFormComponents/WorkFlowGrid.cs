@@ -20,10 +20,6 @@ namespace PerseusLib.Forms.MainFormComponents {
         public System.EventHandler completeDownstream;
         public System.EventHandler completeUpstream;
         public System.EventHandler exportGraphics;
-        /// <summary>
-        /// Nothing in this class ever invokes this handler, because the alternative-names button
-        /// only triggers a repaint.
-        /// </summary>
         public System.EventHandler useAlternativeNames;
         public System.EventHandler editProperties;
         public System.EventHandler invalidateResults;
@@ -121,11 +117,10 @@ namespace PerseusLib.Forms.MainFormComponents {
                 ImageTransparentColor = System.Drawing.Color.Magenta, Name = "useAlternativeNamesButton",
                 Size = new System.Drawing.Size(23, 22), ToolTipText = "Use alternative names"
             };
-            // This button raises no event of its own; clicking only repaints this control and its
-            // children, so drawing code must read UseAlternativeNamesChecked at paint time to pick
-            // up the new state.
+            // Drawing code reads UseAlternativeNamesChecked at paint time to pick up the new state.
             useAlternativeNamesButton.Click += (sender, args) => { 
                this.Invalidate(true);
+               useAlternativeNames?.Invoke(this, null);
                };
 
             System.Windows.Forms.ToolStripButton propertiesButton = new System.Windows.Forms.ToolStripButton() {
