@@ -170,8 +170,8 @@ namespace Tests{
 			form.Dispose();
 		}
 
-		private static void Click(Control form, string button){
-			All(form).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == button).PerformClick();
+		internal static ToolStripItem ToolButton(Control control, string name){
+			return All(control).OfType<ToolStrip>().SelectMany(t => t.Items.Cast<ToolStripItem>()).Single(b => b.Name == name);
 		}
 
 		[Fact]
@@ -179,7 +179,7 @@ namespace Tests{
 			PerseusMainControl main = Window(out PerseusMainForm form, Matrix("m"), Matrix("Paste"), Matrix("Paste (2)"));
 			main.WorkflowModel.Select(main.WorkflowModel.nodes.OfType<DataNode>().Single(n => n.Name == "Paste"), false);
 			main.WorkflowModel.FireSelectionChange();
-			Answering(() => Click(form, "removeNodesButton"), null, DialogResult.OK);
+			Answering(() => ToolButton(form, "removeNodesButton").PerformClick(), null, DialogResult.OK);
 			WaitFor(() => main.resultsControl.AllTabPages.Count == 2);
 			TabPage front = main.resultsControl.SelectedTabContol.SelectedTab;
 			Assert.Equal("Paste (2)", front.Text);
@@ -193,7 +193,7 @@ namespace Tests{
 			Application.DoEvents();
 			bool invalidated = false;
 			main.workflowPanelControl.Invalidated += (s, e) => invalidated = true;
-			Click(form, "useAlternativeNamesButton");
+			ToolButton(form, "useAlternativeNamesButton").PerformClick();
 			Assert.True(invalidated);
 			form.Dispose();
 		}
@@ -206,7 +206,7 @@ namespace Tests{
 			main.WorkflowModel.Select(main.WorkflowModel.nodes.OfType<ActivityNode>().Single(), false);
 			main.WorkflowModel.FireSelectionChange();
 			Assert.Single(All(form).OfType<ActivityPropertiesControl>());
-			Click(form, "completeUpstreamButton");
+			ToolButton(form, "completeUpstreamButton").PerformClick();
 			Assert.Equal(2, main.WorkflowModel.selectedNodes.Count);
 			Assert.Empty(All(form).OfType<ActivityPropertiesControl>());
 			form.Dispose();

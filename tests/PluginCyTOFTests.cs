@@ -37,8 +37,7 @@ namespace Tests{
 				form.Controls.Add(c);
 				form.Show();
 				Application.DoEvents();
-				c.Controls.Find("toolStrip1", true).OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>())
-					.Single(b => b.Name == "exportMatrixButton").PerformClick();
+				MainWindowTests.ToolButton(c, "exportMatrixButton").PerformClick();
 			}
 			// 50 bins over [0, 2]: 0 in the first, 1 in bin 25, 2 (the maximum) in the last.
 			IMatrixData bins = exported.Single();

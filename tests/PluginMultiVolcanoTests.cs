@@ -92,10 +92,6 @@ namespace Tests{
 			}
 		}
 
-		private static ToolStripButton ToolButton(Control control, string name){
-			return control.Controls.OfType<ToolStrip>().SelectMany(t => t.Items.OfType<ToolStripButton>()).Single(b => b.Name == name);
-		}
-
 		private static ITableModel PointsTable(Control control){
 			return MainWindowTests.All(control).OfType<TableView>().Select(v => v.TableModel)
 				.Single(t => t != null && t.GetColumnIndex("BaitA: Profile correlation") >= 0);
@@ -110,7 +106,7 @@ namespace Tests{
 			List<IData> newData = new List<IData>();
 			OpenPlot(mdata, newData.Add, control => {
 				Assert.Equal(-1, PointsTable(control).GetColumnIndex("Test statistic"));
-				ToolButton(control, "exportIndicateButton").PerformClick();
+				MainWindowTests.ToolButton(control, "exportIndicateButton").PerformClick();
 			});
 			IMatrixData exported = (IMatrixData) newData.Single();
 			string[] genes = exported.StringColumns[0];
@@ -143,7 +139,7 @@ namespace Tests{
 			MatrixData mdata = PullDown();
 			mdata.StringColumns[0][0] = "BaitA;BaitA1";
 			List<IData> newData = new List<IData>();
-			OpenPlot(mdata, newData.Add, control => MainWindowTests.Answering(() => ToolButton(control, "networkButton").PerformClick(), null, DialogResult.OK));
+			OpenPlot(mdata, newData.Add, control => MainWindowTests.Answering(() => MainWindowTests.ToolButton(control, "networkButton").PerformClick(), null, DialogResult.OK));
 			INetworkInfo info = ((INetworkData) newData.Single()).Networks.Single();
 			string[] nodes = info.NodeTable.GetStringColumn("Node");
 			Assert.DoesNotContain("BaitA", nodes);
