@@ -500,7 +500,7 @@ namespace PluginCyTOF.Kinetics {
 				}
 				var ind = index - mdata.RowCount;
 
-				return numbers.Where((x, i) => i%3==0).ToArray();
+				return mdata.NumericRows[ind].Where((x, i) => i%3==0).ToArray();
 			}
 			var numbers2 = new double[mdata.RowCount];
 			if (index < mdata.ColumnCount) {
@@ -511,7 +511,7 @@ namespace PluginCyTOF.Kinetics {
 				index -= mdata.ColumnCount;
 
 				if (index < mdata.NumericColumnCount)
-					return numbers2.Where((x, i) => i % 3 == 0).ToArray();
+					return mdata.NumericColumns[index].Where((x, i) => i % 3 == 0).ToArray();
 				index -= mdata.NumericColumnCount;
 				return numbers2.Where((x, i) => i % 3 == 0).ToArray();
 			}
@@ -534,7 +534,7 @@ namespace PluginCyTOF.Kinetics {
 						numbers[i] = mdata.Values.Get(index, i);
 						for (var k = 0; k < numbers.Length; k++)
 						{
-							sum += numbers[3];
+							sum += numbers[i];
 						}
 						result.Add(sum);
 
@@ -543,7 +543,7 @@ namespace PluginCyTOF.Kinetics {
 				}
 				var ind = index - mdata.RowCount;
 
-				return numbers;
+				return mdata.NumericRows[ind];
             }
 			List<double> result2 =new List<double>();
 			if (index < mdata.ColumnCount)
@@ -558,6 +558,8 @@ namespace PluginCyTOF.Kinetics {
 					result2 = AllValues(number);
 				}
 			}
+			else if (index - mdata.ColumnCount < mdata.NumericColumnCount)
+				result2 = AllValues(new List<double>(mdata.NumericColumns[index - mdata.ColumnCount]));
 			return result2.ToArray();
 		}
 
@@ -579,7 +581,7 @@ namespace PluginCyTOF.Kinetics {
 						numbers[i] = mdata.Values.Get(index, i);
 						for (var k = 0; k < numbers.Length; k++)
 						{
-							sum += numbers[3];
+							sum += numbers[i];
 						}
 						result.Add(sum);
 
@@ -588,7 +590,7 @@ namespace PluginCyTOF.Kinetics {
 				}
 				var ind = index - mdata.RowCount;
 
-				return numbers;
+				return mdata.NumericRows[ind];
 			}
 			List<double> result2 = new List<double>();
 			if (index < mdata.ColumnCount)
@@ -603,6 +605,8 @@ namespace PluginCyTOF.Kinetics {
 					result2 = Average(number,3);
 				}
 			}
+			else if (index - mdata.ColumnCount < mdata.NumericColumnCount)
+				result2 = Average(new List<double>(mdata.NumericColumns[index - mdata.ColumnCount]), 3);
 			return result2.ToArray();
 		}
 
@@ -651,13 +655,13 @@ namespace PluginCyTOF.Kinetics {
 						values[i] = mdata.Values.Get(index, i);
 						for (var k = 0; k < values.Length; k++)
 						{
-                            sum += values[4];
+                            sum += values[i];
                         }
 						result.Add(sum);
 						
 					}
 
-					return new KineticsValues(result.ToArray());
+					return new KineticsValues(values);
 				}
 				var ind = index - mdata.RowCount;
 				return new KineticsValues(mdata.NumericRows[ind].Where((x, i) =>i%25==0));
@@ -676,7 +680,11 @@ namespace PluginCyTOF.Kinetics {
 				}
 				return new KineticsValues(result2.ToArray());
 			}
-			else return new KineticsValues(result2.ToArray());
+			index -= mdata.ColumnCount;
+			if (index < mdata.NumericColumnCount)
+				return new KineticsValues(Average(new List<double>(mdata.NumericColumns[index]), 3).ToArray());
+			index -= mdata.NumericColumnCount;
+			return new KineticsValues(mdata.MultiNumericColumns[index]);
 		}
 
 		/// <summary>
