@@ -117,7 +117,7 @@ namespace PluginCyTOF.ManualGating {
             // Colours and stops are paired by index and come in pairs, so each colour spans a flat
             // band; for example everything from 0 to 0.04 is blue. The tiny gaps such as
             // 0.03999999999 to 0.04 make the step between bands almost sharp.
-            dataPanel.ColorsForm.ColorScale?.InitColors(new[] { Color2.Blue, Color2.Blue, Color2.Cyan, Color2.Cyan, Color2.FromArgb(0, 0, 255, 0), Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Yellow, Color2.Red, Color2.Red }, new[] { 0, 0.03999999999, 0.04, 0.1399999999, 0.14, 0.344444, 0.40, 0.74444444, 0.75, 1 });
+            dataPanel.ColorsForm.ColorScale?.InitColors(new[] { Color2.Blue, Color2.Blue, Color2.Cyan, Color2.Cyan, Color2.FromArgb(255, 0, 255, 0), Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Yellow, Color2.Red, Color2.Red }, new[] { 0, 0.03999999999, 0.04, 0.1399999999, 0.14, 0.344444, 0.40, 0.74444444, 0.75, 1 });
             if (dataPanel.ColorsForm.ColorScale != null) {
                 dataPanel.ColorsForm.ColorScale.OnColorChange += scatterPlotView.scatterPlotWf.scatterPlotPlane.UpdateColor;
             }
@@ -131,7 +131,7 @@ namespace PluginCyTOF.ManualGating {
         {
             ManualGatingGraphicsData graphicsDataPanel = new ManualGatingGraphicsData { ScatterPlotControl = this };
             graphicsDataPanel.Init();
-            graphicsDataPanel.ColorsForm.ColorScale?.InitColors(new[] { Color2.Blue, Color2.Blue, Color2.Cyan, Color2.Cyan, Color2.FromArgb(0, 0, 255, 0), Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Yellow, Color2.Red, Color2.Red }, new[] { 0, 0.03999999999, 0.04, 0.1399999999, 0.14, 0.344444, 0.40, 0.74444444, 0.75, 1 });
+            graphicsDataPanel.ColorsForm.ColorScale?.InitColors(new[] { Color2.Blue, Color2.Blue, Color2.Cyan, Color2.Cyan, Color2.FromArgb(255, 0, 255, 0), Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Yellow, Color2.Red, Color2.Red }, new[] { 0, 0.03999999999, 0.04, 0.1399999999, 0.14, 0.344444, 0.40, 0.74444444, 0.75, 1 });
             if (graphicsDataPanel.ColorsForm.ColorScale != null)
             {
                 graphicsDataPanel.ColorsForm.ColorScale.OnColorChange += scatterPlotView.scatterPlotWf.scatterPlotPlane.UpdateColor;
