@@ -1235,7 +1235,7 @@ namespace PluginCyTOF.ManualGating
                     else
                     {
                         colInd -= 5;
-                        ColorsForm.ColorScale?.InitColors(new[] { Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
+                        ColorsForm.ColorScale?.InitColors(new[] { Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
                         ScatterPlot.ColorLabel = Result.GetNumColName(colInd);
                         ScatterPlot.ColorLabel = Result.GetNumColName(colInd);
                         ScatterPlot.ColorValues = Result.GetCol1(colInd);
@@ -1415,15 +1415,14 @@ namespace PluginCyTOF.ManualGating
             // other, for example 0.0 to 0.02799999999 for blue and then 0.028 for the next blue,
             // which produces flat bands with hard edges instead of a smooth gradient. The colour
             // and stop arrays must stay the same length, 34 each.
-            ColorsForm.ColorScale?.InitColors(new[] { Color2.Blue, Color2.Blue, Color2.FromArgb(0, 0, 64, 255), Color2.FromArgb(0, 0, 64, 255), Color2.FromArgb(0, 0, 128, 255), Color2.FromArgb(0, 0, 128, 255), Color2.FromArgb(0, 0, 192, 255), Color2.FromArgb(0, 0, 192, 255), Color2.Cyan, Color2.Cyan, Color2.FromArgb(0, 0, 255, 192), Color2.FromArgb(0, 0, 255, 192), Color2.FromArgb(0, 0, 255, 128), Color2.FromArgb(0, 0, 255, 128), Color2.FromArgb(0, 0, 255, 64), Color2.FromArgb(0, 0, 255, 64), Color2.FromArgb(0, 0, 255, 0), Color2.FromArgb(0, 0, 255, 0), Color2.FromArgb(0, 64, 255, 0), Color2.FromArgb(0, 64, 255, 0), Color2.FromArgb(0, 128, 255, 0), Color2.FromArgb(0, 128, 255, 0), Color2.FromArgb(0, 192, 255, 0), Color2.FromArgb(0, 192, 255, 0), Color2.Yellow, Color2.Yellow, Color2.FromArgb(0, 255, 192, 0), Color2.FromArgb(0, 255, 192, 0), Color2.FromArgb(0, 255, 128, 0), Color2.FromArgb(0, 255, 128, 0), Color2.FromArgb(0, 255, 64, 0), Color2.FromArgb(0, 255, 64, 0), Color2.Red, Color2.Red }, new[] { 0.0, 0.02799999999, 0.028, 0.05599999, 0.056, 0.08399999, 0.084, 0.11199999, 0.112, 0.1399999, 0.14, 0.20499999, 0.205, 0.2699999, 0.27, 0.334999, 0.335, 0.399999, 0.40, 0.48699999, 0.487, 0.57499999, 0.575, 0.66199999, 0.6625, 0.7499999, 0.75, 0.8099999, 0.81, 0.87499999, 0.875, 0.93699999, 0.937, 1.0 });
+            ColorsForm.ColorScale?.InitColors(new[] { Color2.Blue, Color2.Blue, Color2.FromArgb(255, 0, 64, 255), Color2.FromArgb(255, 0, 64, 255), Color2.FromArgb(255, 0, 128, 255), Color2.FromArgb(255, 0, 128, 255), Color2.FromArgb(255, 0, 192, 255), Color2.FromArgb(255, 0, 192, 255), Color2.Cyan, Color2.Cyan, Color2.FromArgb(255, 0, 255, 192), Color2.FromArgb(255, 0, 255, 192), Color2.FromArgb(255, 0, 255, 128), Color2.FromArgb(255, 0, 255, 128), Color2.FromArgb(255, 0, 255, 64), Color2.FromArgb(255, 0, 255, 64), Color2.FromArgb(255, 0, 255, 0), Color2.FromArgb(255, 0, 255, 0), Color2.FromArgb(255, 64, 255, 0), Color2.FromArgb(255, 64, 255, 0), Color2.FromArgb(255, 128, 255, 0), Color2.FromArgb(255, 128, 255, 0), Color2.FromArgb(255, 192, 255, 0), Color2.FromArgb(255, 192, 255, 0), Color2.Yellow, Color2.Yellow, Color2.FromArgb(255, 255, 192, 0), Color2.FromArgb(255, 255, 192, 0), Color2.FromArgb(255, 255, 128, 0), Color2.FromArgb(255, 255, 128, 0), Color2.FromArgb(255, 255, 64, 0), Color2.FromArgb(255, 255, 64, 0), Color2.Red, Color2.Red }, new[] { 0.0, 0.02799999999, 0.028, 0.05599999, 0.056, 0.08399999, 0.084, 0.11199999, 0.112, 0.1399999, 0.14, 0.20499999, 0.205, 0.2699999, 0.27, 0.334999, 0.335, 0.399999, 0.40, 0.48699999, 0.487, 0.57499999, 0.575, 0.66199999, 0.6625, 0.7499999, 0.75, 0.8099999, 0.81, 0.87499999, 0.875, 0.93699999, 0.937, 1.0 });
             ColorsForm.ColorScale.Text = ScatterPlot.ColorLabel;
             ScatterPlot.ColorValues = Result.GetColColor(densities);
             ScatterPlot.InitScatterPlotData();
 
-            // Setting SelectedIndex raises comboBoxgraph_SelectedIndexChanged, which already draws
-            // the pseudocolor plot, so the explicit call on the next line draws it a second time.
-            comboBoxgraph.SelectedIndex = 0;
-            Pseudocolor(selection);
+            // The plot kind currently shown in comboBoxgraph is drawn again, so a restored plot
+            // kind is kept instead of being replaced by the pseudocolor set up above.
+            GraphComboBoxSelectedIndexChanged();
 
             // Axis limits stored in the session by XTransform_Click or YTransform_Click are
             // reapplied last, so the scale and plot-type setup above cannot overwrite them.
@@ -1549,6 +1548,7 @@ namespace PluginCyTOF.ManualGating
         internal void XDataComboBoxSelectedIndexChanged()
         {
             int index = xBox.SelectedIndex;
+            Result.Xindex = index;
             ScatterPlot.XLabel = Result.GetNumColName(index);
             ScatterPlot.XValues = Rank(Result.GetCol1(index), scatterPlotControl.scatterPlotView.AxisModeX);
             ScatterPlot.InitScatterPlotData();
@@ -1561,6 +1561,7 @@ namespace PluginCyTOF.ManualGating
         internal void YDataComboBoxSelectedIndexChanged()
         {
             int index = yBox.SelectedIndex;
+            Result.Yindex = index;
             // The current axis mode of the plot view is kept when the column changes, so the new
             // column is transformed the same way.
             ScatterPlot.YLabel = Result.GetNumColName(index);
@@ -1583,7 +1584,7 @@ namespace PluginCyTOF.ManualGating
                 // Subtracting 5 removes the padding entries and turns the item index into a colour
                 // column index.
                 index -= 5;
-                ColorsForm.ColorScale?.InitColors(new[] { Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
+                ColorsForm.ColorScale?.InitColors(new[] { Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
                 ScatterPlot.ColorLabel = Result.GetNumColName(index);
                 ScatterPlot.ColorLabel = Result.GetNumColName(index);
                 ScatterPlot.ColorValues = Result.GetCol1(index);
@@ -1669,10 +1670,9 @@ namespace PluginCyTOF.ManualGating
                             continue;
                         }
                         var newRow = t.NewRow();
-                        // This condition only picks the real column name when the count is less
-                        // than i, where the index would be out of range, and otherwise it falls
-                        // back to "Name".
-                        newRow["Type"] = Result.mdata.CategoryColumnNames.Count < i ? Result.mdata.CategoryColumnNames[i] : "Name";
+                        // This condition picks the real column name when i is within range, and
+                        // otherwise it falls back to "Name".
+                        newRow["Type"] = i < Result.mdata.CategoryColumnNames.Count ? Result.mdata.CategoryColumnNames[i] : "Name";
                         newRow["Name"] = v[j];
                         newRow["Size"] = counts[j];
                         t.AddRow(newRow);
@@ -2333,7 +2333,7 @@ namespace PluginCyTOF.ManualGating
                 Result.pointsTable.SetEntry(ind, Result.sizeIndex, size);
             }
 
-            ColorsForm.ColorScale?.InitColors(new[] { Color2.Blue, Color2.Blue, Color2.FromArgb(0, 0, 64, 255), Color2.FromArgb(0, 0, 64, 255), Color2.FromArgb(0, 0, 128, 255), Color2.FromArgb(0, 0, 128, 255), Color2.FromArgb(0, 0, 192, 255), Color2.FromArgb(0, 0, 192, 255), Color2.Cyan, Color2.Cyan, Color2.FromArgb(0, 0, 255, 192), Color2.FromArgb(0, 0, 255, 192), Color2.FromArgb(0, 0, 255, 128), Color2.FromArgb(0, 0, 255, 128), Color2.FromArgb(0, 0, 255, 64), Color2.FromArgb(0, 0, 255, 64), Color2.FromArgb(0, 0, 255, 0), Color2.FromArgb(0, 0, 255, 0), Color2.FromArgb(0, 64, 255, 0), Color2.FromArgb(0, 64, 255, 0), Color2.FromArgb(0, 128, 255, 0), Color2.FromArgb(0, 128, 255, 0), Color2.FromArgb(0, 192, 255, 0), Color2.FromArgb(0, 192, 255, 0), Color2.Yellow, Color2.Yellow, Color2.FromArgb(0, 255, 192, 0), Color2.FromArgb(0, 255, 192, 0), Color2.FromArgb(0, 255, 128, 0), Color2.FromArgb(0, 255, 128, 0), Color2.FromArgb(0, 255, 64, 0), Color2.FromArgb(0, 255, 64, 0), Color2.Red, Color2.Red }, new[] { 0.0, 0.02799999999, 0.028, 0.05599999, 0.056, 0.08399999, 0.084, 0.11199999, 0.112, 0.1399999, 0.14, 0.20499999, 0.205, 0.2699999, 0.27, 0.334999, 0.335, 0.399999, 0.40, 0.48699999, 0.487, 0.57499999, 0.575, 0.66199999, 0.6625, 0.7499999, 0.75, 0.8099999, 0.81, 0.87499999, 0.875, 0.93699999, 0.937, 1.0 });
+            ColorsForm.ColorScale?.InitColors(new[] { Color2.Blue, Color2.Blue, Color2.FromArgb(255, 0, 64, 255), Color2.FromArgb(255, 0, 64, 255), Color2.FromArgb(255, 0, 128, 255), Color2.FromArgb(255, 0, 128, 255), Color2.FromArgb(255, 0, 192, 255), Color2.FromArgb(255, 0, 192, 255), Color2.Cyan, Color2.Cyan, Color2.FromArgb(255, 0, 255, 192), Color2.FromArgb(255, 0, 255, 192), Color2.FromArgb(255, 0, 255, 128), Color2.FromArgb(255, 0, 255, 128), Color2.FromArgb(255, 0, 255, 64), Color2.FromArgb(255, 0, 255, 64), Color2.FromArgb(255, 0, 255, 0), Color2.FromArgb(255, 0, 255, 0), Color2.FromArgb(255, 64, 255, 0), Color2.FromArgb(255, 64, 255, 0), Color2.FromArgb(255, 128, 255, 0), Color2.FromArgb(255, 128, 255, 0), Color2.FromArgb(255, 192, 255, 0), Color2.FromArgb(255, 192, 255, 0), Color2.Yellow, Color2.Yellow, Color2.FromArgb(255, 255, 192, 0), Color2.FromArgb(255, 255, 192, 0), Color2.FromArgb(255, 255, 128, 0), Color2.FromArgb(255, 255, 128, 0), Color2.FromArgb(255, 255, 64, 0), Color2.FromArgb(255, 255, 64, 0), Color2.Red, Color2.Red }, new[] { 0.0, 0.02799999999, 0.028, 0.05599999, 0.056, 0.08399999, 0.084, 0.11199999, 0.112, 0.1399999, 0.14, 0.20499999, 0.205, 0.2699999, 0.27, 0.334999, 0.335, 0.399999, 0.40, 0.48699999, 0.487, 0.57499999, 0.575, 0.66199999, 0.6625, 0.7499999, 0.75, 0.8099999, 0.81, 0.87499999, 0.875, 0.93699999, 0.937, 1.0 });
             ColorsForm.ColorScale.Text = ScatterPlot.ColorLabel;
             ScatterPlot.ColorValues = Result.GetColColor(densities);
             ScatterPlot.InitScatterPlotData();
@@ -2383,7 +2383,7 @@ namespace PluginCyTOF.ManualGating
                 Result.pointsTable.SetEntry(ind, Result.sizeIndex, size);
             }
 
-            ColorsForm.ColorScale?.InitColors(new[] { Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
+            ColorsForm.ColorScale?.InitColors(new[] { Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
             ColorsForm.ColorScale.Text = ScatterPlot.ColorLabel;
             ScatterPlot.ColorValues = Result.GetColColor(densities);
             ScatterPlot.InitScatterPlotData();
@@ -2419,7 +2419,7 @@ namespace PluginCyTOF.ManualGating
                 Result.pointsTable.SetEntry(ind, Result.sizeIndex, size);
             }
 
-            ColorsForm.ColorScale?.InitColors(new[] { Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
+            ColorsForm.ColorScale?.InitColors(new[] { Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
             ColorsForm.ColorScale.Text = ScatterPlot.ColorLabel;
             ScatterPlot.ColorValues = Result.GetColColor(densities);
             ScatterPlot.InitScatterPlotData();
