@@ -71,12 +71,18 @@ namespace Utils.Ngs.SiteGraph
         /// <param name="newSize"> New number of bits </param>
         public void Resize(int newSize)
         {
-            // Shrinking keeps the old words, and growing leaves new words zero.
+            // Shrinking drops unused words and clears bits past Length, and growing leaves new words zero.
             Length = newSize;
             newSize = ((newSize - 1) >> MMAX) + 1;
-            if (newSize > Data.Length)
+            if (newSize != Data.Length)
             {
                 Array.Resize(ref Data, newSize);
+            }
+
+            var tailBits = Length % MAX;
+            if (tailBits != 0)
+            {
+                Data[Data.Length - 1] &= (1u << tailBits) - 1;
             }
         }
 
