@@ -56,9 +56,9 @@ namespace Utils.Num
             // Scales the inverse bandwidth by n to the power 1/6, so more points give a narrower
             // kernel.
             double fact = Math.Pow(x.Length, 1 / 6.0);
-            // Applied elementwise to the covariance, so a zero or negative covariance entry yields
-            // infinity or NaN.
-            var hinv = NumUtils.ApplyFunction(cov, w => fact / Math.Sqrt(w));
+            // Applied elementwise to the covariance, keeping the sign of each entry; a zero
+            // covariance entry yields infinity.
+            var hinv = NumUtils.ApplyFunction(cov, w => fact / (Math.Sign(w) * Math.Sqrt(Math.Abs(w))));
             // Multiplying by the step converts the kernel from data units to grid-cell units,
             // since the deltas fed in are cell index differences.
             hinv[0, 0] *= xStep;
@@ -164,7 +164,7 @@ namespace Utils.Num
         {
             var cov = NumUtils.CalcCovariance(new double[][] { x, y });
             double fact = Math.Pow(x.Length, 1 / 6.0);
-            var hinv = NumUtils.ApplyFunction(cov, w => fact / Math.Sqrt(w));
+            var hinv = NumUtils.ApplyFunction(cov, w => fact / (Math.Sign(w) * Math.Sqrt(Math.Abs(w))));
             hinv[0, 0] *= xStep;
             hinv[1, 0] *= xStep;
             hinv[0, 1] *= yStep;
