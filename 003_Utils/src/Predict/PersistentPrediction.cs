@@ -226,7 +226,7 @@ namespace Utils.Predict {
         /// A single prediction goes through the batch path and takes the first row.
         /// </summary>
         public override double[] Predict(string sequence, PeptideModificationState modification, BaseVector metadata) {
-            return Predict(new []{sequence}, new []{modification}, new []{metadata})[0];
+            return Predict(new []{sequence}, new []{modification}, metadata == null ? null : new []{metadata})[0];
         }
         public override double[][] Predict(string[] sequence, PeptideModificationState[] modification, BaseVector[] metadata) {
             if (metadata == null) {
