@@ -234,10 +234,11 @@ namespace PluginBasic3 {
             HashSet<string> orgs = new HashSet<string>();
             foreach (string file in filenames) {
                 // Adding 9 skips "sqltable.", and trimming 6 characters matches a trailing
-                // ".fa.gz". Example: "sqltable.X.fa-Y.fa.gz" gives "X.fa-Y", split into "X" (after
+                // ".fa.gz" (3 for a plain ".fa"). Example: "sqltable.X.fa-Y.fa.gz" gives "X.fa-Y", split into "X" (after
                 // dropping ".fa") and "Y". Names containing '-' would split wrongly.
                 int tmpind = file.IndexOf("sqltable." , StringComparison.InvariantCulture) + 9;
-                string tmpfile = file.Substring(tmpind, file.Length - tmpind - 6);
+                int trim = file.EndsWith(".gz", StringComparison.InvariantCulture) ? 6 : 3;
+                string tmpfile = file.Substring(tmpind, file.Length - tmpind - trim);
                 string[] tmpfiles = tmpfile.Split('-');
                 orgs.Add(tmpfiles[0].Substring(0,tmpfiles[0].Length-3));
                 orgs.Add(tmpfiles[1]);
