@@ -218,8 +218,8 @@ namespace PluginBasic3
 
         public static FilterMode UnpackFilterModeParam(Parameters parameters)
         {
-            // Only index 0 maps to Reduce. Every other value, including 2, maps to Mark.
-            return parameters.GetParam<int>("Filter mode").Value == 0 ? FilterMode.Reduce : FilterMode.Mark;
+            // Index 0 maps to Reduce, 1 to Mark and 2 to Split.
+            return (FilterMode) parameters.GetParam<int>("Filter mode").Value;
         }
 
         public static bool IsValidRowNumFilter(double[] row, Relation[] relations, bool and)
