@@ -155,6 +155,14 @@ namespace Tests{
 		}
 
 		[Fact]
+		public void ExitKeepsTheWindowWhenTheSaveItAsksForIsCancelled(){
+			Window(out PerseusMainForm form, Matrix("Unsaved"));
+			Answering(() => form.Close(), null, DialogResult.Yes, DialogResult.Cancel);
+			Assert.True(form.Visible);
+			form.Dispose();
+		}
+
+		[Fact]
 		public void EditedPropertiesReachEveryOpenTabInItsNodesOwnColour(){
 			MatrixData red = Matrix("Red"), blue = Matrix("Blue");
 			PerseusMainControl main = Window(out PerseusMainForm form, red, blue);

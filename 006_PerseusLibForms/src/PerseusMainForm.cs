@@ -426,6 +426,9 @@ namespace PerseusLib.Forms {
             } else {
                 if (result == DialogResult.Yes) {
                     SaveMenuItem_OnClick(sender, e);
+                    if (string.IsNullOrEmpty(FolderPath) || !Directory.Exists(FolderPath)) {
+                        e.Cancel = true;
+                    }
                 }
                 if (result == DialogResult.No) {
                     e.Cancel = false;
@@ -471,7 +474,7 @@ namespace PerseusLib.Forms {
             // DTDs are rejected and no external resources are resolved while reading the workflow
             // file.
             var settings = new XmlReaderSettings {DtdProcessing = DtdProcessing.Prohibit, XmlResolver = null};
-            using (var stream = new FileStream(path, FileMode.Open))
+            using (var stream = new FileStream(path, FileMode.Open, FileAccess.Read, FileShare.Read))
             using (var reader = XmlReader.Create(stream, settings)) {
                 data = (WorkflowData) serializer.Deserialize(reader);
             }
