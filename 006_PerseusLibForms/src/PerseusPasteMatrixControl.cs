@@ -77,7 +77,7 @@ namespace PerseusLib.Forms {
                 multiListSelectorControl1.items = value[0].Length > 0
                     ? value[0].Split(';')
                     : new string[0];
-                for (var i = 0; i < 4; i++) {
+                for (var i = 0; i < 5; i++) {
                     foreach (var j in GetIndices(value[i + 1])) {
                         multiListSelectorControl1.SetSelected(i, j, true);
                     }
