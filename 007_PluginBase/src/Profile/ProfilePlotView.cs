@@ -758,11 +758,13 @@ namespace PluginBase.Profile {
 			// cleared and the column range stays as it is.
 			if (e.IsMainButton && GetDeltaIndicator() > 2)
 			{
-				main.StartCol = ViewToModel(GetMinIndicator(), e.Width);
+				var startCol = ViewToModel(GetMinIndicator(), e.Width);
+				var endCol = ViewToModel(GetMaxIndicator(e.Width), e.Width);
+				main.StartCol = startCol;
 				// On release, both drag edges are mapped from pixels back to column indices within
 				// the current StartCol..EndColExclusive range, so repeated drags zoom further into
 				// the range already shown.
-				main.EndColExclusive = ViewToModel(GetMaxIndicator(e.Width), e.Width) - 1;
+				main.EndColExclusive = Math.Min(main.EndColExclusive, Math.Max(startCol + 1, endCol));
 				indicator1 = -1;
 				indicator2 = -1;
 
