@@ -6,6 +6,7 @@ using System.Linq;
 using System.Windows.Forms;
 using BaseLib.Forms.Table;
 using BaseLib.Graphic;
+using BaseLibS.Drawing;
 using BaseLibS.Param;
 using PerseusApi.Generic;
 using PerseusLibS;
@@ -62,6 +63,12 @@ namespace Tests{
 					Assert.Contains(Enumerable.Range(0, b.Width).SelectMany(x => Enumerable.Range(0, b.Height).Select(y => b.GetPixel(x, y))),
 						p => p.R == 255 && p.G == 0 && p.B == 0);
 				}
+				// A drag across the whole column header keeps every column.
+				ScrollableControlColumnViewAux header = new ScrollableControlColumnViewAux(view);
+				header.OnMouseIsDown(new BasicMouseEventArgs(0, 5, true, false, false, 300, 20));
+				header.OnMouseDragged(new BasicMouseEventArgs(400, 5, true, false, false, 300, 20));
+				header.OnMouseIsUp(new BasicMouseEventArgs(400, 5, true, false, false, 300, 20));
+				Assert.Equal((0, 3), (view.StartCol, view.EndColExclusive));
 			}
 		}
 

@@ -867,10 +867,11 @@ namespace PluginBase.PunchcardChart {
             // Drags of 2 pixels or less are treated as clicks and only clear the indicator without
             // zooming.
             if (e.IsMainButton && GetDeltaIndicator() > 2) {
+                int endCol = ViewToModel(GetMaxIndicator(e.Width), e.Width);
                 main.StartCol = ViewToModel(GetMinIndicator(), e.Width);
                 // Converts the pixel range into a column range relative to the range currently
-                // shown. Note the subtraction of 1 from the converted right edge.
-                main.EndColExclusive = ViewToModel(GetMaxIndicator(e.Width), e.Width) - 1;
+                // shown. The range always keeps at least one column.
+                main.EndColExclusive = Math.Min(main.EndColExclusive, Math.Max(main.StartCol + 1, endCol));
                 indicator1 = -1;
                 indicator2 = -1;
                 main.InvalidateBackgroundImages();
