@@ -211,7 +211,7 @@ namespace PluginBase.Scatter{
 			string message;
 			// The equations list is kept parallel to equationsTable: row i of the table styles
 			// equations[i]. Every add, set and delete must touch both at the same index.
-			Function rsq = Function.CreateFromString("x", "x", out message);
+			Function rsq = Function.CreateFromString(eq, "x", out message);
 			equations.Add(rsq);
 		}
 
