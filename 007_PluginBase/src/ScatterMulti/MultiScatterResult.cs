@@ -285,7 +285,8 @@ namespace PluginBase.ScatterMulti {
 				foreach (KeyValuePair<Tuple<int, int>, int> kvp in rectToTable) {
 					int iTable = kvp.Value;
 					if (name == null) {
-						plotsTable.GetRow(iTable)[CorrelationFormula.allNames[corrInd]] = float.NaN;
+						foreach (CorrelationFormula formula in CorrelationFormula.allTypes)
+							plotsTable.GetRow(iTable)[formula.Name] = float.NaN;
 						continue;
 					}
 					int irow = kvp.Key.Item1, icol = kvp.Key.Item2;
