@@ -105,7 +105,7 @@ namespace PluginBase.Test {
                         // Depends only on the quantile, the group count and DF, so it is the same
                         // for every pair in the row.
                         double cv = Utils.Num.NumR.Qtukey(percentile, 1, means.Length, DF, true, false);
-                        double p = 1 - Utils.Num.NumR.Ptukey(tstat, 1, means.Length, DF, true, false);
+                        double p = Utils.Num.NumR.Ptukey(tstat, 1, means.Length, DF, false, false);
                         if (tstat > cv) {
                             if (signPairs[i] == null) {
                                 signPairs[i] = new List<string>();
