@@ -186,7 +186,7 @@ namespace PluginBase.Volcano {
 			// numeric and main columns after them. Indices are looked up by name afterwards, so
 			// duplicate column names across groups would resolve to the same column.
 			var table = new DataTable2("Table", "");
-			table.AddColumn("Significant", 60, ColumnType.Boolean, "");
+			table.AddColumn("Significant", 60, ColumnType.Text, "");
 			table.AddColumn("-Log(P-value)", 70, ColumnType.Double, "");
 			table.AddColumn("Difference", 70, ColumnType.Double, "");
 			foreach (var col in matrixData.StringColumnNames)
