@@ -43,7 +43,7 @@ namespace PluginMultiVolcano.Presenter {
                 var result = results[i];
                 var row = tm.NewRow();
                 row["Name"] = result.UniqueName();
-                row["Bait found in data"] = result.BaitFoundInData ? "+" : "";
+                row["Bait found in data"] = result.BaitFoundInData;
 
                 for (var j = 0; j < results.Count; j++) {
                     var correlationWith = results[j];
