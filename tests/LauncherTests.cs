@@ -7,7 +7,11 @@ using Xunit;
 namespace Tests{
 	public class LauncherTests{
 		static string[] Launch(params string[] args){
-			string dir = Path.Combine(Path.GetTempPath(), "launcher" + Guid.NewGuid().ToString("N"));
+			return LaunchFrom("launcher", args);
+		}
+
+		static string[] LaunchFrom(string folder, params string[] args){
+			string dir = Path.Combine(Path.GetTempPath(), folder + Guid.NewGuid().ToString("N"));
 			Directory.CreateDirectory(Path.Combine(dir, "bin"));
 			string here = Path.GetDirectoryName(typeof(LauncherTests).Assembly.Location);
 			foreach (string f in new[]{"Perseus.exe", "BaseLibS.dll"}){
@@ -32,6 +36,8 @@ namespace Tests{
 			Assert.Equal(new[]{"disabled", "a.txt"}, Launch("a.txt"));
 			Assert.Equal(new[]{"disabled", "a.txt b.txt"}, Launch("a.txt", "b.txt"));
 			Assert.Equal(new[]{"disabled"}, Launch());
+			// An install folder whose path holds a space.
+			Assert.Equal(new[]{"disabled", "a.txt"}, LaunchFrom("launcher folder ", "a.txt"));
 		}
 	}
 }

@@ -21,7 +21,7 @@ namespace Perseus{
             // Several arguments are joined with spaces inside one pair of quotes, so the
             // application receives them as a single argument.
             if (args.Length > 1) { argsStr = "\"" + StringUtils.Concat(" ", args) + "\""; }
-            ProcessStartInfo psi = isLinux ? new ProcessStartInfo("mono", args.Length == 0 ? path : path + " " + argsStr) : new ProcessStartInfo(path, args.Length == 0 ? "" : argsStr);
+            ProcessStartInfo psi = isLinux ? new ProcessStartInfo("mono", args.Length == 0 ? "\"" + path + "\"" : "\"" + path + "\" " + argsStr) : new ProcessStartInfo(path, args.Length == 0 ? "" : argsStr);
             if (isLinux) { psi.EnvironmentVariables.Add("MONO_WINFORMS_XIM_STYLE", "disabled"); }
             psi.WindowStyle = ProcessWindowStyle.Hidden;
             Process proc = new Process {StartInfo = psi};
