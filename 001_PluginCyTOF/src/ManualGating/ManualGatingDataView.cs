@@ -1016,7 +1016,7 @@ namespace PluginCyTOF.ManualGating
                         colorInd -= 5;
                         ColorsForm.ColorScale?.InitColors(new[]
                         {
-                        Color2.Blue, Color2.Cyan, Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange,
+                        Color2.Blue, Color2.Cyan, Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange,
                         Color2.Red
                     }, new[] { 0, 0.2, 0.45, 0.65, 0.88, 1.0 });
                         ScatterPlot.ColorLabel = Result.GetNumColName(colorInd);
@@ -1188,7 +1188,7 @@ namespace PluginCyTOF.ManualGating
                 foreach (var ind in selectedRows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, commIndex1);
                 ColorsForm.ColorScale?.InitColors(new[]
                     {
-                Color2.Blue, Color2.Cyan, Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red
+                Color2.Blue, Color2.Cyan, Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red
             }, new[] { 0, 0.2, 0.45, 0.65, 0.88, 1.0 });
                 ColorsForm.ColorScale.Text = ScatterPlot.ColorLabel;
                 ScatterPlot.ColorValues = Result.GetColColor(density);
@@ -1508,7 +1508,7 @@ namespace PluginCyTOF.ManualGating
                 colorInd -= 5;
                 ColorsForm.ColorScale?.InitColors(new[]
                 {
-                    Color2.Blue, Color2.Cyan, Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red
+                    Color2.Blue, Color2.Cyan, Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red
                 }, new[] {0, 0.2, 0.45, 0.65, 0.88, 1.0});
                 ScatterPlot.ColorLabel = Result.GetNumColName(colorInd);
                 ScatterPlot.ColorLabel = Result.GetNumColName(colorInd);
@@ -2292,7 +2292,7 @@ namespace PluginCyTOF.ManualGating
 
             ColorsForm.ColorScale?.InitColors(new[]
             {
-                Color2.Blue, Color2.Cyan, Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red
+                Color2.Blue, Color2.Cyan, Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red
             }, new[] { 0, 0.2, 0.45, 0.65, 0.88, 1.0 });
             ColorsForm.ColorScale.Text = ScatterPlot.ColorLabel;
             ScatterPlot.ColorValues = Result.GetColColor(density);
@@ -2336,7 +2336,7 @@ namespace PluginCyTOF.ManualGating
             // density scales. Values are mapped by the stop positions 0 to 1.
             ColorsForm.ColorScale?.InitColors(new[]
             {
-                Color2.FromArgb(0, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan
+                Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red, Color2.Blue, Color2.Cyan
             }, new[] { 0, 0.05, 0.1, 0.25, 0.5, 1.0 });
             ColorsForm.ColorScale.Text = ScatterPlot.ColorLabel;
             ScatterPlot.ColorValues = Result.GetColColor(density);
