@@ -117,7 +117,7 @@ namespace PluginBase.Test
 						double tstat = (means[c] - means[j]) / Math.Sqrt(0.5 * mse * ((1.0 / values[j].Length) + (1.0 / values[c].Length)));
 						// cv from tukey
 						double cv = Utils.Num.NumR.Qtukey(percentile, 1, means.Length, DF, true, false);
-						double p = 1 - Utils.Num.NumR.Ptukey(tstat, 1, means.Length, DF, true, false);
+						double p = Utils.Num.NumR.Ptukey(tstat, 1, means.Length, DF, false, false);
 
 						if (tstat > cv)
 						{
