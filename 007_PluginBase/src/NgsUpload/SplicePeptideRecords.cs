@@ -459,7 +459,7 @@ namespace PluginBase.NgsUpload
                 List<string> sequencesL = new List<string>();
                 List<int[]> msmsCountsL = new List<int[]>();
                 List<double[]> intensitiesL = new List<double[]>();
-                using (StreamReader sr = new StreamReader(new FileStream(pepFile, FileMode.Open)))
+                using (StreamReader sr = new StreamReader(new FileStream(pepFile, FileMode.Open, FileAccess.Read, FileShare.Read)))
                 {
                     string line = sr.ReadLine();
 
