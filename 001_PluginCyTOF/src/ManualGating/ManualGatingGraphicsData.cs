@@ -1155,24 +1155,24 @@ namespace PluginCyTOF.ManualGating
                 
             }
            
-            string[] listScaleX = { "Graph Type: Pseudocolor", "Graph Type: Dot plot", "Graph Type: Density Plot" };
+            string[] graphTypes = { "Graph Type: Pseudocolor", "Graph Type: Dot plot", "Graph Type: Density Plot" };
             // ScaleX and ScaleY get these six entries, but ScaleXIndexChanged and
             // ScaleYIndexChanged only act on "Lin" and "Log". The "R.a." and "R.d." branches never
             // match, and choosing Logicle, Hyper, ArcSinh or Biex does nothing.
-            string[] listScaleY = { "Lin", "Log", "Logicle", "Hyper", "ArcSinh", "Biex" };
-            string[] listScaleZ = { "Lin", "Log", "Logicle", "Hyper", "ArcSinh", "Biex" };
+            string[] scaleXItems = { "Lin", "Log", "Logicle", "Hyper", "ArcSinh", "Biex" };
+            string[] scaleYItems = { "Lin", "Log", "Logicle", "Hyper", "ArcSinh", "Biex" };
            
 
-            foreach (string item in listScaleX)
+            foreach (string item in graphTypes)
             {
                 comboBoxgraph.Items.Add(item);
             }
 
-            foreach (string item in listScaleY)
+            foreach (string item in scaleXItems)
             {
                 ScaleX.Items.Add(item);
             }
-            foreach (string item in listScaleZ)
+            foreach (string item in scaleYItems)
             {
                 ScaleY.Items.Add(item);
             }
