@@ -943,20 +943,20 @@ namespace PluginCyTOF.ManualGating
 
             ScatterPlot.scatterPlotWf.topAxis.Visible = true;
             ScatterPlot.scatterPlotWf.rightAxis.Visible = true;
-            string[] ss = { "Graph Type: Density Plot", "Graph Type: Density Plot - Gray Scale", "Graph Type: Dot plot" };
+            string[] graphTypes = { "Graph Type: Density Plot", "Graph Type: Density Plot - Gray Scale", "Graph Type: Dot plot" };
             // The scale handlers only act on "Lin", "Log", "R.a." and "R.d.". The other entries
             // listed here select nothing when chosen.
-            string[] sss = { "Lin", "Log", "Logicle", "Hyper", "ArcSinh", "Biex" };
-            string[] ssss = { "Lin", "Log", "Logicle", "Hyper", "ArcSinh", "Biex" };
-            foreach (string s in ss)
+            string[] scaleXItems = { "Lin", "Log", "Logicle", "Hyper", "ArcSinh", "Biex" };
+            string[] scaleYItems = { "Lin", "Log", "Logicle", "Hyper", "ArcSinh", "Biex" };
+            foreach (string s in graphTypes)
             {
                 comboBoxgraph.Items.Add(s);
             }
-            foreach (string s in sss)
+            foreach (string s in scaleXItems)
             {
                 ScaleX.Items.Add(s);
             }
-            foreach (string s in ssss)
+            foreach (string s in scaleYItems)
             {
                 ScaleY.Items.Add(s);
             }
@@ -1181,11 +1181,11 @@ namespace PluginCyTOF.ManualGating
                 var min = density.Min();
                 var max = density.Max();
 
-                int commIndex = 9;
-                foreach (var ind in selectedRows) Result.pointsTable.SetEntry(ind, Result.typeIndex, commIndex);
+                int dotType = 9;
+                foreach (var ind in selectedRows) Result.pointsTable.SetEntry(ind, Result.typeIndex, dotType);
 
-                int commIndex1 = 3;
-                foreach (var ind in selectedRows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, commIndex1);
+                int size = 3;
+                foreach (var ind in selectedRows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, size);
                 ColorsForm.ColorScale?.InitColors(new[]
                     {
                 Color2.Blue, Color2.Cyan, Color2.FromArgb(255, 0, 255, 0), Color2.Yellow, Color2.Orange, Color2.Red
@@ -2108,8 +2108,8 @@ namespace PluginCyTOF.ManualGating
                 {
                     continue;
                 }
-                var dummy = GraphUtil.GetPredefinedColor(val);
-                Result.pointsTable.SetEntry(i, Result.colorIndex, dummy);
+                var color = GraphUtil.GetPredefinedColor(val);
+                Result.pointsTable.SetEntry(i, Result.colorIndex, color);
             }
             pointsTableView.Invalidate(true);
             ScatterPlot.InvalidateData();
@@ -2251,14 +2251,14 @@ namespace PluginCyTOF.ManualGating
         private void DotPlot(int[] rows)
         {
             tableLayoutPanel6.Visible = false;
-            int commIndex = 9;
-            int commIndex1 = 3;
-            Color2 commIndex2 = Color2.DarkGray;
+            int dotType = 9;
+            int size = 3;
+            Color2 color = Color2.DarkGray;
             foreach (int ind in rows)
             {
-                Result.pointsTable.SetEntry(ind, Result.typeIndex, commIndex);
-                Result.pointsTable.SetEntry(ind, Result.sizeIndex, commIndex1);
-                Result.pointsTable.SetEntry(ind, Result.colorIndex, commIndex2);
+                Result.pointsTable.SetEntry(ind, Result.typeIndex, dotType);
+                Result.pointsTable.SetEntry(ind, Result.sizeIndex, size);
+                Result.pointsTable.SetEntry(ind, Result.colorIndex, color);
             }
             var density = AutomaticDensity.CalcDensity(Result.mdata, XIndex, YIndex, 300, false, false, DensityEstimationType.Neighbors);
             // A two-stop scale of one colour draws every point dark grey whatever its density
@@ -2284,11 +2284,11 @@ namespace PluginCyTOF.ManualGating
             var min = density.Min();
             var max = density.Max();
 
-            int commIndex = 9;
-            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.typeIndex, commIndex);
+            int dotType = 9;
+            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.typeIndex, dotType);
 
-            int commIndex1 = 3;
-            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, commIndex1);
+            int size = 3;
+            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, size);
 
             ColorsForm.ColorScale?.InitColors(new[]
             {
@@ -2327,11 +2327,11 @@ namespace PluginCyTOF.ManualGating
             var min = density.Min();
             var max = density.Max();
 
-            int commIndex = 9;
-            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.typeIndex, commIndex);
+            int dotType = 9;
+            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.typeIndex, dotType);
 
-            int commIndex1 = 3;
-            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, commIndex1);
+            int size = 3;
+            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, size);
             // The colour stops here start at green and end at cyan and differ from the other
             // density scales. Values are mapped by the stop positions 0 to 1.
             ColorsForm.ColorScale?.InitColors(new[]
@@ -2358,10 +2358,10 @@ namespace PluginCyTOF.ManualGating
             var density = AutomaticDensity.CalcDensity(Result.mdata, XIndex, YIndex, 300, true, false, DensityEstimationType.Neighbors);
             var min = density.Min();
             var max = density.Max();
-            int commIndex = 9;
-            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.typeIndex, commIndex);
-            int commIndex1 = 4;
-            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, commIndex1);
+            int dotType = 9;
+            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.typeIndex, dotType);
+            int size = 4;
+            foreach (var ind in rows) Result.pointsTable.SetEntry(ind, Result.sizeIndex, size);
             ColorsForm.ColorScale?.InitColors(new[]
             {
                 Color2.FromHexString("#f7f7f7"), Color2.FromHexString("#d9d9d9"), Color2.FromHexString("#bdbdbd"), Color2.FromHexString("#969696"), Color2.FromHexString("#636363"), Color2.FromHexString("#252525")

@@ -730,15 +730,15 @@ namespace PluginCyTOF.ManualGating
         }
         public double[] GetQuadSelectionY(double x, double y)
         {
-            var poliX = new double[4];
-            for (int i = 0; !(i > poliX.Length); i++)
+            var poliY = new double[4];
+            for (int i = 0; !(i > poliY.Length); i++)
             {
-                poliX[0] = ScatterPlot.scatterPlotWf.YMaxSession();
-                poliX[1] = ScatterPlot.scatterPlotWf.YMinSession();
-                poliX[2] = ScatterPlot.scatterPlotWf.YMinSession();
-                poliX[3] = ScatterPlot.scatterPlotWf.YMaxSession();
+                poliY[0] = ScatterPlot.scatterPlotWf.YMaxSession();
+                poliY[1] = ScatterPlot.scatterPlotWf.YMinSession();
+                poliY[2] = ScatterPlot.scatterPlotWf.YMinSession();
+                poliY[3] = ScatterPlot.scatterPlotWf.YMaxSession();
             }
-            return poliX;
+            return poliY;
         }
         public double[] GetSecondQuadY(double x, double y)
         {
