@@ -1678,7 +1678,7 @@ namespace PluginCyTOF.ManualGating
         /// </summary>
         private int[] GetPointIndices2(IList<int> rows)
         {
-            int count = (int)Result.pointsTable.RowCount;
+            int count = Result.pointsTable.RowCount;
             if (rows.Count == 0)
             {
                 return ArrayUtils.FillArray(-1, count);
@@ -1694,8 +1694,7 @@ namespace PluginCyTOF.ManualGating
                 types[i] = (string)model.GetEntry(ind, typeIndex);
                 names[i] = (string)model.GetEntry(ind, nameIndex);
             }
-            int[] result = GetIndicesOf(Result.mdata, types, names);
-            return result;
+            return GetIndicesOf(Result.mdata, types, names);
         }
         /// <summary>
         /// For each point, the first of its category values found in the map decides the result.
@@ -1704,7 +1703,7 @@ namespace PluginCyTOF.ManualGating
         public int[] GetIndicesOf(IMatrixData data, string[] categoryNames, string[] values)
         {
             Dictionary<string, Dictionary<string, int>> dic = HistogramControl.CreateMap(categoryNames, values);
-            int count = (int)Result.pointsTable.RowCount;
+            int count = Result.pointsTable.RowCount;
             int[] result = ArrayUtils.FillArray(-1, count);
             foreach (string type in dic.Keys)
             {

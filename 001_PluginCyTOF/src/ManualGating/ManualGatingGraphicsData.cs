@@ -1447,7 +1447,7 @@ namespace PluginCyTOF.ManualGating
             int rowInd = selectedRows[0];
             string polygonName = (string)Result.polygonSummaryTable.GetEntry(rowInd, Result.polygonNameIndex);
             polygonNameLabel.Text = polygonName;
-            selectedPolygonTableView.TableModel = (DataTable2)Result.polygonTables[rowInd];
+            selectedPolygonTableView.TableModel = Result.polygonTables[rowInd];
             selectedPolygonTableView.Invalidate(true);
         }
         /// <summary>
@@ -1762,7 +1762,7 @@ namespace PluginCyTOF.ManualGating
         {
             // With no category rows selected, every point gets -1, so the calling loops change
             // nothing.
-            int pointsCount = (int)Result.pointsTable.RowCount;
+            int pointsCount = Result.pointsTable.RowCount;
             if (rows.Count == 0)
             {
                 return ArrayUtils.FillArray(-1, pointsCount);
@@ -1789,7 +1789,7 @@ namespace PluginCyTOF.ManualGating
         public int[] GetIndicesOf(IMatrixData data, string[] categoryNames, string[] values)
         {
             var map = HistogramControl.CreateMap(categoryNames, values);         
-            int pointsCount = (int)Result.pointsTable.RowCount;
+            int pointsCount = Result.pointsTable.RowCount;
             var indices = ArrayUtils.FillArray(-1, pointsCount);
             foreach (string categoryName in map.Keys)
             {
