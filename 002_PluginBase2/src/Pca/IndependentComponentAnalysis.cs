@@ -221,9 +221,7 @@ namespace PluginBase2.Pca {
             List<double> l0 = new List<double>();
             List<double> l1 = new List<double>();
             for (int j = 0; j < values.Count; j++) {
-                int ind = System.Array.IndexOf(annot[j], allTerms[i]);
-                bool b = ind >= 0;
-                if (b) {
+                if (System.Array.IndexOf(annot[j], allTerms[i]) >= 0) {
                     l0.Add(values[j]);
                 }
                 else {
@@ -360,7 +358,7 @@ namespace PluginBase2.Pca {
             return allPvals[i];
         }
 
-        public double GetDistanceAt(int i) {
+        public double GetDifferenceAt(int i) {
             return allDiffs[i];
         }
 

@@ -68,7 +68,7 @@ namespace PluginBase2.Pca {
                 row[1] = correlations.GetTypeAt(i);
                 row[2] = correlations.GetNameAt(i);
                 row[3] = correlations.GetSizeAt(i);
-                row[4] = correlations.GetDistanceAt(i);
+                row[4] = correlations.GetDifferenceAt(i);
                 row[5] = correlations.GetPvalueAt(i);
                 row[6] = correlations.GetBhAt(i);
                 table.AddRow(row);
