@@ -37,13 +37,13 @@ namespace FloatingTabs {
         /// must not pass NCols and NRows, or the array index fails.
         /// </summary>
         public Rectangle GetTile(int Y, int X, int W, int H) {
-            double x1 = 0, y1 = 0, x2 = 0, y2 = 0;
+            double x1 = 0, y1 = 0, spanWidth = 0, spanHeight = 0;
             for (int n = 0; n < X; n++) x1 += _colSizes[n]*Width;
-            for (int n = X; n < X+W; n++) x2 += _colSizes[n]*Width;
+            for (int n = X; n < X+W; n++) spanWidth += _colSizes[n]*Width;
             for (int n = 0; n < Y; n++) y1 += _rowSizes[n]*Height;
-            for (int n = Y; n < Y+H; n++) y2 += _rowSizes[n]*Height;
+            for (int n = Y; n < Y+H; n++) spanHeight += _rowSizes[n]*Height;
             
-            return new Rectangle((int)x1, (int)y1, (int)x2, (int)y2);
+            return new Rectangle((int)x1, (int)y1, (int)spanWidth, (int)spanHeight);
         }
 
         double[] IniSizes(int n) {

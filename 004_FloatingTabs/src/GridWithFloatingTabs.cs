@@ -45,23 +45,23 @@ namespace FloatingTabs
 
         private void OnNewFloatingTabControl(object sender, (FloatingTabControl f, Rectangle r) tuple)
         {
-            var parentFloatingTabControl = tuple.f;
+            var newFloatingTabControl = tuple.f;
 
             // make a new floating control
-            var floatingTabControlNew = new DockableTabControl(parentFloatingTabControl, null)
+            var newDockableTabControl = new DockableTabControl(newFloatingTabControl, null)
             {
                 Status = DockableControl.States.Windowed
             };
 
             // Bounds are set before arranging so the new window opens where the tab was dropped.
-            floatingTabControlNew.SetWindowBounds(tuple.r);
-            AddGridItem(floatingTabControlNew);
+            newDockableTabControl.SetWindowBounds(tuple.r);
+            AddGridItem(newDockableTabControl);
             ArrangeControls();
-            floatingTabControlNew.BringWindowToFront();
+            newDockableTabControl.BringWindowToFront();
 
-            // The same handlers are attached to the source control passed in the event.
-            parentFloatingTabControl.NewFloatingTabControl += OnNewFloatingTabControl;
-            parentFloatingTabControl.DoDestroy += OnDestroy;
+            // The same handlers are attached to the new control passed in the event.
+            newFloatingTabControl.NewFloatingTabControl += OnNewFloatingTabControl;
+            newFloatingTabControl.DoDestroy += OnDestroy;
         }
     }
 }
