@@ -156,7 +156,6 @@ namespace Utils.Ngs.SiteGraph
                 deletedEdgesInd.Add(Array.BinarySearch(Edges, remove));
             }
 
-            var retGraph = grp;
             var retNodes = new Node[Nodes.Length - updatedEdgesInd.Count];
             new2OldNodes = new Dictionary<Node, Node>(retNodes.Length);
             var retEdges = new Edge[Edges.Length - deletedEdgesInd.Count];
@@ -191,9 +190,9 @@ namespace Utils.Ngs.SiteGraph
                 }
             }
 
-            retGraph.Nodes = retNodes;
-            retGraph.Edges = retEdges;
-            return retGraph;
+            grp.Nodes = retNodes;
+            grp.Edges = retEdges;
+            return grp;
         }
 
 

@@ -224,15 +224,15 @@ namespace Utils.Num.Test.Univariate.TwoSamples {
 				jj++;
 				ms = jj2;
 			}
-			var velike = 0.0;
+			var rankSumX = 0.0;
 			for (j = 0; j <= i - 1; j++) {
 				if (codes[j] == 0) {
-					velike += temp[j];
+					rankSumX += temp[j];
 				}
 			}
 			// U is computed from the rank sum of x. Its mean is n1*n2/2, and sigma includes the
 			// tie correction.
-			u = n1 * n2 + n1 * (n1 + 1) / 2d - velike;
+			u = n1 * n2 + n1 * (n1 + 1) / 2d - rankSumX;
 			mu = n1 * n2 / 2d;
 			var ksi = i * (double)(i * i - 1) / 12.0;
 			for (j = 0; j <= jj - 1; j++) {
