@@ -85,24 +85,24 @@ namespace PluginBasic3
             double[][] stepIntensities;
             // Cloned because GetStepRowInds removes rows from the matrix it gets. The returned
             // indices are mapped back to rows of the unfiltered refData, which is what
-            // atlasMatchCol below is built from.
+            // refMatchIds below is built from.
             var x = GetStepRowInds((IMatrixData)refData.Clone(), minValids, nquantiles, nsteps, out stepIntensities);
             int[][] stepRowInds = x.Item1;
             double[] quantileIntensities = x.Item2;
 
             IMatrixData output = (IMatrixData)inputData[0].Clone();
             var atlasIdToRows = MatchingRowsByName.MapIdToRow(output, atlasMatchingCol, true);
-            var atlasMatchCol = MatchingRowsByName.GetColumnSplitBySemicolon(refData, refMatchingCol);
-            int[][] atlasStepRowInds = GetAtlasStepRowInds(stepRowInds, atlasIdToRows, atlasMatchCol, output);
-            double[][] correlations = new double[output.ColumnCount][];
-            double[] inversePers = new double[output.ColumnCount];
+            var refMatchIds = MatchingRowsByName.GetColumnSplitBySemicolon(refData, refMatchingCol);
+            int[][] atlasStepRowInds = GetAtlasStepRowInds(stepRowInds, atlasIdToRows, refMatchIds, output);
+            double[][] quantileCoverages = new double[output.ColumnCount][];
+            double[] columnCorrelations = new double[output.ColumnCount];
             double[] quantileLowerEdge = new double[output.ColumnCount];
             for (int i = 0; i < output.ColumnCount; i++)
             {
                 // The lower edge is the intensity at which cumulative coverage reaches 3 %.
                 var p = ProcessColumn(output.Values.GetColumn(i).ToArray(), atlasStepRowInds, stepIntensities, 3, quantileIntensities);
-                correlations[i] = p.Item1;
-                inversePers[i] = p.Item2;
+                quantileCoverages[i] = p.Item1;
+                columnCorrelations[i] = p.Item2;
                 quantileLowerEdge[i] = p.Item3;
             }
             IMatrixData prm = (IMatrixData)refData.CreateNewInstance();
@@ -128,18 +128,18 @@ namespace PluginBasic3
                 {
                     // Quantile j goes to row nquantiles - j, so the lowest-intensity quantile (j =
                     // 0) lands on the row named q1, which is listed last.
-                    prm.Values[nquantiles - j, i] = correlations[i][j];
-                    sum += correlations[i][j];
+                    prm.Values[nquantiles - j, i] = quantileCoverages[i][j];
+                    sum += quantileCoverages[i][j];
                 }
                 prm.Values[0, i] = sum;
                 quantSum[i] = sum;
-                prm.Values[nquantiles + 1, i] = inversePers[i];
+                prm.Values[nquantiles + 1, i] = columnCorrelations[i];
                 prm.Values[nquantiles + 2, i] = quantileLowerEdge[i];
             }
             output.AddNumericRow(sumQuantName, sumQuantName, quantSum);
             // The row named Correlation receives the per-column correlation returned by
             // ProcessColumn.
-            output.AddNumericRow(corrName, corrName, inversePers);
+            output.AddNumericRow(corrName, corrName, columnCorrelations);
             supplTables = new IMatrixData[] { prm };
             return output;
         }
