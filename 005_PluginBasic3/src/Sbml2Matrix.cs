@@ -59,8 +59,8 @@ namespace PluginBasic3 {
                     // Modifiers supply the protein columns: their names and their Uniprot IDs.
                     // Products and reactants below supply only names and ChEBI IDs.
                     if (sbmlReaction.Modifiers != null) {
-                        foreach (string product in sbmlReaction.Modifiers) {
-                            SbmlSpecies s = model.Species[model.Id2SpeciesInd[product]];
+                        foreach (string modifier in sbmlReaction.Modifiers) {
+                            SbmlSpecies s = model.Species[model.Id2SpeciesInd[modifier]];
                             namesUnits.Add(s.Name);
                             foreach (string u in s.Uniprot) {
                                 uniprotUnits.Add(u);
