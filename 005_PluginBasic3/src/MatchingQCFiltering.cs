@@ -463,7 +463,6 @@ namespace PluginBasic3 {
                 }
                 var matrixname = "Matrix Name";
                 var matrixdescription = "Description";
-                var stringcolumnnames = retmat;
                
                 // The base matrix serves as the template for the new matrix. The main values and
                 // column order come from the merge above.
@@ -483,7 +482,7 @@ namespace PluginBasic3 {
                 
                 // One "Matrix Name" entry per row, holding the name of the input that row came
                 // from.
-                ret_m.AddStringColumn(matrixname, matrixname,  stringcolumnnames);
+                ret_m.AddStringColumn(matrixname, matrixname,  retmat);
                 // Adds annotation rows with one entry per result column, in columnNames order.
                 ret_m.AddNumericRow(name, name, retrname);
                 ret_m.AddCategoryRow(name2, name2, retqr);
@@ -745,9 +744,9 @@ namespace PluginBasic3 {
                 var matrixdescription = "Description";
                 // Row labels follow the same stacking order as the values: base, then other, then
                 // other2. The total length is n_tot.
-                var stringcolumnnames = retmat.Concat(other_mat).ToArray();
+                var rowMatrixNames = retmat.Concat(other_mat).ToArray();
                 
-                stringcolumnnames = stringcolumnnames.Concat(other2_mat).ToArray();
+                rowMatrixNames = rowMatrixNames.Concat(other2_mat).ToArray();
                 var ret_m = PerseusUtils.CreateMatrixData(inputData[0], values, columnNames.ToList());
                 ret_m.NumericColumnNames = new List<string>(numericcolumns);
                 ret_m.NumericColumnDescriptions = ret_m.NumericColumnNames;
@@ -764,7 +763,7 @@ namespace PluginBasic3 {
 
                 // The three-input branch adds only this column. It adds no Filter, qsum or corr
                 // rows.
-                ret_m.AddStringColumn(matrixname, matrixname, stringcolumnnames);
+                ret_m.AddStringColumn(matrixname, matrixname, rowMatrixNames);
                 stringColumnNames.Add(matrixname);
 
 
