@@ -66,11 +66,11 @@ namespace PluginBasic3
             // The default ticks every main column and no numeric column in both choices. With more
             // than 16 main columns, say 20, the reporter choice starts with 20 entries, and
             // ProcessData reports the plex error until the user narrows it.
-            var atpBoth = ArrayUtils.ConsecutiveInts(mdata.ColumnCount);
+            var allMainColumns = ArrayUtils.ConsecutiveInts(mdata.ColumnCount);
             var parameters = new Parameter[]
             {
-                new MultiChoiceParam("Intensity") {Value = atpBoth, Values = names, Help=""},
-                new MultiChoiceParam("Reporter Intensities n-plex") {Values = names, Value = atpBoth, Help=""},
+                new MultiChoiceParam("Intensity") {Value = allMainColumns, Values = names, Help=""},
+                new MultiChoiceParam("Reporter Intensities n-plex") {Values = names, Value = allMainColumns, Help=""},
 
             };
             return new Parameters(parameters);
