@@ -1021,8 +1021,7 @@ namespace PerseusLib.Forms
                             // callback captures its own index; capturing j directly would give
                             // every callback the final value of j.
                             var resultId = j;
-                            var iar = resultList[resultId];
-                            dataMainControl.SetResultControl(iar, data => SetResultControl(data, dnode, resultId));
+                            dataMainControl.SetResultControl(resultList[resultId], data => SetResultControl(data, dnode, resultId));
                         }
                     }
                     resultsControl.AddControl(dataMainControl, dnode.GetDisplayName(UseAlternativeNames), dnode.FillColor.ToColor());
@@ -1062,7 +1061,7 @@ namespace PerseusLib.Forms
             {
                 return;
             }
-            MatrixData d = WorkflowModel.Paste(SetStatusString, SetProgress, (PerseusPasteMatrixParam)(PerseusPasteMatrixParamWf)parameters.GetParam("Load"), s);
+            MatrixData d = WorkflowModel.Paste(SetStatusString, SetProgress, (PerseusPasteMatrixParam)parameters.GetParam("Load"), s);
             AddNewData(d);
         }
 
@@ -1106,8 +1105,8 @@ namespace PerseusLib.Forms
             AddActivitiesWithHeading(activities.GetPluginsOfType<IMergeWithMatrix>(), tab1, clickMergeWithMatrix, "Merge with matrix", new Bitmap(Resources.processing, 30, 30), $"perseus{Path.DirectorySeparatorChar}headingOrderMRIMergeWithMatrix.txt");
             AddActivitiesWithHeading(activities.GetPluginsOfType<IAnalysis>(), tab1, clickAnalysis, "Analysis", new Bitmap(Resources.multProc, 30, 30), $"perseus{Path.DirectorySeparatorChar}headingOrderMRIAnalysis.txt");
             AddActivitiesWithHeading(activities.GetPluginsOfType<IMultiProcessing>(), tab1, clickMultiProcessing, "Multi-proc.", new Bitmap(Resources.multProc, 30, 30), $"perseus{Path.DirectorySeparatorChar}headingOrderMRIMultiProcessing.txt");
-            ua = activities.GetPluginsOfType<IExport>();
-            AddActivities(ua, tab1, clickExport, "Export", new Bitmap(Resources.export, 30, 30));
+            IActivity[] ea = activities.GetPluginsOfType<IExport>();
+            AddActivities(ea, tab1, clickExport, "Export", new Bitmap(Resources.export, 30, 30));
         }
 
         private void AddActivities(IActivity[] activities, CommandTabControl tab1, Action<object> click, string header, Image image)
@@ -1146,8 +1145,7 @@ namespace PerseusLib.Forms
             {
                 buttons.AddRange(AddToSubMenu1(heading, section1, PerseusConstants.GetActivitiesByHeading(heading, activities), click));
             }
-            var mrt = PerseusConstants.GetActivitiesWithoutHeading(activities);
-            buttons.AddRange(AddSubMenuRemaining(mrt, click, section1));
+            buttons.AddRange(AddSubMenuRemaining(PerseusConstants.GetActivitiesWithoutHeading(activities), click, section1));
             AddButtons(buttons, section1);
         }
 
@@ -1258,8 +1256,7 @@ namespace PerseusLib.Forms
             {
                 buttons.AddRange(AddToSubMenu1(heading, section1, PerseusConstants.GetActivitiesByHeading(heading, activities), o => Visualization(PerseusConstants.CreateVisualization(GetName(o)))));
             }
-            var mrt = PerseusConstants.GetActivitiesWithoutHeading(activities);
-            buttons.AddRange(AddSubMenuRemaining(mrt, o => Visualization(PerseusConstants.CreateVisualization(GetName(o))), section1));
+            buttons.AddRange(AddSubMenuRemaining(PerseusConstants.GetActivitiesWithoutHeading(activities), o => Visualization(PerseusConstants.CreateVisualization(GetName(o))), section1));
             AddButtons(buttons, section1);
         }
 
