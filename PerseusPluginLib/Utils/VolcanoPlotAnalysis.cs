@@ -76,15 +76,15 @@ namespace PerseusPluginLib.Utils{
 				return 0;
 			}
 			double threshold = obs[0] / 2;
-			int nRand = 0;
+			int randAtOrBelow = 0;
 			for (int k = 0; k < obs.Length; k++){
 				if (k + 1 < obs.Length && obs[k + 1] == obs[k]){
 					continue;
 				}
-				while (nRand < randSorted.Length && randSorted[nRand] <= obs[k]){
-					nRand++;
+				while (randAtOrBelow < randSorted.Length && randSorted[randAtOrBelow] <= obs[k]){
+					randAtOrBelow++;
 				}
-				if ((double) nRand / Math.Max(nrand, 1) / (k + 1) <= fdr){
+				if ((double) randAtOrBelow / Math.Max(nrand, 1) / (k + 1) <= fdr){
 					threshold = obs[k];
 				}
 			}
