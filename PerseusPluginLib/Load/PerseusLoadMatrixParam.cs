@@ -59,14 +59,14 @@ namespace PerseusPluginLib.Load{
 		private static string ReadHeaderText(string file){
 			StringBuilder text = new StringBuilder();
 			using (StreamReader reader = new StreamReader(file)){
-				bool header = false;
+				bool headerSeen = false;
 				string line;
 				while ((line = reader.ReadLine()) != null){
 					bool comment = TabSep.IsComment(line, PerseusUtils.commentPrefix, PerseusUtils.commentPrefixExceptions);
-					if (!comment && header){
+					if (!comment && headerSeen){
 						break;
 					}
-					header |= !comment;
+					headerSeen |= !comment;
 					text.AppendLine(line);
 				}
 			}
