@@ -105,7 +105,7 @@ namespace PluginBase.NgsUpload {
             
             // The value is the index into the "Experiment" values: 0 is gene expression, 1 is
             // isoform/splice-event expression.
-            switch (((Parameter<int>)paramWithSubParams).Value) {
+            switch (paramWithSubParams.Value) {
                 case 0 : //gene expression
                     NgsActivity.GeneExpression(mdata, processInfo,  
                                                subParams.GetParam<string[]>("Files").Value,

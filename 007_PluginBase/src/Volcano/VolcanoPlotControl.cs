@@ -480,7 +480,7 @@ namespace PluginBase.Volcano
         /// </summary>
         private int[] GetPointIndices2(IList<int> rows)
         {
-            int n = (int) result.pointsTable.RowCount;
+            int n = result.pointsTable.RowCount;
             if (rows.Count == 0)
             {
                 return ArrayUtils.FillArray(-1, n);
@@ -513,7 +513,7 @@ namespace PluginBase.Volcano
         public int[] GetIndicesOf(IMatrixData data, string[] categoryNames, string[] values)
         {
             Dictionary<string, Dictionary<string, int>> map = HistogramControl.CreateMap(categoryNames, values);
-            var n = (int) result.pointsTable.RowCount;
+            var n = result.pointsTable.RowCount;
             int[] res = ArrayUtils.FillArray(-1, n);
             foreach (var cn in map.Keys)
             {
