@@ -288,17 +288,17 @@ namespace PluginBase.SeqLogo{
         }
 
         private void ExportAaPvalsButton_OnClick(object sender, EventArgs e, IMatrixData template) {
-            IMatrixData data = (IMatrixData)((IData)template).CreateNewInstance();
-            ((IDataWithAnnotationRows)data).ColumnNames = new List<string>();
-            ((IDataWithAnnotationRows)data).ColumnDescriptions = new List<string>();
+            IMatrixData data = (IMatrixData)template.CreateNewInstance();
+            data.ColumnNames = new List<string>();
+            data.ColumnDescriptions = new List<string>();
             // The window is assumed symmetric around position 0: an odd width of 2*winSize+1 gives
             // columns "Position -winSize" to "Position winSize", for example width 15 gives -7 to
             // 7. Every motif is read with the dimensions of pValues[0], so an empty pValues array
             // fails here.
             int winSize = pValues[0].GetLength(1) / 2;
             for (int i = -winSize; i <= winSize; i++) {
-                ((IDataWithAnnotationRows)data).ColumnNames.Add("Position " + i);
-                ((IDataWithAnnotationRows)data).ColumnDescriptions.Add("Position " + i);
+                data.ColumnNames.Add("Position " + i);
+                data.ColumnDescriptions.Add("Position " + i);
             }
             // Motifs are stacked vertically, one block of residue rows per motif. With 3 motifs
             // and 20 residues this is 60 rows by one column per position.
@@ -334,8 +334,8 @@ namespace PluginBase.SeqLogo{
                     sumLength += row_names.Length;
                 }
             }
-            ((IDataWithAnnotationColumns)data).AddCategoryColumn("Amino acid", "", aas);
-            ((IDataWithAnnotationColumns)data).AddCategoryColumn("Motif name", "", category);
+            data.AddCategoryColumn("Amino acid", "", aas);
+            data.AddCategoryColumn("Motif name", "", category);
             createNewMatrix(data);
         }
 

@@ -41,7 +41,7 @@ namespace PluginBase.Test
 			// Category rows are read through IDataWithAnnotationRows.
 			var firstGroupParameters = new SingleChoiceParam("Grouping")
 			{
-				Values = (mdata as IDataWithAnnotationRows).CategoryRowNames,
+				Values = mdata.CategoryRowNames,
 			};
 			return new Parameters(firstGroupParameters,
 				new DoubleParam("FDR", 0.05)
@@ -53,7 +53,7 @@ namespace PluginBase.Test
 		{
 			double fdr = param.GetParam<double>("FDR").Value;
 			int groupInd = param.GetParam<int>("Grouping").Value;
-			var annotRow = (mdata as IDataWithAnnotationRows).GetCategoryRowAt(groupInd);
+			var annotRow = mdata.GetCategoryRowAt(groupInd);
 			var groupNames = ArrayUtils.UniqueValuesPreserveOrder(ArrayUtils.Concat(annotRow));
 			var colInds = PerseusPluginUtils.GetMainColIndices(annotRow, groupNames);
 			double percentile = 1 - fdr;
@@ -145,16 +145,16 @@ namespace PluginBase.Test
 			// Values become one column per group, so the annotation rows no longer apply and are
 			// cleared.
 			mdata.Values.Set(pWithSign);
-			(mdata as IDataWithAnnotationRows).ClearAnnotationRows();
-			(mdata as IDataWithAnnotationRows).ColumnNames = new List<string>(groupNames);
-			(mdata as IDataWithAnnotationRows).ColumnDescriptions = new List<string>(groupNames);
+			mdata.ClearAnnotationRows();
+			mdata.ColumnNames = new List<string>(groupNames);
+			mdata.ColumnDescriptions = new List<string>(groupNames);
 
 			var pairsString = new string[signPairs.Length];
 			for (int i = 0; i < pairsString.Length; i++)
 			{
 				pairsString[i] = signPairs[i] == null ? "" : StringUtils.Concat(";", signPairs[i]);
 			}
-			(mdata as IDataWithAnnotationColumns).AddStringColumn("Significant pairs", "Significant pairs", pairsString);
+			mdata.AddStringColumn("Significant pairs", "Significant pairs", pairsString);
 		}
 
 		private static double[] GetValues(int row, IEnumerable<int> cols, IMatrixData data)

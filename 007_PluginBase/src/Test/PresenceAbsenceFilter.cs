@@ -48,7 +48,7 @@ namespace PluginBase.Test {
             // Sub-parameter set i belongs to category row i, so the group list follows whichever
             // grouping is picked.
             var presenceParam = (new SingleChoiceWithSubParams("Grouping for presence") {
-                Values = (mdata as IDataWithAnnotationRows).CategoryRowNames,
+                Values = mdata.CategoryRowNames,
                 SubParams = GetFirstGroupParameters(mdata)
 
             });
@@ -56,7 +56,7 @@ namespace PluginBase.Test {
             presenceParam.ParamNameWidth = 120;
             presenceParam.TotalWidth = totWidth;
             var absenceParam = (new SingleChoiceWithSubParams("Grouping for absence") {
-                Values = (mdata as IDataWithAnnotationRows).CategoryRowNames,
+                Values = mdata.CategoryRowNames,
                 SubParams = GetSecondGroupParameters(mdata)
             });
             absenceParam.Help = "";
@@ -160,9 +160,9 @@ namespace PluginBase.Test {
             int groupInd = fp.Value;
             Parameters firstGroupParams = fp.GetSubParameters();
             int[] fvalues1 = firstGroupParams.GetParam<int[]>("Present in").Value;
-            var groupNames = ArrayUtils.UniqueValuesPreserveOrder(ArrayUtils.Concat((mdata as IDataWithAnnotationRows).GetCategoryRowAt(groupInd)));
+            var groupNames = ArrayUtils.UniqueValuesPreserveOrder(ArrayUtils.Concat(mdata.GetCategoryRowAt(groupInd)));
             // Column indices from all selected groups are merged into one flat list.
-            int[][] colInds = PerseusPluginUtils.GetMainColIndices((mdata as IDataWithAnnotationRows).GetCategoryRowAt(groupInd), ArrayUtils.SubArray(groupNames, fvalues1));
+            int[][] colInds = PerseusPluginUtils.GetMainColIndices(mdata.GetCategoryRowAt(groupInd), ArrayUtils.SubArray(groupNames, fvalues1));
             int[] presenceColInds = ArrayUtils.Concat(colInds);
             return presenceColInds;
         }
@@ -176,8 +176,8 @@ namespace PluginBase.Test {
             int groupInd = fp.Value;
             Parameters firstGroupParams = fp.GetSubParameters();
             int[] fvalues1 = firstGroupParams.GetParam<int[]>("Absent in").Value;
-            var groupNames = ArrayUtils.UniqueValuesPreserveOrder(ArrayUtils.Concat((mdata as IDataWithAnnotationRows).GetCategoryRowAt(groupInd)));
-            int[][] colInds = PerseusPluginUtils.GetMainColIndices((mdata as IDataWithAnnotationRows).GetCategoryRowAt(groupInd), ArrayUtils.SubArray(groupNames, fvalues1));
+            var groupNames = ArrayUtils.UniqueValuesPreserveOrder(ArrayUtils.Concat(mdata.GetCategoryRowAt(groupInd)));
+            int[][] colInds = PerseusPluginUtils.GetMainColIndices(mdata.GetCategoryRowAt(groupInd), ArrayUtils.SubArray(groupNames, fvalues1));
             int[] absenceColInds = ArrayUtils.Concat(colInds);
             return absenceColInds;
         }
