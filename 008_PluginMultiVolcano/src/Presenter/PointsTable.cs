@@ -89,10 +89,9 @@ namespace PluginMultiVolcano.Presenter{
             table.AddColumn("Symbol color", 60, ColumnType.Color, "");
             // Stored values index SymbolType.allSymbols, and the symbol is drawn in white on
             // selected rows so it stays readable.
-            table.AddColumn("Symbol type", 60, ColumnType.Integer, "", ( g1,  selected,  o, width, x, y) => {
-                var g = (IGraphics)g1;
-                var name = (int)o;
-                var symUse = SymbolType.allSymbols[name];
+            table.AddColumn("Symbol type", 60, ColumnType.Integer, "", ( g,  selected,  o, width, x, y) => {
+                var symbolIndex = (int)o;
+                var symUse = SymbolType.allSymbols[symbolIndex];
                 if (selected){
                     symUse.Draw(13, x + 9, y + 11, g, Pens2.White, Brushes2.White);
                 }
