@@ -190,9 +190,9 @@ namespace PluginMultiVolcano.Presenter
         {
             // A network is built only when the view supplies its parameters; otherwise the request
             // is ignored.
-            if (_mainView.TryGetCreateNetworkParameters(out var withDifference, out var singleGraph, out var pvalueCutoff))
+            if (_mainView.TryGetCreateNetworkParameters(out var useRightSideOnly, out var removeSelfEdges, out var correlationThreshold))
             {
-                var network = Lib.Utils.CreateNetwork(_mdata, Results, _geneColumn, withDifference, singleGraph, pvalueCutoff);
+                var network = Lib.Utils.CreateNetwork(_mdata, Results, _geneColumn, useRightSideOnly, removeSelfEdges, correlationThreshold);
                 _newData(network);
             }
         }
