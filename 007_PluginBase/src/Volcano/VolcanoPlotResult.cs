@@ -215,9 +215,9 @@ namespace PluginBase.Volcano {
 			var typeIndex = table.GetColumnIndex("Symbol type");
 			var sizeIndex = table.GetColumnIndex("Symbol size");
 			var showLabelIndex = table.GetColumnIndex("Show label");
-			var categoryIndices = new int[matrixData.StringColumnNames.Count];
-			for (var i = 0; i < categoryIndices.Length; i++)
-				categoryIndices[i] = table.GetColumnIndex(matrixData.StringColumnNames[i]);
+			var stringIndices = new int[matrixData.StringColumnNames.Count];
+			for (var i = 0; i < stringIndices.Length; i++)
+				stringIndices[i] = table.GetColumnIndex(matrixData.StringColumnNames[i]);
 			var annotCategoryIndices = new int[matrixData.CategoryColumnNames.Count];
 			for (var i = 0; i < annotCategoryIndices.Length; i++)
 				annotCategoryIndices[i] = table.GetColumnIndex(matrixData.CategoryColumnNames[i]);
@@ -237,7 +237,7 @@ namespace PluginBase.Volcano {
 				row["-Log(P-value)"] = lgPvals[i];
 				row["Difference"] = diffs[i];
 				for (var j = 0; j < matrixData.StringColumnNames.Count; j++)
-					row[categoryIndices[j]] = matrixData.StringColumns[j][i];
+					row[stringIndices[j]] = matrixData.StringColumns[j][i];
 				// Every point starts as a dark grey symbol of type 1 and size 4 with no label; the
 				// plot control may change these later per row.
 				row[colorIndex] = Color2.DarkGray;
