@@ -41,10 +41,10 @@ namespace PluginMultiVolcano{
     }
     
     public Matrix Transform(int row,int col){
-      Matrix axesTrafo = Axes[row, col].DataTransform;
-      Matrix axestrafo = AxesTransform(row, col);
-      axestrafo.Multiply(axesTrafo);
-      return axestrafo;
+      Matrix dataTrafo = Axes[row, col].DataTransform;
+      Matrix axesTrafo = AxesTransform(row, col);
+      axesTrafo.Multiply(dataTrafo);
+      return axesTrafo;
     }
 
     public void TransformPoints(System.Drawing.PointF[] points, int row, int col){
