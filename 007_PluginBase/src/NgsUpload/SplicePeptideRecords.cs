@@ -223,10 +223,10 @@ namespace PluginBase.NgsUpload
                 {
                     continue;
                 }
-                int id = 3;
+                int codonLength = 3;
                 // Segments of three bases or fewer at either end cover at most one codon and are
                 // rejected.
-                if (ends[0] - starts[0] <= id || ends[ends.Length - 1] - starts[starts.Length - 1] <= id)
+                if (ends[0] - starts[0] <= codonLength || ends[ends.Length - 1] - starts[starts.Length - 1] <= codonLength)
                 {
                     continue;
                 }
