@@ -51,11 +51,11 @@ namespace PluginBase.Aaseq {
                 }
             }
             // Sized by RowCount while the loop runs over the column length, so both must agree.
-            var greater = new double[mdata.RowCount];
+            var gravy = new double[mdata.RowCount];
             for (int r = 0; r < sequences.Length; r++) {
-                greater[r] = CalcGravy(sequences[r]);
+                gravy[r] = CalcGravy(sequences[r]);
             }
-            mdata.AddNumericColumn("GRAVY", "GRAVY", greater);
+            mdata.AddNumericColumn("GRAVY", "GRAVY", gravy);
         }
 
         private static double CalcGravy(string s) {
