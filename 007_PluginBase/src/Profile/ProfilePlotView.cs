@@ -328,9 +328,9 @@ namespace PluginBase.Profile {
 			var factor = (double)width / (EndColExclusive - StartCol);
 			if (lineWidth > 0) {
 				for (var i = StartCol; i < EndColExclusive - 1; i++) {
-					var y1 = (int)((i - StartCol + 0.5) * factor);
-					var y2 = (int)((i - StartCol + 1.5) * factor);
-					PaintProfile(g, profile[i], profile[i + 1], y1, y2, p);
+					var x1 = (int)((i - StartCol + 0.5) * factor);
+					var x2 = (int)((i - StartCol + 1.5) * factor);
+					PaintProfile(g, profile[i], profile[i + 1], x1, x2, p);
 				}
 			}
 			for (var j = StartCol; j < EndColExclusive; j++) {
@@ -371,15 +371,15 @@ namespace PluginBase.Profile {
 				var d = ToView(v);
 				// The box spans from 0.3 to 0.7 of the column width, and the whiskers run along
 				// the centre at 0.5.
-				var y1 = (int)((i - StartCol + 0.3) * factor);
-				var y2 = (int)((i - StartCol + 0.5) * factor);
-				var y3 = (int)((i - StartCol + 0.7) * factor);
-				g.DrawRectangle(p, y1, d[3], y3 - y1, d[1] - d[3]);
-				g.DrawLine(p, y1, d[2], y3, d[2]);
-				g.DrawLine(p, y1, d[0], y3, d[0]);
-				g.DrawLine(p, y1, d[4], y3, d[4]);
-				g.DrawLine(p, y2, d[0], y2, d[1]);
-				g.DrawLine(p, y2, d[3], y2, d[4]);
+				var x1 = (int)((i - StartCol + 0.3) * factor);
+				var x2 = (int)((i - StartCol + 0.5) * factor);
+				var x3 = (int)((i - StartCol + 0.7) * factor);
+				g.DrawRectangle(p, x1, d[3], x3 - x1, d[1] - d[3]);
+				g.DrawLine(p, x1, d[2], x3, d[2]);
+				g.DrawLine(p, x1, d[0], x3, d[0]);
+				g.DrawLine(p, x1, d[4], x3, d[4]);
+				g.DrawLine(p, x2, d[0], x2, d[1]);
+				g.DrawLine(p, x2, d[3], x2, d[4]);
 			}
 		}
 
@@ -478,8 +478,8 @@ namespace PluginBase.Profile {
 				return;
 			var factor = (double)width / (EndColExclusive - StartCol);
 			for (var i = StartCol; i < EndColExclusive; i++) {
-				var y = (int)((i - StartCol + 0.5) * factor);
-				g.DrawLine(p, y, 0, y, height);
+				var x = (int)((i - StartCol + 0.5) * factor);
+				g.DrawLine(p, x, 0, x, height);
 			}
 		}
 
