@@ -242,10 +242,10 @@ namespace PluginBase.Test
                 // strings must match the dictionary keys in GetCorrelationPValMethod exactly.
                 CorrelationFormula pValMethod = GetCorrelationPValMethod(atype.GetSubParameters().GetParam("Type").StringValue);
 
-                var pple = atype.GetSubParameters();
-                bool toLog = pple.GetParam<bool>("-Log10").Value;
+                var subParams = atype.GetSubParameters();
+                bool toLog = subParams.GetParam<bool>("-Log10").Value;
 
-                var trunction = pple.GetParamWithSubParams<int>("Use for truncation");
+                var trunction = subParams.GetParamWithSubParams<int>("Use for truncation");
 
                 var testType = trunction.Value == 0 ? TestTruncation.Pvalue : trunction.Value == 1 ? TestTruncation.Fdr_BenjaminiHochberg : TestTruncation.Fdr_BenjaminiHochberg_PermutationBased;
 

@@ -188,8 +188,8 @@ namespace PluginMultiVolcano.Views {
 
                 foreach (var tup in tobedrawnLater) {
                     var point = tup.Item1;
-                    var miraclePen = tup.Item2;
-                    g.FillRectangle(new Brush2(miraclePen.Color), point.X, point.Y, 4, 4);
+                    var pen = tup.Item2;
+                    g.FillRectangle(new Brush2(pen.Color), point.X, point.Y, 4, 4);
                 }
 
                 DrawS0Curve(k, screen, row, col, g);
