@@ -51,8 +51,7 @@ namespace PluginBase.PunchcardChart {
                             list.Add(i);
                         }
                     }
-                    int[] array = list.ToArray();
-                    return array;
+                    return list.ToArray();
                 }
             }
             set {
@@ -81,8 +80,7 @@ namespace PluginBase.PunchcardChart {
                             list.Add(i);
                         }
                     }
-                    int[] array = list.ToArray();
-                    return array;
+                    return list.ToArray();
                 }
             }
             set {

@@ -163,8 +163,7 @@ namespace PluginBase.Test {
             var groupNames = ArrayUtils.UniqueValuesPreserveOrder(ArrayUtils.Concat(mdata.GetCategoryRowAt(groupInd)));
             // Column indices from all selected groups are merged into one flat list.
             int[][] colInds = PerseusPluginUtils.GetMainColIndices(mdata.GetCategoryRowAt(groupInd), ArrayUtils.SubArray(groupNames, fvalues1));
-            int[] presenceColInds = ArrayUtils.Concat(colInds);
-            return presenceColInds;
+            return ArrayUtils.Concat(colInds);
         }
 
         /// <summary>
@@ -178,8 +177,7 @@ namespace PluginBase.Test {
             int[] fvalues1 = firstGroupParams.GetParam<int[]>("Absent in").Value;
             var groupNames = ArrayUtils.UniqueValuesPreserveOrder(ArrayUtils.Concat(mdata.GetCategoryRowAt(groupInd)));
             int[][] colInds = PerseusPluginUtils.GetMainColIndices(mdata.GetCategoryRowAt(groupInd), ArrayUtils.SubArray(groupNames, fvalues1));
-            int[] absenceColInds = ArrayUtils.Concat(colInds);
-            return absenceColInds;
+            return ArrayUtils.Concat(colInds);
         }
     }
 }

@@ -500,8 +500,7 @@ namespace PluginBase.Volcano
                 values[i] = (string) model.GetEntry(index, column2);
             }
 
-            int[] r = GetIndicesOf(result.matrixData, catNames, values);
-            return r;
+            return GetIndicesOf(result.matrixData, catNames, values);
         }
 
         /// <summary>
