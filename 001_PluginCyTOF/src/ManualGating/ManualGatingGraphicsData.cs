@@ -1778,8 +1778,7 @@ namespace PluginCyTOF.ManualGating
                 types[i] = (string)model.GetEntry(row, typeInd);
                 names[i] = (string)model.GetEntry(row, nameInd);
             }
-            int[] indices = GetIndicesOf(Result.mdata, types, names);
-            return indices;
+            return GetIndicesOf(Result.mdata, types, names);
         }
         /// <summary>
         /// The result has one slot per row of pointsTable, starting at -1, and takes the map value
