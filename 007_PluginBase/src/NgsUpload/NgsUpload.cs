@@ -56,7 +56,7 @@ namespace PluginBase.NgsUpload {
                 SubParams = new[] { geneExpressionParams, proteomicsParams }
             },
                 new FileParam("Genome annotation") { Filter = "Zipped gtf (*.gtf.gz)|*.gtf.gz|Gtf (*.gtf)|*.gtf|Binary gtf (*.gtf.bin.gz)|*.gtf.bin.gz", Help = "Please specify here the name of the File to be uploaded including its full path." },
-                new IntParam("Minimum MAPinq Quality", 13) { Help = "Keep all reads with mapping quality equal or more than this parameter. By definition, the value equals -10*log10(P{mapping position is wrong}), rounded to the nearest integer. The default value 13 corresponds to 0.05 probability of wrong mapping. Any value which is out of the range [0,255], will be considered as 13 by default." },
+                new IntParam("Minimum MAPQ Quality", 13) { Help = "Keep all reads with mapping quality equal or more than this parameter. By definition, the value equals -10*log10(P{mapping position is wrong}), rounded to the nearest integer. The default value 13 corresponds to 0.05 probability of wrong mapping. Any value which is out of the range [0,255], will be considered as 13 by default." },
                 new SingleChoiceWithSubParams("Strand specificity") { Values = new[] { "Not stranded", "Stranded (sense)", "Stranded (antisense)" }, ParamNameWidth = 150, TotalWidth = 500, Help = "Depending on which RNA library preparation method was used, reads will mostly be aligned to the same (sense) or opposite (anti-sense) strand as the feature. Alternatively reads can be aligned to both strands (not stranded). If you don't know which method was used specify the \"Not stranded\".", SubParams = new[] { new Parameters(), new Parameters(), new Parameters() } },
                 new BoolParam("Include uncertain reads", false) { Help = "Reads, which crossing the annotated splice events, the start or end boarder of a feature, should be included or not?" },
                 new IntParam("Number of threads", 1) {Help = "It's worth to use the same number of threads as number of BAM files"}
@@ -73,7 +73,7 @@ namespace PluginBase.NgsUpload {
             var geneExpressionParams = new Parameters(
                 new MultiFileParam("Files") { Filter = "BAM (Binary Sequence Alignment/Map) (*.bam)|*.bam", Help = "Please specify here names of files to be uploaded including its full path." },
                 new SingleChoiceWithSubParams("Strand specificity") { Values = new[] { "Not stranded", "Stranded (sense)", "Stranded (antisense)" }, ParamNameWidth = 150, TotalWidth = 500, Help = "Depending on which RNA library preparation method was used, reads will mostly be aligned to the same (sense) or opposite (anti-sense) strand as the feature. Alternatively reads can be aligned to both strands (not stranded). If you don't know which method was used specify the \"Not stranded\".", SubParams = new[] { new Parameters(), new Parameters(), new Parameters() } },
-                new IntParam("Minimum MAPinq Quality", 13) { Help = "Keep all reads with mapping quality equal or more than this parameter. By definition, the value equals -10*log10(P{mapping position is wrong}), rounded to the nearest integer. The default value 13 corresponds to 0.05 probability of wrong mapping. Any value which is out of the range [0,255], will be considered as 13 by default." },
+                new IntParam("Minimum MAPQ Quality", 13) { Help = "Keep all reads with mapping quality equal or more than this parameter. By definition, the value equals -10*log10(P{mapping position is wrong}), rounded to the nearest integer. The default value 13 corresponds to 0.05 probability of wrong mapping. Any value which is out of the range [0,255], will be considered as 13 by default." },
                 new BoolParam("Include uncertain reads", false) { Help = "Reads, which crossing the annotated splice events, the start or end boarder of a feature, should be included or not?" },
                 new FileParam("Genome annotation") { Filter = "Zipped gtf (*.gtf.gz)|*.gtf.gz|Gtf (*.gtf)|*.gtf|Binary gtf (*.gtf.bin.gz)|*.gtf.bin.gz", Help = "Please specify here the name of the File to be uploaded including its full path." },
                 new SingleChoiceWithSubParams("Feature type name") { Values = new[] { "Exons", "CDSs" }, ParamNameWidth = 150, TotalWidth = 500, Help = "", SubParams = new[] { new Parameters(), new Parameters() } }
@@ -110,7 +110,7 @@ namespace PluginBase.NgsUpload {
                     NgsActivity.GeneExpression(mdata, processInfo,  
                                                subParams.GetParam<string[]>("Files").Value,
                                                _strandL[param.GetParam<int>("Strand specificity").Value],
-                                               param.GetParam<int>("Minimum MAPinq Quality").Value,
+                                               param.GetParam<int>("Minimum MAPQ Quality").Value,
                                                param.GetParam<bool>("Include uncertain reads").Value,
                                                param.GetParam<string>("Genome annotation").Value,
                                                _featureL[subParams.GetParam<int>("Feature type name").Value]
@@ -122,7 +122,7 @@ namespace PluginBase.NgsUpload {
                                                       subParams.GetParam<string[]>("Transcriptomics Files").Value,
                                                       subParams.GetParam<string>("Genome sequence").Value,
                                                       _strandL[param.GetParam<int>("Strand specificity").Value],
-                                                      param.GetParam<int>("Minimum MAPinq Quality").Value,
+                                                      param.GetParam<int>("Minimum MAPQ Quality").Value,
                                                       param.GetParam<bool>("Include uncertain reads").Value,
                                                       param.GetParam<string>("Genome annotation").Value
                                                       );                   
