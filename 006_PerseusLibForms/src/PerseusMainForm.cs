@@ -227,6 +227,9 @@ namespace PerseusLib.Forms {
             set => workflowModel.folderPath = value;
         }
 
+        /// <summary>Whether the session has a folder that still exists; without one, Save asks where to save.</summary>
+        private bool HasSessionFolder => !string.IsNullOrEmpty(FolderPath) && Directory.Exists(FolderPath);
+
         /// <summary>
         /// Items appear in the order they are added. Export, Import and Create annotation exist
         /// only when advanced features are enabled, and Exit is always last.
@@ -349,7 +352,7 @@ namespace PerseusLib.Forms {
         /// kept as is.
         /// </summary>
         internal void SaveSession() {
-            if (string.IsNullOrEmpty(FolderPath) || !Directory.Exists(FolderPath)) {
+            if (!HasSessionFolder) {
                 SaveAsSession();
             } else {
                 var fileName = FileName;
@@ -426,7 +429,7 @@ namespace PerseusLib.Forms {
             } else {
                 if (result == DialogResult.Yes) {
                     SaveMenuItem_OnClick(sender, e);
-                    if (string.IsNullOrEmpty(FolderPath) || !Directory.Exists(FolderPath)) {
+                    if (!HasSessionFolder) {
                         e.Cancel = true;
                     }
                 }
