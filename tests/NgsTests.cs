@@ -33,7 +33,7 @@ namespace Tests{
 			return file;
 		}
 
-		private static MatrixData Run(int experiment, int strand, string gtf, out ProcessInfo info){
+		private static MatrixData Run(int experiment, int strand, string gtf, out ProcessInfo info, string bam = "reads.bam"){
 			IMatrixUpload upload = (IMatrixUpload) PerseusConstants.CreateUpload("Next generation sequencing data upload", DataType.matrix);
 			string err = null;
 			Parameters param = upload.GetParameters(ref err);
@@ -44,7 +44,7 @@ namespace Tests{
 				sub.GetParam<string[]>("Files").Value = new[]{Data("reads.bam")};
 			} else{
 				sub.GetParam<string[]>("Proteomics Peptide Files").Value = new[]{Data("peptides.txt")};
-				sub.GetParam<string[]>("Transcriptomics Files").Value = new[]{Data("reads.bam")};
+				sub.GetParam<string[]>("Transcriptomics Files").Value = new[]{Data(bam)};
 				sub.GetParam<string>("Genome sequence").Value = Data("genome.fa");
 			}
 			param.GetParam<string>("Genome annotation").Value = gtf;
@@ -95,6 +95,16 @@ namespace Tests{
 		public void AMissingGtfFileIsReported(){
 			Run(0, 0, Path.Combine(Path.GetTempPath(), "noSuchGenes.gtf"), out ProcessInfo info);
 			Assert.Contains("noSuchGenes.gtf", info.ErrString);
+		}
+
+		[Fact]
+		public void IsoformExpressionReportsAFileItCannotRead(){
+			Run(1, 0, Data("genes.gtf"), out ProcessInfo info, "genes.gtf");
+			Assert.Contains("Cannot open", info.ErrString);
+			string gtf = Path.Combine(Path.GetTempPath(), "ngsTests", "broken.gtf");
+			File.WriteAllText(gtf, "c\tx\n");
+			Run(1, 0, gtf, out info);
+			Assert.Contains("Cannot open gtf", info.ErrString);
 		}
 
 		[Fact]

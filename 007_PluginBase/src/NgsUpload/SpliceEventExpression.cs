@@ -24,10 +24,14 @@ namespace PluginBase.NgsUpload
             byte minMapq, int tslValue, ProcessInfo processInfo, IMatrixData mdata
         )
         {
-            // The error output is not checked here. A failed GTF or BAM load is not reported from
-            // this overload.
+            // A failed GTF or BAM load is reported, and no table is written.
             SpliceEventExpressionImpl(proteomicsFiles, genomicsFiles, genomeGtfFile, genomeFastaFile, specificity,includeUncertainRead,minMapq, tslValue, processInfo, out var records,
                 out var genomicsColumnNames, out var proteomicsColumnNames, out var error);
+            if (error != string.Empty)
+            {
+                processInfo.ErrString = error;
+                return;
+            }
 
             // Records are sorted before ids are assigned, so the ids s1, s2, … follow the sorted
             // order. Records that fail IsValid keep their existing Id, but the numbering still
@@ -211,6 +215,12 @@ namespace PluginBase.NgsUpload
 
             processInfo.Status("Processing GTF file.");
             LoadGtf(genomeGtfFile, tslValue, genomicsFiles.Length, out var genomeGtfMap, out error);
+            if (error != string.Empty)
+            {
+                records = null;
+                genomicsColumnNames = proteomicsColumnNames = null;
+                return;
+            }
 
             processInfo.Status("Processing Fasta file.");
 
