@@ -23,6 +23,11 @@ namespace Tests{
 			Assert.Equal(new Rectangle(300, 200, 300, 200), bottom.Bounds);
 			Assert.Equal(new Rectangle(300, 0, 300, 200 - GridLine.LineWidth), tabs.Parent.Parent.Bounds);
 			Assert.Equal(3, grid.Controls.Count - grid.Controls.OfType<GridLine>().Count());
+			DockableControl floating = new DockableControl{Status = DockableControl.States.Windowed};
+			grid.AddGridItem(floating, (2, 1, 1, 1));
+			grid.Clear();
+			Assert.DoesNotContain(floating, grid.DockableControls);
+			Assert.Contains(bottom, grid.DockableControls);
 		}
 
 		[Fact]

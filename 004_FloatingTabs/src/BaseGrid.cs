@@ -210,7 +210,7 @@ namespace FloatingTabs {
         public void Clear() {
             foreach (DockableControl g in DockableControlsWindowed)
                 g.WindowHidden();
-            DockableControlsWindowed.Clear();
+            DockableControls.RemoveAll(d => d.Status == DockableControl.States.Windowed);
             Controls.Clear();
         }
         
@@ -368,7 +368,8 @@ namespace FloatingTabs {
                 if (_pictureBox.Image==null) return;
                 
                 // The snapshot is scaled to the box's current size each time it paints.
-                e.Graphics.DrawImage(new Bitmap(_pictureBox.Image, _pictureBox.Width, _pictureBox.Height), new Point(0,0));
+                using (var scaled = new Bitmap(_pictureBox.Image, _pictureBox.Width, _pictureBox.Height))
+                    e.Graphics.DrawImage(scaled, new Point(0,0));
                 
                 if (_onlyImage) return;
                 
