@@ -49,12 +49,14 @@ namespace Tests{
 			return (MatrixData) added.FirstOrDefault();
 		}
 
-		private MatrixData MultiProcess(string name, MatrixData[] inputs, Action<Parameters> set){
+		private MatrixData MultiProcess(string name, MatrixData[] inputs, Action<Parameters> set) => MultiProcess(name, inputs, set, out _);
+
+		private MatrixData MultiProcess(string name, MatrixData[] inputs, Action<Parameters> set, out PerseusWorkflowModel m){
 			IMatrixMultiProcessing p = (IMatrixMultiProcessing) PerseusConstants.CreateMultiProcessing(name, DataType.matrix);
 			string err = null;
 			Parameters param = p.GetParameters(inputs, ref err);
 			set(param);
-			PerseusWorkflowModel m = new PerseusWorkflowModel();
+			m = new PerseusWorkflowModel();
 			foreach (MatrixData d in inputs){
 				m.AddData(d);
 			}
@@ -179,7 +181,7 @@ namespace Tests{
 			qc.AddNumericRow("Other", "", new double[]{7, 7, 7});
 			qc.AddNumericRow("qsum", "", new double[]{1, 2, 3});
 			qc.AddNumericRow("Correlation", "", new[]{0.1, 0.2, 0.3});
-			MatrixData r = MultiProcess("Matching QC Filtering", new[]{baseM, qc}, p => { });
+			MatrixData r = MultiProcess("Matching QC Filtering", new[]{baseM, qc}, p => { }, out PerseusWorkflowModel model);
 			Assert.Empty(messages);
 			Assert.Equal(new[]{"A", "C", "B", "D"}, r.ColumnNames);
 			Assert.Equal(new double[]{2, 1, 0, 3}, r.NumericRows[r.NumericRowNames.IndexOf("qsum")]);
@@ -190,6 +192,16 @@ namespace Tests{
 			// B, missing from the QC matrix, gets an empty entry, so its categories can be listed.
 			Assert.Equal(new[]{"A", "C", "D"}, r.GetCategoryRowValuesAt(r.CategoryRowNames.IndexOf("Filter Columns")));
 			Assert.Equal(new[]{1, double.NaN}, new[]{r.Values[0, 0], r.Values[0, 3]});
+			// Calculated again in a session read from its file, on a new instance of the activity.
+			string path = Path.GetTempFileName();
+			model.SaveSession(path, messages.Add);
+			PerseusWorkflowModel read = PerseusWorkflowModel.ReadSession(path, messages.Add);
+			read.Select(read.nodes.OfType<ActivityNode>().Single(a => a.kind == ActivityKind.MultiProcessing), false);
+			read.InvalidateResults(messages.Add, null);
+			added.Clear();
+			Run(read);
+			Assert.Equal(r.ColumnNames, ((MatrixData) added.Single()).ColumnNames);
+			File.Delete(path);
 		}
 
 		[Fact]

@@ -262,9 +262,10 @@ namespace PluginBasic3 {
 
             
 
-            // Branches on nummatrix, which GetParameters sets. ProcessData therefore relies on
-            // GetParameters having run first on this instance. For any count other than 2 or 3,
-            // the empty instance made above is returned.
+            // Branches on the input count, set here too, as an activity read from a session runs
+            // without GetParameters. For any count other than 2 or 3, the empty instance made
+            // above is returned.
+            nummatrix = inputData.Length;
             if (nummatrix == 2)
             {
                var   base_m= inputData[0];
